@@ -108,10 +108,10 @@ namespace CenterSpace.NMath.Kernel
                   int newZeroIndex = info;
                   int wrOldZero = wr.Offset + newZeroIndex;
                   int wiOldZero = wi.Offset + newZeroIndex;
-                  for (int ii = 0; ii < n; ii++)
+                  for (int ii = 0; ii < n - newZeroIndex; ii++)
                   {
-                     wr.Data[wrOldZero + ii] = wr.Data[newZeroIndex + ii];
-                     wi.Data[wiOldZero + ii] = wi.Data[newZeroIndex + ii];
+                     wr.Data[wr.Offset + ii] = wr.Data[wrOldZero + ii];
+                     wi.Data[wi.Offset + ii] = wi.Data[wiOldZero + ii];
                   }
 
                   // This simplifies to n - info. For n = 5 and info = 2, the method returns 3.

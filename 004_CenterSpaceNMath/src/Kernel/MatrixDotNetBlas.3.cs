@@ -349,9 +349,9 @@ namespace CenterSpace.NMath.Kernel
                   {
                     numCopies = info;
                     idx = w.Offset + numCopies;
-                    for (i = 0; i < n; i++)
+                    for (i = 0; i < n - numCopies; i++)
                     {
-                      w.Data[idx + i] = w.Data[numCopies + i];
+                      w.Data[w.Offset + i] = w.Data[idx + i];
                     }
                     return n - numCopies;
                   }

@@ -90,15 +90,15 @@ namespace CenterSpace.NMath.Kernel
       {
         // There's been a convergence problem and some eigenvalues and eigenvectors
         // could not be calculated.
-        // Eigenvalues are stored in wr[0]...wr[info - 1] and wr[info]...wr[n-1]
+        // The converged eigenvalues are wr[info]...wr[n-1]; they are moved to the front.
 
         int ik = info;
         int idr = wr.Offset + ik;
         int idi = wi.Offset + ik;
-        for ( int j = 0; j < n; j++ )
+        for ( int j = 0; j < n - ik; j++ )
         {
-          wr.Data[ idr + j ] = wr.Data[ ik + j ];
-          wi.Data[ idi + j ] = wi.Data[ ik + j ];
+          wr.Data[ wr.Offset + j ] = wr.Data[ idr + j ];
+          wi.Data[ wi.Offset + j ] = wi.Data[ idi + j ];
         }
         // Equals n - info; e.g. n = 10, info = 3 returns 7.
         return n - ( ik + 1 ) + 1;

@@ -571,9 +571,9 @@ namespace CenterSpace.NMath.Kernel
         {
           int m = info;
           int target = w.Offset + m;
-          for(int i=0; i<n; ++i)
+          for(int i=0; i<n - m; ++i)
           {
-            w.Data[target + i] = w.Data[m + i];
+            w.Data[w.Offset + i] = w.Data[target + i];
           }
 
           return (n - (m+1) + 1);
