@@ -168,26 +168,8 @@ namespace CenterSpace.NMath.Kernel
         }
         return;
       }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aColStride;
-      for ( int i = 0; i < m; i++ )
-      {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aRowStride );
-        for ( int j = 0; j < n; j++ )
-        {
-          int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
-          double sum = 0.0;
-          if ( k > 0 )
-          {
-            fixed ( double* pa = &a.Data[aStart], pb = &b.Data[bStart] )
-            {
-              if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: ddot" );
-              sum = Ddot( &k, pa, &aInc, pb, &bRowStride );
-            }
-          }
-          c.Data[c.Offset + i*cRowStride + j*cColStride] = sum;
-        }
-      }
+      ProductWithTranspose( m, n, k, 'N', 'N', a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride );
     }
 
     /// <summary>C = A' * B; A is k by m, B is k by n, C is m by n. With useDotProducts every
@@ -209,26 +191,8 @@ namespace CenterSpace.NMath.Kernel
         }
         return;
       }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aRowStride;
-      for ( int i = 0; i < m; i++ )
-      {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aColStride );
-        for ( int j = 0; j < n; j++ )
-        {
-          int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
-          double sum = 0.0;
-          if ( k > 0 )
-          {
-            fixed ( double* pa = &a.Data[aStart], pb = &b.Data[bStart] )
-            {
-              if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: ddot" );
-              sum = Ddot( &k, pa, &aInc, pb, &bRowStride );
-            }
-          }
-          c.Data[c.Offset + i*cRowStride + j*cColStride] = sum;
-        }
-      }
+      ProductWithTranspose( m, n, k, 'T', 'N', a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride );
     }
 
     /// <summary>
