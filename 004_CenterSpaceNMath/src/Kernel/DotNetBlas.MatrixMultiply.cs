@@ -126,7 +126,6 @@ namespace CenterSpace.NMath.Kernel
     public void SimpleMatrixMultiply( FloatMatrix a, FloatMatrix b, FloatMatrix c, char transa, char transb )
     {
       bool ta = transa != 'N' && transa != 'n', tb = transb != 'N' && transb != 'n';
-      bool ca = transa == 'C' || transa == 'c', cb = transb == 'C' || transb == 'c';
       int k = ta ? a.Rows : a.Cols;
       float[] column = new float[c.Rows];
       for ( int j = 0; j < c.Cols; j++ )
@@ -138,8 +137,6 @@ namespace CenterSpace.NMath.Kernel
           {
             float x = ta ? a[l, i] : a[i, l];
             float y = tb ? b[j, l] : b[l, j];
-            
-            
             sum = sum + x*y;
           }
           column[i] = sum;
@@ -219,7 +216,6 @@ namespace CenterSpace.NMath.Kernel
     public void SimpleMatrixMultiply( DoubleMatrix a, DoubleMatrix b, DoubleMatrix c, char transa, char transb )
     {
       bool ta = transa != 'N' && transa != 'n', tb = transb != 'N' && transb != 'n';
-      bool ca = transa == 'C' || transa == 'c', cb = transb == 'C' || transb == 'c';
       int k = ta ? a.Rows : a.Cols;
       double[] column = new double[c.Rows];
       for ( int j = 0; j < c.Cols; j++ )
@@ -231,8 +227,6 @@ namespace CenterSpace.NMath.Kernel
           {
             double x = ta ? a[l, i] : a[i, l];
             double y = tb ? b[j, l] : b[l, j];
-            
-            
             sum = sum + x*y;
           }
           column[i] = sum;
