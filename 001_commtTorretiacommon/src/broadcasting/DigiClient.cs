@@ -155,7 +155,7 @@ namespace com.mt.Torretia.common.broadcasting
                 flag = true;
             if (!flag)
                 return new SparkCommand(array, size);
-            throw new SocketReadException("Response timeout is elapsed", ErrorCodes.jds);
+            throw new SocketReadException("Response timeout is elapsed", ErrorCodes.ResponseTimeoutElapsed);
         }
 	}
 }

@@ -69,7 +69,7 @@ namespace com.mt.Torretia.common.broadcasting
                         {
                             commandFormat = ResponseParser.CommandFormat.ZERO;
                         }
-                        else if (77 == unsignedCharToByte(array[0]) && 65 == unsignedCharToByte(array[0]))
+                        else if (77 == unsignedCharToByte(array[0]) && 65 == unsignedCharToByte(array[1]))
                         {
                             commandFormat = ResponseParser.CommandFormat.TFMTWIZ;
                         }
@@ -100,7 +100,7 @@ namespace com.mt.Torretia.common.broadcasting
                     else if (ResponseParser.CommandFormat.TFMTWIZ == commandFormat)
                     {
                         // Each byte is appended as two hex digits.
-                        var text = java.lang.String.format("{0:X02}", java.lang.Byte.valueOf(array[num - 1]));
+                        var text = java.lang.String.format("%02X", java.lang.Byte.valueOf(array[num - 1]));
                         stringBuilder.Append(text);
                     }
                     else if (num >= 4)
@@ -131,7 +131,7 @@ namespace com.mt.Torretia.common.broadcasting
                 flag = true;
             if (!flag)
                 return stringBuilder.ToString();
-            throw new SocketReadException("Response timeout is elapsed", ErrorCodes.jds);
+            throw new SocketReadException("Response timeout is elapsed", ErrorCodes.ResponseTimeoutElapsed);
         }
 		
 		/// <summary>

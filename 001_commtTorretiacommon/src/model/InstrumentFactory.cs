@@ -245,9 +245,9 @@ namespace com.mt.Torretia.common.model
 			}
 			// Every model code that reaches this point gets a SmallInstrument, the same class that
 			// NON_OBMEVAN_INSTRUMENT_TYPE gets. That covers codes missing from INSTRUMENT_MODELS and
-			// a null model as well. The static SmallInstrument.jcf() runs only on this path, so it
+			// a null model as well. The explicit SmallInstrument class initialisation runs only on this path, so it
 			// marks an unmapped code, not an explicit "P2.1S" or "UNKNOWN" entry.
-			SmallInstrument.jcf();
+			global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(SmallInstrument).TypeHandle);
 			return new SmallInstrument(model, logger);
 		}
 
@@ -300,7 +300,7 @@ namespace com.mt.Torretia.common.model
 			com.mt.Torretia.common.model.InstrumentFactory.INSTRUMENT_MODELS.put("VU4.1", global::com.mt.Torretia.common.model.InstrumentFactory.INSTRUMENT_TYPES.VU41_INSTRUMENT_TYPE);
 			com.mt.Torretia.common.model.InstrumentFactory.INSTRUMENT_MODELS.put("FOXY-R1", global::com.mt.Torretia.common.model.InstrumentFactory.INSTRUMENT_TYPES.FOXY_INSTRUMENT_TYPE);
 			// An explicit "UNKNOWN" code gives the same class as an unmapped code, but it is found
-			// in the map, so it does not take the fallback path with SmallInstrument.jcf().
+			// in the map, so it does not take the fallback path with the explicit class initialisation.
 			com.mt.Torretia.common.model.InstrumentFactory.INSTRUMENT_MODELS.put("UNKNOWN", global::com.mt.Torretia.common.model.InstrumentFactory.INSTRUMENT_TYPES.NON_OBMEVAN_INSTRUMENT_TYPE);
 		}
 	}

@@ -522,7 +522,7 @@ namespace com.mt.Torretia.common.data.acquisition.service
 				}
 				global::java.lang.Exception e_2 = e_1;
 				((global::com.mt.Torretia.common.nio.socket.model.TorretiaLogger)this.LOG).debug(new global::java.lang.StringBuilder().append("DataAcquisitionReaderService->processRequest: ").append(e_2.getMessage()).toString());
-				resultRequest.getCallback().error((object)e_2.getMessage());
+				resultRequest.getCallback().error(e_2.getMessage());
 			}
 		}
 
@@ -620,7 +620,6 @@ namespace com.mt.Torretia.common.data.acquisition.service
 						try
 						{
 							global::org.json.JSONArray jSONArray = settingsJSON;
-							global::org.json.JSONObject.ack();
 							jSONArray.put((object)new global::org.json.JSONObject(hdf5Reader.@string().getAttr(new global::java.lang.StringBuilder().append("/").append(obj).append("/").append(sn).toString(), "settings")));
 						}
 						catch (global::System.Exception e_3)
@@ -703,7 +702,6 @@ namespace com.mt.Torretia.common.data.acquisition.service
 				if (!"/info".Equals("/" + groupName) && !"__DATA_TYPES__".Equals(groupName) && !"/program".Equals("/" + groupName))
 				{
 					global::java.util.List serialNumbers = reader.@object().getAllGroupMembers("/" + groupName);
-					global::com.mt.Torretia.common.model.instrument.BaseInstrument instrument = global::com.mt.Torretia.common.model.InstrumentFactory.createInstrument(groupName, null);
 					global::java.util.Iterator iE_getSn = serialNumbers.iterator();
 					while (iE_getSn.hasNext())
 					{
@@ -722,6 +720,7 @@ namespace com.mt.Torretia.common.data.acquisition.service
 						{
 							continue;
 						}
+						global::com.mt.Torretia.common.model.instrument.BaseInstrument instrument = global::com.mt.Torretia.common.model.InstrumentFactory.createInstrument(groupName, null);
 						instrument.setSerialNumber(sn);
 						float dataRate = reader.float32().getAttr(instrument.getHDF5DatasetName(), "datarate");
 						instrument.setDataRate(dataRate);

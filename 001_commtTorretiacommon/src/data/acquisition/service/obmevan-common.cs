@@ -260,7 +260,7 @@ namespace com.mt.Torretia.common.data.acquisition.service {
                         data.acquisition.model.DataAcquisitionItem dataAcquisitionItem = (data.acquisition.model.DataAcquisitionItem)((java.util.Queue)notRegisteredInstruments).poll();
                         if (null != dataAcquisitionItem) {
                             watchedInstruments.put(dataAcquisitionItem.getUuid(), dataAcquisitionItem);
-                            HDF5Writer.int64().createMatrix(dataAcquisitionItem.getInstrument().getHDF5DatasetName(), java.lang.Math.round(2f * dataAcquisitionItem.getDataRate()), dataAcquisitionItem.getInstrument().getDataAcquisitionResponseLength(), ch.systemsx.cisd.hdf5.HDF5IntStorageFeatures.cqx);
+                            HDF5Writer.int64().createMatrix(dataAcquisitionItem.getInstrument().getHDF5DatasetName(), java.lang.Math.round(2f * dataAcquisitionItem.getDataRate()), dataAcquisitionItem.getInstrument().getDataAcquisitionResponseLength(), ch.systemsx.cisd.hdf5.HDF5IntStorageFeatures.INT_NO_COMPRESSION);
                             HDF5Writer.float32().setAttr(dataAcquisitionItem.getInstrument().getHDF5DatasetName(), "datarate", dataAcquisitionItem.getDataRate());
                             if (null != dataAcquisitionItem.getInstrument().getSettings())
                                 HDF5Writer.@string().setAttr(dataAcquisitionItem.getInstrument().getHDF5DatasetName(), "settings", dataAcquisitionItem.getInstrument().getSettings());

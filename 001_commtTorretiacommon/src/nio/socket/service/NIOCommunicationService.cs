@@ -115,7 +115,7 @@ namespace com.mt.Torretia.common.nio.socket.service
                 // Elapsed time between the last command sent and the last response received,
                 // logged as the timeout; for example, 1500 minus 1200 gives 300.
                 var num2 = baseInstrument.getLastResponseReceived() - baseInstrument.getLastCommandSent();
-                baseInstrument.getLogger().debug(new global::java.lang.StringBuilder().append("<<< ").append(response.toString()).append("; result=").append(num != 0).append("; timeout: ").append(num2).toString());
+                baseInstrument.getLogger().debug(new global::java.lang.StringBuilder().append("<<< ").append(response.ToString()).append("; result=").append(num != 0).append("; timeout: ").append(num2).toString());
                 // A failed push is retried once: the first failure marks the response as a retry
                 // and returns false, and a second failure returns true, as does a response for an
                 // unknown device.

@@ -72,13 +72,11 @@ namespace com.mt.Torretia.common.nio.socket.service
 			{
 				// The service is created only once; later start requests only add instruments to
 				// the existing one.
-				dataAcquisitionService = new DataAcquisitionService(request, (ProgramModel[])request.getProgramLines().toArray(new ProgramModel[request.getProgramLines().size()]), (ProgramIntegrationParametersModel[])request.getIntegrationConfigurations().toArray(new ProgramIntegrationParametersModel[request.getIntegrationConfigurations().size()]), LOG);
+				dataAcquisitionService = new DataAcquisitionService(request, request.getProgramLines().ToArray(), request.getIntegrationConfigurations().ToArray(), LOG);
 				dataAcquisitionService.start();
 			}
-			Iterator iterator = request.getMappedInstrumentModels().iterator();
-			while (iterator.hasNext())
+			foreach (InstrumentMappedModel instrumentMappedModel in request.getMappedInstrumentModels())
 			{
-				InstrumentMappedModel instrumentMappedModel = (InstrumentMappedModel)iterator.next();
 				dataAcquisitionService.registerInstrument(instrumentMappedModel.getInstrumentModel(), instrumentMappedModel.getInstrumentSerialNumber(), instrumentMappedModel.getUuid(), instrumentMappedModel.getDataRate(), instrumentMappedModel.getInstrumentSettings());
 			}
 			// A new or extended run always ends paused; acquisition begins only on an explicit
