@@ -422,7 +422,12 @@ namespace ch.systemsx.cisd.hdf5
         // ---- compounds ----
 
         public void write(string path, object data) => WriteCompound(path, new[] { data }, data.GetType(), true);
-        public void writeArray(string path, object[] data) => WriteCompound(path, data, data.GetType().GetElementType(), false);
+        public void writeArray(string path, object[] data)
+        {
+            Type type = data.GetType().GetElementType();
+            if (type == typeof(object) && data.Length > 0) type = data[0].GetType();
+            WriteCompound(path, data, type, false);
+        }
 
         public object read(string path, java.lang.Class pojoClass)
         {
