@@ -66,7 +66,7 @@ namespace org.json
                 case null: return "null";
                 case string s: return Quote(s);
                 case bool b: return b ? "true" : "false";
-                case float f: return Number(f);
+                case float f: return float.IsNaN(f) || float.IsInfinity(f) ? Number(f) : f.ToString("R", Inv.InvariantCulture);
                 case double d: return Number(d);
                 case global::System.IFormattable n: return n.ToString(null, Inv.InvariantCulture);
                 default: return v == NULL ? "null" : v.ToString();

@@ -12,6 +12,8 @@ namespace java.lang
         public override string ToString() => toString();
         public virtual bool equals(object o) => ReferenceEquals(this, o);
         public virtual int hashCode() => base.GetHashCode();
+        public override bool Equals(object o) => equals(o);
+        public override int GetHashCode() => hashCode();
 
         public static bool instancehelper_equals(object self, object o) => self.Equals(o);
 

@@ -41,7 +41,7 @@ namespace java.net
         internal Net.IPEndPoint EndPoint => new Net.IPEndPoint(InetAddress.Resolve(host), port);
         public int getPort() => port;
         public string getHostString() => host;
-        public override string toString() => host + "/" + host + ":" + port;
+        public override string toString() => (Net.IPAddress.TryParse(host, out _) ? "" : host) + "/" + host + ":" + port;
     }
 
     /// <summary>Maps .NET socket errors to the java.net exceptions the callers catch.</summary>
