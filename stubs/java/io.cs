@@ -84,14 +84,10 @@ namespace java.io
         public override void close() => @in.close();
     }
 
-    public class PrintStream : OutputStream
+    public class PrintStream : java.lang.Object
     {
         private readonly global::System.IO.TextWriter writer;
         public PrintStream(global::System.IO.TextWriter writer) { this.writer = writer; }
         public virtual void println(string s) { lock (writer) writer.WriteLine(s ?? "null"); }
-        public virtual void println(object o) => println(o == null ? "null" : o.ToString());
-        public virtual void print(string s) { lock (writer) writer.Write(s ?? "null"); }
-        public override void write(byte[] b, int off, int len) { lock (writer) writer.Write(global::System.Text.Encoding.UTF8.GetString(b, off, len)); }
-        public override void flush() => writer.Flush();
     }
 }

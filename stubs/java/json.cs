@@ -162,8 +162,6 @@ namespace org.json
             if (!map.TryGetValue(key, out var v)) throw new JSONException("JSONObject[" + JSON.Quote(key) + "] not found.");
             return v;
         }
-        public virtual object opt(string key) => key != null && map.TryGetValue(key, out var v) ? v : null;
-        public virtual bool has(string key) => map.ContainsKey(key);
 
         public virtual string getString(string key)
         {
@@ -185,15 +183,6 @@ namespace org.json
             throw new JSONException("JSONObject[" + JSON.Quote(key) + "] is not a number.");
         }
 
-        public virtual JSONObject getJSONObject(string key) => get(key) as JSONObject ?? throw new JSONException("JSONObject[" + JSON.Quote(key) + "] is not a JSONObject.");
-        public virtual JSONArray getJSONArray(string key) => get(key) as JSONArray ?? throw new JSONException("JSONObject[" + JSON.Quote(key) + "] is not a JSONArray.");
-        public virtual int length() => map.Count;
-        public virtual java.util.Set keySet()
-        {
-            var s = new java.util.HashSet();
-            foreach (var k in keys) s.add(k);
-            return s;
-        }
 
         public override string toString()
         {
@@ -242,7 +231,6 @@ namespace org.json
             return list[index];
         }
         public virtual JSONObject getJSONObject(int index) => get(index) as JSONObject ?? throw new JSONException("JSONArray[" + index + "] is not a JSONObject.");
-        public virtual string getString(int index) => get(index) as string ?? throw new JSONException("JSONArray[" + index + "] not a string.");
         public virtual JSONArray put(object value) { list.Add(JSON.Wrap(value)); return this; }
         public virtual object remove(int index)
         {

@@ -243,25 +243,18 @@ namespace com.mt.Torretia.common.model.instrument
 
         /// <summary>
         /// Queues a sent command for its reply; a command that waits for none is answered at once.
-        /// False when the oldest queued command has waited past RESPONSE_TIMEOUT: that one is failed
-        /// and dropped, and the instrument is taken as not answering.
+        /// False when a queued command was left without reply past RESPONSE_TIMEOUT: the instrument
+        /// is taken as not answering (that command is failed and dropped).
         /// </summary>
         public virtual bool pushCommand(TorretiaCommand command)
         {
-            long now = getCurrentTimestamp();
+            if (expireUnanswered())
+            {
+                return false;
+            }
             lock (pendingCommands)
             {
-                if (!pendingCommands.isEmpty() && now - lastCommandSent > RESPONSE_TIMEOUT && lastResponseReceived < lastCommandSent)
-                {
-                    TorretiaCommand stale = (TorretiaCommand)pendingCommands.pollFirst();
-                    TorretiaCallback callback = stale.pollCallback();
-                    if (null != callback)
-                    {
-                        callback.error("Response timeout is elapsed");
-                    }
-                    return false;
-                }
-                lastCommandSent = now;
+                lastCommandSent = getCurrentTimestamp();
                 if (null != command.getWaitForResponse() && !command.getWaitForResponse().booleanValue())
                 {
                     TorretiaCallback callback = command.pollCallback();
@@ -274,6 +267,33 @@ namespace com.mt.Torretia.common.model.instrument
                 pendingCommands.addLast(command);
                 return true;
             }
+        }
+
+        /// <summary>
+        /// Fails and drops the oldest queued command when it has waited past RESPONSE_TIMEOUT
+        /// without a reply; true when one was dropped.
+        /// </summary>
+        private bool expireUnanswered()
+        {
+            TorretiaCommand stale = null;
+            lock (pendingCommands)
+            {
+                if (!pendingCommands.isEmpty() && getCurrentTimestamp() - lastCommandSent > RESPONSE_TIMEOUT && lastResponseReceived < lastCommandSent)
+                {
+                    stale = (TorretiaCommand)pendingCommands.pollFirst();
+                }
+            }
+            if (null == stale)
+            {
+                return false;
+            }
+            logger.debug("no reply to " + stale.getCommand().Trim());
+            TorretiaCallback callback = stale.pollCallback();
+            if (null != callback)
+            {
+                callback.error("Response timeout is elapsed");
+            }
+            return true;
         }
 
         /// <summary>
@@ -334,7 +354,7 @@ namespace com.mt.Torretia.common.model.instrument
                 return oldest;
             }
             string head = reply.Substring(0, colon);
-            return head.Equals(command.parseCommand().Trim()) || (oldest && !command.getIsBinary().booleanValue() && command.isSimpleCommand());
+            return head.Equals(command.parseCommand().Trim()) || (oldest && (command.getIsBinary().booleanValue() || command.isSimpleCommand()));
         }
 
         protected static bool isErrorReply(string reply)
@@ -342,8 +362,13 @@ namespace com.mt.Torretia.common.model.instrument
             return reply.StartsWith("ERROR", StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>
+        /// True when no command waits for a reply; one left unanswered past RESPONSE_TIMEOUT is
+        /// failed and dropped first, so the next command can go.
+        /// </summary>
         public virtual bool isAllCommandsProcessed()
         {
+            expireUnanswered();
             lock (pendingCommands)
             {
                 return pendingCommands.isEmpty();
@@ -355,7 +380,7 @@ namespace com.mt.Torretia.common.model.instrument
         /// </summary>
         public virtual bool isAlive()
         {
-            return isAllCommandsProcessed() || getCurrentTimestamp() - lastCommandSent <= RESPONSE_TIMEOUT || lastResponseReceived >= lastCommandSent;
+            return isAllCommandsProcessed() || getCurrentTimestamp() - lastCommandSent <= RESPONSE_TIMEOUT;
         }
 
         /// <summary>
