@@ -101,6 +101,22 @@ public class CommonTests
             Assert.Equal(uvd, device.getString("message").TrimEnd());
         }
 
+        // A WIZ module's own reply (starting "MA") is read as hex digits, from its second byte on
+        // (as 003's copy of the parser does), until the module closes.
+        var module = new TcpListener(IPAddress.Loopback, 0);
+        module.Start();
+        new Thread(() =>
+        {
+            using (var client = module.AcceptTcpClient())
+                client.GetStream().Write(new byte[] { 0x4D, 0x41, 0x00, 0x08, 0xDC, 0x0D }, 0, 6);
+        }) { IsBackground = true }.Start();
+        var socket = new java.net.Socket();
+        socket.connect(new java.net.InetSocketAddress("127.0.0.1", ((IPEndPoint)module.LocalEndpoint).Port), 1000);
+        socket.setSoTimeout(1000);
+        Assert.Equal("410008DC0D", new ResponseParser().getAnswer(new java.io.DataInputStream(socket.getInputStream()), "IDENTIFY"));
+        socket.close();
+        module.Stop();
+
         // Our own request heard back is no device.
         Assert.Null(handler.getDevice("127.0.0.1", 50001, Encoding.ASCII.GetBytes("IDENTIFY?")));
     }
@@ -156,6 +172,7 @@ public class CommonTests
         public readonly List<string> Lines = new List<string>();
         public void debug(string message) { lock (Lines) Lines.Add(message); }
         public void dispose() { }
+        public int Count(string prefix) { lock (Lines) return Lines.Count(l => l.StartsWith(prefix)); }
     }
 
     [Fact]
@@ -182,7 +199,7 @@ public class CommonTests
         service.registerInstrument("UVD21L", "SN2", "u2", 10f, "{\"wl\":280}");
         service.start();
         service.resumeDataAcquisition();
-        Thread.Sleep(300);
+        for (int wait = 0; wait < 100 && log.Count("DA: added device") < 2; wait++) Thread.Sleep(50);
 
         // Data frames as the UVD21L emulator sends them (55 AA framed, no CR), cut up as the selector loop does.
         BaseInstrument parser = InstrumentFactory.createInstrument("UVD21L", log);
