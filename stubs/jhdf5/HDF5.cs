@@ -97,7 +97,7 @@ namespace ch.systemsx.cisd.hdf5
         internal HDF5File(string path, bool write)
         {
             writable = write;
-            lock (typeof(H5))
+            lock (H5.Sync)
             {
                 if (!write) file = H5.Check(H5.H5Fopen(path, H5.F_ACC_RDONLY, 0), "open " + path);
                 else if (System.IO.File.Exists(path)) file = H5.Check(H5.H5Fopen(path, H5.F_ACC_RDWR, 0), "open " + path);
@@ -120,13 +120,13 @@ namespace ch.systemsx.cisd.hdf5
 
         public void close()
         {
-            lock (this) { if (file >= 0) { H5.H5Fclose(file); file = -1; } }
+            lock (H5.Sync) { if (file >= 0) { H5.H5Fclose(file); file = -1; } }
         }
-        public void flush() { lock (this) if (file >= 0) H5.H5Fflush(file, 0); }
+        public void flush() { lock (H5.Sync) if (file >= 0) H5.H5Fflush(file, 0); }
 
         public bool exists(string path)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 string cur = "";
                 foreach (var part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
@@ -140,7 +140,7 @@ namespace ch.systemsx.cisd.hdf5
 
         public bool hasAttribute(string path, string name)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 long obj = H5.Check(H5.H5Oopen(Open(), path, 0), "open " + path);
                 try { return H5.H5Aexists(obj, name) > 0; }
@@ -150,7 +150,7 @@ namespace ch.systemsx.cisd.hdf5
 
         public java.util.List getAllGroupMembers(string groupPath)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 long g = H5.Check(H5.H5Gopen2(Open(), groupPath, 0), "open group " + groupPath);
                 try
@@ -172,7 +172,7 @@ namespace ch.systemsx.cisd.hdf5
 
         public HDF5DataSetInformation getDataSetInformation(string path)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 long d = H5.Check(H5.H5Dopen2(Open(), path, 0), "open " + path);
                 try { return new HDF5DataSetInformation(Array.ConvertAll(Dims(d), x => (long)x)); }
@@ -197,7 +197,7 @@ namespace ch.systemsx.cisd.hdf5
 
         private void SetAttr(string path, string name, long fileType, long memType, byte[] data)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 long obj = H5.Check(H5.H5Oopen(Open(), path, 0), "open " + path);
                 long space = H5.H5Screate(H5.S_SCALAR);
@@ -214,7 +214,7 @@ namespace ch.systemsx.cisd.hdf5
 
         private T ReadAttr<T>(string path, string name, Func<long, T> read)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 long obj = H5.Check(H5.H5Oopen(Open(), path, 0), "open " + path);
                 try
@@ -248,9 +248,12 @@ namespace ch.systemsx.cisd.hdf5
             byte[] data = Encoding.UTF8.GetBytes(value ?? "");
             var buf = new byte[data.Length + 1];
             Array.Copy(data, buf, data.Length);
-            long t = H5.StringType(buf.Length);
-            try { SetAttr(path, name, t, t, buf); }
-            finally { H5.H5Tclose(t); }
+            lock (H5.Sync)
+            {
+                long t = H5.StringType(buf.Length);
+                try { SetAttr(path, name, t, t, buf); }
+                finally { H5.H5Tclose(t); }
+            }
         }
         string IHDF5StringReader.getAttr(string path, string name) => ReadAttr(path, name, a =>
         {
@@ -300,7 +303,7 @@ namespace ch.systemsx.cisd.hdf5
 
         public void write(string path, string data)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 byte[] b = Encoding.UTF8.GetBytes(data ?? "");
                 var buf = new byte[b.Length + 1];
@@ -320,7 +323,7 @@ namespace ch.systemsx.cisd.hdf5
         /// <summary>An empty, extendable int64 matrix stored in blocks of sizeX rows by sizeY columns.</summary>
         public void createMatrix(string path, int sizeX, int sizeY, HDF5IntStorageFeatures features)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 var chunk = new ulong[] { (ulong)Math.Max(1, sizeX), (ulong)Math.Max(1, sizeY) };
                 long space = H5.H5Screate_simple(2, new ulong[] { 0, (ulong)Math.Max(0, sizeY) }, new[] { H5.S_UNLIMITED, H5.S_UNLIMITED });
@@ -343,7 +346,7 @@ namespace ch.systemsx.cisd.hdf5
             for (int r = 0; r < rows; r++) Array.Copy(data[r], 0, flat, r * cols, Math.Min(cols, data[r].Length));
             var start = new ulong[] { (ulong)(blockNumberX * rows), (ulong)(blockNumberY * cols) };
             var count = new ulong[] { (ulong)rows, (ulong)cols };
-            lock (this)
+            lock (H5.Sync)
             {
                 long d = H5.Check(H5.H5Dopen2(Open(), path, 0), "open " + path);
                 try
@@ -366,7 +369,7 @@ namespace ch.systemsx.cisd.hdf5
 
         public long[][] readMatrix(string path)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 long d = H5.Check(H5.H5Dopen2(Open(), path, 0), "open " + path);
                 try
@@ -381,7 +384,7 @@ namespace ch.systemsx.cisd.hdf5
         /// <summary>Reads a block at offset; a block reaching past the matrix is cut to what the matrix holds.</summary>
         public @base.mdarray.MDLongArray readMDArrayBlockWithOffset(string path, int[] blockDimensions, long[] offset)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 long d = H5.Check(H5.H5Dopen2(Open(), path, 0), "open " + path);
                 try
@@ -421,12 +424,12 @@ namespace ch.systemsx.cisd.hdf5
 
         // ---- compounds ----
 
-        public void write(string path, object data) => WriteCompound(path, new[] { data }, data.GetType(), true);
+        public void write(string path, object data) { lock (H5.Sync) WriteCompound(path, new[] { data }, data.GetType(), true); }
         public void writeArray(string path, object[] data)
         {
             Type type = data.GetType().GetElementType();
             if (type == typeof(object) && data.Length > 0) type = data[0].GetType();
-            WriteCompound(path, data, type, false);
+            lock (H5.Sync) WriteCompound(path, data, type, false);
         }
 
         public object read(string path, java.lang.Class pojoClass)
@@ -518,7 +521,7 @@ namespace ch.systemsx.cisd.hdf5
                     }
                     Array.Copy(b, 0, buf, off, Math.Min(b.Length, m.Size));
                 }
-            lock (this)
+            lock (H5.Sync)
             {
                 long s = scalar ? H5.H5Screate(H5.S_SCALAR) : H5.H5Screate_simple(1, new[] { (ulong)data.Length }, null);
                 try
@@ -535,7 +538,7 @@ namespace ch.systemsx.cisd.hdf5
         /// HDF5CompoundDataList, into lists of the member values in file order.</summary>
         private Array ReadCompound(string path, Type type)
         {
-            lock (this)
+            lock (H5.Sync)
             {
                 long d = H5.Check(H5.H5Dopen2(Open(), path, 0), "open " + path);
                 long ft = H5.H5Dget_type(d);

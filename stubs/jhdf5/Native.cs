@@ -91,6 +91,9 @@ namespace ch.systemsx.cisd.hdf5
         [DllImport("dl")] private static extern IntPtr dlopen(string file, int mode);
         [DllImport("dl")] private static extern IntPtr dlsym(IntPtr handle, string name);
 
+        /// <summary>The serial libhdf5 is not thread-safe: every call goes under this lock.</summary>
+        internal static readonly object Sync = new object();
+
         internal static readonly long NATIVE_SCHAR, NATIVE_SHORT, NATIVE_INT, NATIVE_LLONG, NATIVE_FLOAT, NATIVE_DOUBLE, C_S1;
         internal static readonly long P_DATASET_CREATE, P_LINK_CREATE;
 
