@@ -112,7 +112,7 @@ namespace org.json
             if (bean is string s) { var o = new JSONObject(s); foreach (var k in o.keys) Set(k, o.map[k]); return; }
             foreach (var m in bean.GetType().GetMethods(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.Instance))
             {
-                if (m.GetParameters().Length != 0 || m.ReturnType == typeof(void) || m.IsGenericMethodDefinition) continue;
+                if (m.GetParameters().Length != 0 || m.ReturnType == typeof(void) || m.IsGenericMethodDefinition || m.IsSpecialName) continue;
                 string name = m.Name, key;
                 if (name.StartsWith("get", global::System.StringComparison.Ordinal) && name.Length > 3) key = name.Substring(3);
                 else if (name.StartsWith("is", global::System.StringComparison.Ordinal) && name.Length > 2) key = name.Substring(2);
@@ -150,7 +150,7 @@ namespace org.json
         public virtual JSONObject accumulate(string key, object value)
         {
             object v = JSON.Wrap(value);
-            if (!map.TryGetValue(key, out var old)) Set(key, value is global::System.Array ? new JSONArray().put(v) : v);
+            if (!map.TryGetValue(key, out var old)) { if (value != null) Set(key, value is JSONArray ? new JSONArray().put(v) : v); }
             else if (old is JSONArray a) a.put(v);
             else Set(key, new JSONArray().put(old).put(v));
             return this;
