@@ -6,7 +6,7 @@ namespace Obmevan.Logger
     public interface ILoggerFactory
     {
         ILogger GetSystemLog();
-        ILogger Create(string displayName, string[] collumns);
+        ILogger Create(string displayName, params string[] collumns);
     }
 
     public interface ILogger : IDisposable
