@@ -16,7 +16,7 @@ namespace Obmevan.CordovaLib
 
         public static string SettingsFile
         {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(ConfigStorage).Assembly.Location), "Settings.ini"); }
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Settings.ini"); }
         }
 
         private static Dictionary<string, string> Load()

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -20,7 +21,7 @@ namespace Obmevan.CordovaLib
 
         public static string ConfigFile
         {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(ConfigHandler).Assembly.Location), "assets", "config.xml"); }
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "assets", "config.xml"); }
         }
 
         public void LoadAppPackageConfig()
