@@ -17,7 +17,13 @@ namespace Obmevan
             Application.SetCompatibleTextRenderingDefault(false);
             var mainView = new MainView();
             mainView.Shown += (s, e) => NativeMethods.PostMessage(mainView.Handle, NativeMethods.WM_SHOWME, (IntPtr) 1, IntPtr.Zero);
-            Application.Run(mainView);
+            try {
+                Application.Run(mainView);
+            }
+            catch (ObjectDisposedException) when (mainView.IsDisposed) {
+                // A second copy closes its window while loading (after its message); Mono then
+                // still tries to show the disposed window.
+            }
         }
     }
 }
