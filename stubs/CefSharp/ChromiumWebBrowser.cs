@@ -98,6 +98,7 @@ namespace CefSharp.WinForms
 
         public void ShowDevTools()
         {
+            Console.Error.WriteLine("[browser] developer tools shown");
             if (_devTools != null && !_devTools.IsDisposed)
             {
                 _devTools.Activate();
@@ -108,7 +109,7 @@ namespace CefSharp.WinForms
             _devTools = new Form { Text = "Developer Tools - " + Address, Width = 800, Height = 500 };
             _devTools.Controls.Add(source);
             _devTools.Show();
-            Console.Error.WriteLine("[browser] developer tools shown");
+            source.Select(0, 0);
         }
 
         public void CloseDevTools()
