@@ -443,10 +443,13 @@ namespace Obmevan.Views
                 _logger.Debug(memory);
             }
 
-            var power = SystemInformation.PowerStatus;
-            // BatteryLifePercent is a fraction, so 0.75 becomes 75.
-            var power_string = String.Format("BatteryLife: {0}%, PowerLine: {1}", power.BatteryLifePercent * 100, power.PowerLineStatus);
-            _logger.Debug(power_string);
+            try {
+                var power = SystemInformation.PowerStatus;
+                // BatteryLifePercent is a fraction, so 0.75 becomes 75.
+                var power_string = String.Format("BatteryLife: {0}%, PowerLine: {1}", power.BatteryLifePercent * 100, power.PowerLineStatus);
+                _logger.Debug(power_string);
+            }
+            catch (NotImplementedException) { } // Mono's WinForms on X11 has no power status
         }
     }
 }
