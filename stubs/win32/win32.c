@@ -7,7 +7,7 @@
  *   PostMessageW                         queues the message for a window of the program (Mono's
  *                                        WinForms message queue)
  *   PowerSetActiveScheme                 keeps the active power scheme and tells it on stderr
- * Build: gcc -shared -fPIC -I/usr/include/mono-2.0 -o libwin32.so win32.c -lX11 -lXss
+ * Build: make -C stubs/win32
  */
 #include <stdint.h>
 #include <stdio.h>
