@@ -4,35 +4,36 @@ using System;
 
 namespace CenterSpace.NMath.Core
 {
+  /// <summary>The array and start offset that each typed data block below holds.</summary>
   [Serializable]
-  public class FloatDataBlock
+  public class DataBlock<T>
   {
-    public float[] Data;
+    public T[] Data;
     public int Offset;
-    public FloatDataBlock( float[] data, int offset ) { Data = data; Offset = offset; }
+    public DataBlock( T[] data, int offset ) { Data = data; Offset = offset; }
   }
 
   [Serializable]
-  public class DoubleDataBlock
+  public class FloatDataBlock : DataBlock<float>
   {
-    public double[] Data;
-    public int Offset;
-    public DoubleDataBlock( double[] data, int offset ) { Data = data; Offset = offset; }
+    public FloatDataBlock( float[] data, int offset ) : base( data, offset ) { }
   }
 
   [Serializable]
-  public class FloatComplexDataBlock
+  public class DoubleDataBlock : DataBlock<double>
   {
-    public FloatComplex[] Data;
-    public int Offset;
-    public FloatComplexDataBlock( FloatComplex[] data, int offset ) { Data = data; Offset = offset; }
+    public DoubleDataBlock( double[] data, int offset ) : base( data, offset ) { }
   }
 
   [Serializable]
-  public class DoubleComplexDataBlock
+  public class FloatComplexDataBlock : DataBlock<FloatComplex>
   {
-    public DoubleComplex[] Data;
-    public int Offset;
-    public DoubleComplexDataBlock( DoubleComplex[] data, int offset ) { Data = data; Offset = offset; }
+    public FloatComplexDataBlock( FloatComplex[] data, int offset ) : base( data, offset ) { }
+  }
+
+  [Serializable]
+  public class DoubleComplexDataBlock : DataBlock<DoubleComplex>
+  {
+    public DoubleComplexDataBlock( DoubleComplex[] data, int offset ) : base( data, offset ) { }
   }
 }

@@ -7,212 +7,93 @@ namespace CenterSpace.NMath.Core
   /// <summary>Storage order of a matrix's data array.</summary>
   public enum StorageType { ColumnMajor, RowMajor }
 
+  /// <summary>The shape, strides, data block and element access that each typed matrix below has.</summary>
   [Serializable]
-  public class FloatMatrix
+  public abstract class DenseMatrix<T, TBlock> where TBlock : DataBlock<T>
   {
-    public FloatMatrix( int rows, int cols, float[] data, StorageType storage )
+    /// <summary>A view of rows x cols elements of a data block with the given strides.</summary>
+    protected DenseMatrix( TBlock data, int rows, int cols, int rowStride, int colStride )
     {
+      DataBlock = data;
       Rows = rows;
       Cols = cols;
-      if ( storage == StorageType.ColumnMajor )
-      {
-        DataBlock = new FloatDataBlock( data, 0 );
-      }
-      else
-      {
-        float[] cm = new float[rows * cols];
-        for ( int i = 0; i < rows; i++ )
-          for ( int j = 0; j < cols; j++ )
-            cm[i + j * rows] = data[i * cols + j];
-        DataBlock = new FloatDataBlock( cm, 0 );
-      }
-      RowStride = 1;
-      ColStride = rows;
+      RowStride = rowStride;
+      ColStride = colStride;
     }
+
+    /// <summary>The elements column by column: data itself, or a column-major copy of row-major data.</summary>
+    protected static T[] ColumnMajor( int rows, int cols, T[] data, StorageType storage )
+    {
+      if ( storage == StorageType.ColumnMajor )
+        return data;
+      T[] cm = new T[rows * cols];
+      for ( int i = 0; i < rows; i++ )
+        for ( int j = 0; j < cols; j++ )
+          cm[i + j * rows] = data[i * cols + j];
+      return cm;
+    }
+
+    public int Rows { get; private set; }
+    public int Cols { get; private set; }
+    public int RowStride { get; private set; }
+    public int ColStride { get; private set; }
+    public TBlock DataBlock { get; private set; }
+
+    /// <summary>True when the elements are stored column by column with no gaps.</summary>
+    public bool IsCompactStride
+    {
+      get { return RowStride == 1 && ColStride == Rows; }
+    }
+
+    public T this[int i, int j]
+    {
+      get { return DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride]; }
+      set { DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride] = value; }
+    }
+  }
+
+  [Serializable]
+  public class FloatMatrix : DenseMatrix<float, FloatDataBlock>
+  {
+    public FloatMatrix( int rows, int cols, float[] data, StorageType storage )
+      : base( new FloatDataBlock( ColumnMajor( rows, cols, data, storage ), 0 ), rows, cols, 1, rows ) { }
 
     /// <summary>A view of rows x cols elements of a data block with the given strides.</summary>
     public FloatMatrix( FloatDataBlock data, int rows, int cols, int rowStride, int colStride )
-    {
-      DataBlock = data;
-      Rows = rows;
-      Cols = cols;
-      RowStride = rowStride;
-      ColStride = colStride;
-    }
-
-    public int Rows { get; private set; }
-    public int Cols { get; private set; }
-    public int RowStride { get; private set; }
-    public int ColStride { get; private set; }
-    public FloatDataBlock DataBlock { get; private set; }
-
-    /// <summary>True when the elements are stored column by column with no gaps.</summary>
-    public bool IsCompactStride
-    {
-      get { return RowStride == 1 && ColStride == Rows; }
-    }
-
-    public float this[int i, int j]
-    {
-      get { return DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride]; }
-      set { DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride] = value; }
-    }
+      : base( data, rows, cols, rowStride, colStride ) { }
   }
 
   [Serializable]
-  public class DoubleMatrix
+  public class DoubleMatrix : DenseMatrix<double, DoubleDataBlock>
   {
     public DoubleMatrix( int rows, int cols, double[] data, StorageType storage )
-    {
-      Rows = rows;
-      Cols = cols;
-      if ( storage == StorageType.ColumnMajor )
-      {
-        DataBlock = new DoubleDataBlock( data, 0 );
-      }
-      else
-      {
-        double[] cm = new double[rows * cols];
-        for ( int i = 0; i < rows; i++ )
-          for ( int j = 0; j < cols; j++ )
-            cm[i + j * rows] = data[i * cols + j];
-        DataBlock = new DoubleDataBlock( cm, 0 );
-      }
-      RowStride = 1;
-      ColStride = rows;
-    }
+      : base( new DoubleDataBlock( ColumnMajor( rows, cols, data, storage ), 0 ), rows, cols, 1, rows ) { }
 
     /// <summary>A view of rows x cols elements of a data block with the given strides.</summary>
     public DoubleMatrix( DoubleDataBlock data, int rows, int cols, int rowStride, int colStride )
-    {
-      DataBlock = data;
-      Rows = rows;
-      Cols = cols;
-      RowStride = rowStride;
-      ColStride = colStride;
-    }
-
-    public int Rows { get; private set; }
-    public int Cols { get; private set; }
-    public int RowStride { get; private set; }
-    public int ColStride { get; private set; }
-    public DoubleDataBlock DataBlock { get; private set; }
-
-    /// <summary>True when the elements are stored column by column with no gaps.</summary>
-    public bool IsCompactStride
-    {
-      get { return RowStride == 1 && ColStride == Rows; }
-    }
-
-    public double this[int i, int j]
-    {
-      get { return DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride]; }
-      set { DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride] = value; }
-    }
+      : base( data, rows, cols, rowStride, colStride ) { }
   }
 
   [Serializable]
-  public class FloatComplexMatrix
+  public class FloatComplexMatrix : DenseMatrix<FloatComplex, FloatComplexDataBlock>
   {
     public FloatComplexMatrix( int rows, int cols, FloatComplex[] data, StorageType storage )
-    {
-      Rows = rows;
-      Cols = cols;
-      if ( storage == StorageType.ColumnMajor )
-      {
-        DataBlock = new FloatComplexDataBlock( data, 0 );
-      }
-      else
-      {
-        FloatComplex[] cm = new FloatComplex[rows * cols];
-        for ( int i = 0; i < rows; i++ )
-          for ( int j = 0; j < cols; j++ )
-            cm[i + j * rows] = data[i * cols + j];
-        DataBlock = new FloatComplexDataBlock( cm, 0 );
-      }
-      RowStride = 1;
-      ColStride = rows;
-    }
+      : base( new FloatComplexDataBlock( ColumnMajor( rows, cols, data, storage ), 0 ), rows, cols, 1, rows ) { }
 
     /// <summary>A view of rows x cols elements of a data block with the given strides.</summary>
     public FloatComplexMatrix( FloatComplexDataBlock data, int rows, int cols, int rowStride, int colStride )
-    {
-      DataBlock = data;
-      Rows = rows;
-      Cols = cols;
-      RowStride = rowStride;
-      ColStride = colStride;
-    }
-
-    public int Rows { get; private set; }
-    public int Cols { get; private set; }
-    public int RowStride { get; private set; }
-    public int ColStride { get; private set; }
-    public FloatComplexDataBlock DataBlock { get; private set; }
-
-    /// <summary>True when the elements are stored column by column with no gaps.</summary>
-    public bool IsCompactStride
-    {
-      get { return RowStride == 1 && ColStride == Rows; }
-    }
-
-    public FloatComplex this[int i, int j]
-    {
-      get { return DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride]; }
-      set { DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride] = value; }
-    }
+      : base( data, rows, cols, rowStride, colStride ) { }
   }
 
   [Serializable]
-  public class DoubleComplexMatrix
+  public class DoubleComplexMatrix : DenseMatrix<DoubleComplex, DoubleComplexDataBlock>
   {
     public DoubleComplexMatrix( int rows, int cols, DoubleComplex[] data, StorageType storage )
-    {
-      Rows = rows;
-      Cols = cols;
-      if ( storage == StorageType.ColumnMajor )
-      {
-        DataBlock = new DoubleComplexDataBlock( data, 0 );
-      }
-      else
-      {
-        DoubleComplex[] cm = new DoubleComplex[rows * cols];
-        for ( int i = 0; i < rows; i++ )
-          for ( int j = 0; j < cols; j++ )
-            cm[i + j * rows] = data[i * cols + j];
-        DataBlock = new DoubleComplexDataBlock( cm, 0 );
-      }
-      RowStride = 1;
-      ColStride = rows;
-    }
+      : base( new DoubleComplexDataBlock( ColumnMajor( rows, cols, data, storage ), 0 ), rows, cols, 1, rows ) { }
 
     /// <summary>A view of rows x cols elements of a data block with the given strides.</summary>
     public DoubleComplexMatrix( DoubleComplexDataBlock data, int rows, int cols, int rowStride, int colStride )
-    {
-      DataBlock = data;
-      Rows = rows;
-      Cols = cols;
-      RowStride = rowStride;
-      ColStride = colStride;
-    }
-
-    public int Rows { get; private set; }
-    public int Cols { get; private set; }
-    public int RowStride { get; private set; }
-    public int ColStride { get; private set; }
-    public DoubleComplexDataBlock DataBlock { get; private set; }
-
-    /// <summary>True when the elements are stored column by column with no gaps.</summary>
-    public bool IsCompactStride
-    {
-      get { return RowStride == 1 && ColStride == Rows; }
-    }
-
-    public DoubleComplex this[int i, int j]
-    {
-      get { return DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride]; }
-      set { DataBlock.Data[DataBlock.Offset + i * RowStride + j * ColStride] = value; }
-    }
+      : base( data, rows, cols, rowStride, colStride ) { }
   }
 
   [Serializable]

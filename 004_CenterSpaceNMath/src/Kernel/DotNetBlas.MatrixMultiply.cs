@@ -22,56 +22,38 @@ namespace CenterSpace.NMath.Kernel
 
     /// <summary>C = A * B; A is m by k, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void Product( int m, int n, int k,
+    public void Product( int m, int n, int k,
       FloatDataBlock a, int aRowStride, int aColStride,
       FloatDataBlock b, int bRowStride, int bColStride,
       FloatDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
-      if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, m, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
-      {
-        char transa = 'N', transb = 'N';
-        float alpha = 1f, beta = 0f;
-        fixed ( float* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
-        {
-          if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: sgemm" );
-          Sgemm( &transa, &transb, &m, &n, &k, &alpha, pa, &aColStride, pb, &bColStride, &beta, pc, &cColStride );
-        }
-        return;
-      }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aColStride;
-      for ( int i = 0; i < m; i++ )
-      {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aRowStride );
-        for ( int j = 0; j < n; j++ )
-        {
-          int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
-          float sum = 0f;
-          if ( k > 0 )
-          {
-            fixed ( float* pa = &a.Data[aStart], pb = &b.Data[bStart] )
-            {
-              if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: sdot" );
-              sum = Sdot( &k, pa, &aInc, pb, &bRowStride );
-            }
-          }
-          c.Data[c.Offset + i*cRowStride + j*cColStride] = sum;
-        }
-      }
+      OpProduct( 'N', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
     }
 
     /// <summary>C = A' * B; A is k by m, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void TransposeProduct( int m, int n, int k,
+    public void TransposeProduct( int m, int n, int k,
+      FloatDataBlock a, int aRowStride, int aColStride,
+      FloatDataBlock b, int bRowStride, int bColStride,
+      FloatDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
+    {
+      OpProduct( 'T', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
+    }
+
+    /// <summary>C = op(A) * B for Product (transa 'N', A is m by k) and TransposeProduct
+    /// (transa 'T', A is k by m); B is k by n, C is m by n.</summary>
+    private unsafe void OpProduct( char transa, int m, int n, int k,
       FloatDataBlock a, int aRowStride, int aColStride,
       FloatDataBlock b, int bRowStride, int bColStride,
       FloatDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
       if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, k, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
+      bool ta = transa != 'N';
+      if ( !useDotProducts && UseGemm( m, n, k, ta ? k : m, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
       {
-        char transa = 'T', transb = 'N';
+        char transb = 'N';
         float alpha = 1f, beta = 0f;
         fixed ( float* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
         {
@@ -80,11 +62,12 @@ namespace CenterSpace.NMath.Kernel
         }
         return;
       }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aRowStride;
+      // One dot product per element: row i of op(A) with column j of B. Row i of A steps
+      // aColStride between elements; row i of A' is column i of A and steps aRowStride.
+      int aInc = ta ? aRowStride : aColStride, aStep = ta ? aColStride : aRowStride;
       for ( int i = 0; i < m; i++ )
       {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aColStride );
+        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aStep );
         for ( int j = 0; j < n; j++ )
         {
           int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
@@ -148,38 +131,38 @@ namespace CenterSpace.NMath.Kernel
 
     /// <summary>C = A * B; A is m by k, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void Product( int m, int n, int k,
+    public void Product( int m, int n, int k,
       DoubleDataBlock a, int aRowStride, int aColStride,
       DoubleDataBlock b, int bRowStride, int bColStride,
       DoubleDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
-      if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, m, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
-      {
-        char transa = 'N', transb = 'N';
-        double alpha = 1.0, beta = 0.0;
-        fixed ( double* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
-        {
-          if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: dgemm" );
-          Dgemm( &transa, &transb, &m, &n, &k, &alpha, pa, &aColStride, pb, &bColStride, &beta, pc, &cColStride );
-        }
-        return;
-      }
-      ProductWithTranspose( m, n, k, 'N', 'N', a, aRowStride, aColStride, b, bRowStride, bColStride,
-        c, cRowStride, cColStride );
+      OpProduct( 'N', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
     }
 
     /// <summary>C = A' * B; A is k by m, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void TransposeProduct( int m, int n, int k,
+    public void TransposeProduct( int m, int n, int k,
+      DoubleDataBlock a, int aRowStride, int aColStride,
+      DoubleDataBlock b, int bRowStride, int bColStride,
+      DoubleDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
+    {
+      OpProduct( 'T', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
+    }
+
+    /// <summary>C = op(A) * B for Product (transa 'N', A is m by k) and TransposeProduct
+    /// (transa 'T', A is k by m); B is k by n, C is m by n. Without gemm, ProductWithTranspose
+    /// computes one dot product per element.</summary>
+    private unsafe void OpProduct( char transa, int m, int n, int k,
       DoubleDataBlock a, int aRowStride, int aColStride,
       DoubleDataBlock b, int bRowStride, int bColStride,
       DoubleDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
       if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, k, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
+      if ( !useDotProducts && UseGemm( m, n, k, transa == 'N' ? m : k, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
       {
-        char transa = 'T', transb = 'N';
+        char transb = 'N';
         double alpha = 1.0, beta = 0.0;
         fixed ( double* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
         {
@@ -188,7 +171,7 @@ namespace CenterSpace.NMath.Kernel
         }
         return;
       }
-      ProductWithTranspose( m, n, k, 'T', 'N', a, aRowStride, aColStride, b, bRowStride, bColStride,
+      ProductWithTranspose( m, n, k, transa, 'N', a, aRowStride, aColStride, b, bRowStride, bColStride,
         c, cRowStride, cColStride );
     }
 
@@ -238,97 +221,49 @@ namespace CenterSpace.NMath.Kernel
 
     /// <summary>C = A * B; A is m by k, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void Product( int m, int n, int k,
+    public void Product( int m, int n, int k,
       FloatComplexDataBlock a, int aRowStride, int aColStride,
       FloatComplexDataBlock b, int bRowStride, int bColStride,
       FloatComplexDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
-      if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, m, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
-      {
-        char transa = 'N', transb = 'N';
-        FloatComplex alpha = new FloatComplex( 1f, 0f ), beta = new FloatComplex( 0f, 0f );
-        fixed ( FloatComplex* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
-        {
-          if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: cgemm" );
-          Cgemm( &transa, &transb, &m, &n, &k, &alpha, pa, &aColStride, pb, &bColStride, &beta, pc, &cColStride );
-        }
-        return;
-      }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aColStride;
-      for ( int i = 0; i < m; i++ )
-      {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aRowStride );
-        for ( int j = 0; j < n; j++ )
-        {
-          int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
-          FloatComplex sum = new FloatComplex( 0f, 0f );
-          if ( k > 0 )
-          {
-            fixed ( FloatComplex* pa = &a.Data[aStart], pb = &b.Data[bStart] )
-            {
-              if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: cdotu" );
-              Cdotu( &sum, &k, pa, &aInc, pb, &bRowStride );
-            }
-          }
-          c.Data[c.Offset + i*cRowStride + j*cColStride] = sum;
-        }
-      }
+      OpProduct( 'N', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
     }
 
     /// <summary>C = A' * B; A is k by m, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void TransposeProduct( int m, int n, int k,
+    public void TransposeProduct( int m, int n, int k,
       FloatComplexDataBlock a, int aRowStride, int aColStride,
       FloatComplexDataBlock b, int bRowStride, int bColStride,
       FloatComplexDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
-      if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, k, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
-      {
-        char transa = 'T', transb = 'N';
-        FloatComplex alpha = new FloatComplex( 1f, 0f ), beta = new FloatComplex( 0f, 0f );
-        fixed ( FloatComplex* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
-        {
-          if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: cgemm" );
-          Cgemm( &transa, &transb, &m, &n, &k, &alpha, pa, &aColStride, pb, &bColStride, &beta, pc, &cColStride );
-        }
-        return;
-      }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aRowStride;
-      for ( int i = 0; i < m; i++ )
-      {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aColStride );
-        for ( int j = 0; j < n; j++ )
-        {
-          int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
-          FloatComplex sum = new FloatComplex( 0f, 0f );
-          if ( k > 0 )
-          {
-            fixed ( FloatComplex* pa = &a.Data[aStart], pb = &b.Data[bStart] )
-            {
-              if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: cdotu" );
-              Cdotu( &sum, &k, pa, &aInc, pb, &bRowStride );
-            }
-          }
-          c.Data[c.Offset + i*cRowStride + j*cColStride] = sum;
-        }
-      }
+      OpProduct( 'T', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
     }
 
     /// <summary>C = conj(A') * B; A is k by m, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void ConjTransposeProduct( int m, int n, int k,
+    public void ConjTransposeProduct( int m, int n, int k,
+      FloatComplexDataBlock a, int aRowStride, int aColStride,
+      FloatComplexDataBlock b, int bRowStride, int bColStride,
+      FloatComplexDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
+    {
+      OpProduct( 'C', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
+    }
+
+    /// <summary>C = op(A) * B for Product (transa 'N', A is m by k), TransposeProduct (transa 'T',
+    /// A is k by m) and ConjTransposeProduct (transa 'C', A is k by m); B is k by n, C is m by n.</summary>
+    private unsafe void OpProduct( char transa, int m, int n, int k,
       FloatComplexDataBlock a, int aRowStride, int aColStride,
       FloatComplexDataBlock b, int bRowStride, int bColStride,
       FloatComplexDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
       if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, k, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
+      bool ta = transa != 'N';
+      if ( !useDotProducts && UseGemm( m, n, k, ta ? k : m, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
       {
-        char transa = 'C', transb = 'N';
+        char transb = 'N';
         FloatComplex alpha = new FloatComplex( 1f, 0f ), beta = new FloatComplex( 0f, 0f );
         fixed ( FloatComplex* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
         {
@@ -337,11 +272,12 @@ namespace CenterSpace.NMath.Kernel
         }
         return;
       }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aRowStride;
+      // One dot product per element: row i of op(A) with column j of B (dotc conjugates A for 'C'). Row i
+      // of A steps aColStride between elements; row i of A' is column i of A and steps aRowStride.
+      int aInc = ta ? aRowStride : aColStride, aStep = ta ? aColStride : aRowStride;
       for ( int i = 0; i < m; i++ )
       {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aColStride );
+        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aStep );
         for ( int j = 0; j < n; j++ )
         {
           int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
@@ -350,8 +286,16 @@ namespace CenterSpace.NMath.Kernel
           {
             fixed ( FloatComplex* pa = &a.Data[aStart], pb = &b.Data[bStart] )
             {
-              if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: cdotc" );
-              Cdotc( &sum, &k, pa, &aInc, pb, &bRowStride );
+              if ( transa == 'C' )
+              {
+                if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: cdotc" );
+                Cdotc( &sum, &k, pa, &aInc, pb, &bRowStride );
+              }
+              else
+              {
+                if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: cdotu" );
+                Cdotu( &sum, &k, pa, &aInc, pb, &bRowStride );
+              }
             }
           }
           c.Data[c.Offset + i*cRowStride + j*cColStride] = sum;
@@ -408,97 +352,49 @@ namespace CenterSpace.NMath.Kernel
 
     /// <summary>C = A * B; A is m by k, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void Product( int m, int n, int k,
+    public void Product( int m, int n, int k,
       DoubleComplexDataBlock a, int aRowStride, int aColStride,
       DoubleComplexDataBlock b, int bRowStride, int bColStride,
       DoubleComplexDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
-      if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, m, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
-      {
-        char transa = 'N', transb = 'N';
-        DoubleComplex alpha = new DoubleComplex( 1.0, 0.0 ), beta = new DoubleComplex( 0.0, 0.0 );
-        fixed ( DoubleComplex* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
-        {
-          if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: zgemm" );
-          Zgemm( &transa, &transb, &m, &n, &k, &alpha, pa, &aColStride, pb, &bColStride, &beta, pc, &cColStride );
-        }
-        return;
-      }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aColStride;
-      for ( int i = 0; i < m; i++ )
-      {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aRowStride );
-        for ( int j = 0; j < n; j++ )
-        {
-          int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
-          DoubleComplex sum = new DoubleComplex( 0.0, 0.0 );
-          if ( k > 0 )
-          {
-            fixed ( DoubleComplex* pa = &a.Data[aStart], pb = &b.Data[bStart] )
-            {
-              if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: zdotu" );
-              Zdotu( &sum, &k, pa, &aInc, pb, &bRowStride );
-            }
-          }
-          c.Data[c.Offset + i*cRowStride + j*cColStride] = sum;
-        }
-      }
+      OpProduct( 'N', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
     }
 
     /// <summary>C = A' * B; A is k by m, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void TransposeProduct( int m, int n, int k,
+    public void TransposeProduct( int m, int n, int k,
       DoubleComplexDataBlock a, int aRowStride, int aColStride,
       DoubleComplexDataBlock b, int bRowStride, int bColStride,
       DoubleComplexDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
-      if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, k, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
-      {
-        char transa = 'T', transb = 'N';
-        DoubleComplex alpha = new DoubleComplex( 1.0, 0.0 ), beta = new DoubleComplex( 0.0, 0.0 );
-        fixed ( DoubleComplex* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
-        {
-          if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: zgemm" );
-          Zgemm( &transa, &transb, &m, &n, &k, &alpha, pa, &aColStride, pb, &bColStride, &beta, pc, &cColStride );
-        }
-        return;
-      }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aRowStride;
-      for ( int i = 0; i < m; i++ )
-      {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aColStride );
-        for ( int j = 0; j < n; j++ )
-        {
-          int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
-          DoubleComplex sum = new DoubleComplex( 0.0, 0.0 );
-          if ( k > 0 )
-          {
-            fixed ( DoubleComplex* pa = &a.Data[aStart], pb = &b.Data[bStart] )
-            {
-              if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: zdotu" );
-              Zdotu( &sum, &k, pa, &aInc, pb, &bRowStride );
-            }
-          }
-          c.Data[c.Offset + i*cRowStride + j*cColStride] = sum;
-        }
-      }
+      OpProduct( 'T', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
     }
 
     /// <summary>C = conj(A') * B; A is k by m, B is k by n, C is m by n. With useDotProducts every
     /// element of C is one dot product; otherwise gemm is used where UseGemm allows.</summary>
-    public unsafe void ConjTransposeProduct( int m, int n, int k,
+    public void ConjTransposeProduct( int m, int n, int k,
+      DoubleComplexDataBlock a, int aRowStride, int aColStride,
+      DoubleComplexDataBlock b, int bRowStride, int bColStride,
+      DoubleComplexDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
+    {
+      OpProduct( 'C', m, n, k, a, aRowStride, aColStride, b, bRowStride, bColStride,
+        c, cRowStride, cColStride, useDotProducts );
+    }
+
+    /// <summary>C = op(A) * B for Product (transa 'N', A is m by k), TransposeProduct (transa 'T',
+    /// A is k by m) and ConjTransposeProduct (transa 'C', A is k by m); B is k by n, C is m by n.</summary>
+    private unsafe void OpProduct( char transa, int m, int n, int k,
       DoubleComplexDataBlock a, int aRowStride, int aColStride,
       DoubleComplexDataBlock b, int bRowStride, int bColStride,
       DoubleComplexDataBlock c, int cRowStride, int cColStride, bool useDotProducts )
     {
       if ( m <= 0 || n <= 0 ) return;
-      if ( !useDotProducts && UseGemm( m, n, k, k, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
+      bool ta = transa != 'N';
+      if ( !useDotProducts && UseGemm( m, n, k, ta ? k : m, aRowStride, aColStride, bRowStride, bColStride, cRowStride, cColStride ) )
       {
-        char transa = 'C', transb = 'N';
+        char transb = 'N';
         DoubleComplex alpha = new DoubleComplex( 1.0, 0.0 ), beta = new DoubleComplex( 0.0, 0.0 );
         fixed ( DoubleComplex* pa = &a.Data[a.Offset], pb = &b.Data[b.Offset], pc = &c.Data[c.Offset] )
         {
@@ -507,11 +403,12 @@ namespace CenterSpace.NMath.Kernel
         }
         return;
       }
-      // One dot product per element: row i of op(A) with column j of B.
-      int aInc = aRowStride;
+      // One dot product per element: row i of op(A) with column j of B (dotc conjugates A for 'C'). Row i
+      // of A steps aColStride between elements; row i of A' is column i of A and steps aRowStride.
+      int aInc = ta ? aRowStride : aColStride, aStep = ta ? aColStride : aRowStride;
       for ( int i = 0; i < m; i++ )
       {
-        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aColStride );
+        int aStart = AdjustVectorOffset( k, aInc, a.Offset + i*aStep );
         for ( int j = 0; j < n; j++ )
         {
           int bStart = AdjustVectorOffset( k, bRowStride, b.Offset + j*bColStride );
@@ -520,8 +417,16 @@ namespace CenterSpace.NMath.Kernel
           {
             fixed ( DoubleComplex* pa = &a.Data[aStart], pb = &b.Data[bStart] )
             {
-              if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: zdotc" );
-              Zdotc( &sum, &k, pa, &aInc, pb, &bRowStride );
+              if ( transa == 'C' )
+              {
+                if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: zdotc" );
+                Zdotc( &sum, &k, pa, &aInc, pb, &bRowStride );
+              }
+              else
+              {
+                if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: zdotu" );
+                Zdotu( &sum, &k, pa, &aInc, pb, &bRowStride );
+              }
             }
           }
           c.Data[c.Offset + i*cRowStride + j*cColStride] = sum;
