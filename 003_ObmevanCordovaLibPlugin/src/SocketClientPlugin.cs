@@ -43,21 +43,21 @@ namespace Obmevan.CordovaLib.Plugin
 
             if (param == null || param.Length < 2)
             {
-                ProcessingErrorHandler("invalid arguments parameters", SocketClientExceptionType.Argument, callbackId);
+                ProcessingErrorHandler("invalid arguments parameters", SocketClientExceptionType.ExpectedEmptyArgument, callbackId);
                 return;
             }
 
             var host = param[0];
             if (String.IsNullOrWhiteSpace(param[1]) || String.IsNullOrWhiteSpace(host))
             {
-                ProcessingErrorHandler("Expected host and port.", SocketClientExceptionType.Host, callbackId);
+                ProcessingErrorHandler("Expected host and port.", SocketClientExceptionType.ExpectedHost, callbackId);
                 return;
             }
 
             int port;
             if (!Int32.TryParse(param[1], out port))
             {
-                ProcessingErrorHandler("Expected host and port.", SocketClientExceptionType.Host, callbackId);
+                ProcessingErrorHandler("Expected host and port.", SocketClientExceptionType.ExpectedHost, callbackId);
                 return;
             }
 
@@ -87,11 +87,11 @@ namespace Obmevan.CordovaLib.Plugin
             }
             catch (SocketException soex)
             {
-                ProcessingErrorHandler(soex.Message, SocketClientExceptionType.SocketConnection, callbackId);
+                ProcessingErrorHandler(soex.Message, SocketClientExceptionType.SocketException, callbackId);
             }
             catch (IOException ioex)
             {
-                ProcessingErrorHandler(ioex.Message, SocketClientExceptionType.SocketConnection, callbackId);
+                ProcessingErrorHandler(ioex.Message, SocketClientExceptionType.SocketException, callbackId);
             }
             catch (Exception ex)
             {
@@ -180,8 +180,8 @@ namespace Obmevan.CordovaLib.Plugin
             Guid guid;
             if (!Guid.TryParse(param[1], out guid))
             {
-                FileLogger.Log("SocketClientPlugin->sendCommand1: Socket does not exist", FileLogger.LogSection.Error);
-                ProcessingErrorHandler("Socket does not exist", SocketClientExceptionType.Socket, this.CurrentCommandCallbackId);
+                FileLogger.Log("SocketClientPlugin->sendCommand1: Socket does not exist", FileLogger.LogSection.CommunicationErrors);
+                ProcessingErrorHandler("Socket does not exist", SocketClientExceptionType.SocketDoesNotExist, this.CurrentCommandCallbackId);
                 return;
             }
 
@@ -189,15 +189,15 @@ namespace Obmevan.CordovaLib.Plugin
 
             if (String.IsNullOrWhiteSpace(command))
             {
-                FileLogger.Log("SocketClientPlugin->sendCommand: Expected one non-empty string argument", FileLogger.LogSection.Error);
-                ProcessingErrorHandler("Expected one non-empty string argument", SocketClientExceptionType.Argument, callbackId);
+                FileLogger.Log("SocketClientPlugin->sendCommand: Expected one non-empty string argument", FileLogger.LogSection.CommunicationErrors);
+                ProcessingErrorHandler("Expected one non-empty string argument", SocketClientExceptionType.ExpectedEmptyArgument, callbackId);
                 return;
             }
 
             if (!_clients.ContainsKey(guid))
             {
-                FileLogger.Log("SocketClientPlugin->sendCommand2: Socket does not exist", FileLogger.LogSection.Error);
-                ProcessingErrorHandler("Socket does not exist", SocketClientExceptionType.Socket, callbackId);
+                FileLogger.Log("SocketClientPlugin->sendCommand2: Socket does not exist", FileLogger.LogSection.CommunicationErrors);
+                ProcessingErrorHandler("Socket does not exist", SocketClientExceptionType.SocketDoesNotExist, callbackId);
                 return;
             }
 

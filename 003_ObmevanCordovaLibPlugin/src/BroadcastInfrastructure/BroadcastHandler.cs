@@ -69,9 +69,9 @@ namespace Obmevan.CordovaLib.Plugin.BroadcastInfrastructure
             if (results.All(x=>x.HasErrors))
             {
                 StringBuilder errorMessage = new StringBuilder();
-                foreach (BroadcastResult result in results)
+                foreach (BroadcastResult failed in results)
                 {
-                    errorMessage.AppendLine(result.ErrorMessage);
+                    errorMessage.AppendLine(failed.ErrorMessage);
                 }
                 var error = new PluginResult(PluginResult.Status.ERROR, errorMessage.ToString());
                 _commandDispatcher.DispatchCommandResult(error, callbackId);
@@ -126,9 +126,9 @@ namespace Obmevan.CordovaLib.Plugin.BroadcastInfrastructure
             if (results.All(x => x.HasErrors))
             {
                 StringBuilder errorMessage = new StringBuilder();
-                foreach (BroadcastResult result in results)
+                foreach (BroadcastResult failed in results)
                 {
-                    errorMessage.AppendLine(result.ErrorMessage);
+                    errorMessage.AppendLine(failed.ErrorMessage);
                 }
                 var error = new PluginResult(PluginResult.Status.ERROR, errorMessage.ToString());
                 _commandDispatcher.DispatchCommandResult(error, callbackId);
@@ -187,9 +187,9 @@ namespace Obmevan.CordovaLib.Plugin.BroadcastInfrastructure
             if (results.All(x => x.HasErrors))
             {
                 StringBuilder errorMessage = new StringBuilder();
-                foreach (BroadcastResult result in results)
+                foreach (BroadcastResult failed in results)
                 {
-                    errorMessage.AppendLine(result.ErrorMessage);
+                    errorMessage.AppendLine(failed.ErrorMessage);
                 }
                 var error = new PluginResult(PluginResult.Status.ERROR, errorMessage.ToString());
                 _commandDispatcher.DispatchCommandResult(error, callbackId);
@@ -252,9 +252,9 @@ namespace Obmevan.CordovaLib.Plugin.BroadcastInfrastructure
             if (results.All(x => x.HasErrors))
             {
                 StringBuilder errorMessage = new StringBuilder();
-                foreach (BroadcastResult result in results)
+                foreach (BroadcastResult failed in results)
                 {
-                    errorMessage.AppendLine(result.ErrorMessage);
+                    errorMessage.AppendLine(failed.ErrorMessage);
                 }
                 var error = new PluginResult(PluginResult.Status.ERROR, errorMessage.ToString());
                 _commandDispatcher.DispatchCommandResult(error, callbackId);
@@ -310,9 +310,9 @@ namespace Obmevan.CordovaLib.Plugin.BroadcastInfrastructure
             if (results.All(x => x.HasErrors))
             {
                 StringBuilder errorMessage = new StringBuilder();
-                foreach (BroadcastResult result in results)
+                foreach (BroadcastResult failed in results)
                 {
-                    errorMessage.AppendLine(result.ErrorMessage);
+                    errorMessage.AppendLine(failed.ErrorMessage);
                 }
                 var error = new PluginResult(PluginResult.Status.ERROR, errorMessage.ToString());
                 _commandDispatcher.DispatchCommandResult(error, callbackId);

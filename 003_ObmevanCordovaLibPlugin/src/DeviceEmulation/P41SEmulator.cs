@@ -672,7 +672,7 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
         /// Mode 1 switches off and zeroes the stored flow. Any other mode leaves the pump on with
         /// its flow unchanged.
         /// </summary>
-        public virtual void stopCommand(int mode){
+        public override void stopCommand(int mode){
             if (mode == 1) {
                 this.State = SYS_ST_OFF;
                 this.m_iFlow = 0;

@@ -443,9 +443,10 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
         }
 
         /// <summary>
-        /// Field 1 is the flow, and a positive flow means IDLE, zero or negative means OFF. The
-        /// string must have at least 12 fields, or Int32.Parse or the index throws. A bad field can
-        /// leave flow and state already changed while gradient and events are only partly updated.
+        /// Field 1 is the flow, and a positive flow means IDLE, zero or negative means OFF; the
+        /// gradient follows in fields 2-5 and the events in 6-13. The string must have at least 14
+        /// fields, or Int32.Parse or the index throws. A bad field can leave flow and state already
+        /// changed while gradient and events are only partly updated.
         /// </summary>
         private void parseRamp(string strCommand)
         {
@@ -467,7 +468,7 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
 
             for (int i = 0; i < m_Events.Length; i++)
             {
-                m_Events[i] = Int32.Parse(strRamp[4 + i]);
+                m_Events[i] = Int32.Parse(strRamp[6 + i]);
             }
         }
 
@@ -801,7 +802,7 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
                 }
                 for (int i = 0; i < EVENT_COUNT; i++)
                 {
-                    pLine.m_Events.Add(Int32.Parse(strTTLine[7 + i]));
+                    pLine.m_Events[i] = Int32.Parse(strTTLine[7 + i]);
                 }
 
                 // Line 0 sets the pump flow at once, so the status shows the start flow before the

@@ -122,7 +122,7 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
                 programLine.m_iWL = int.Parse(tokens[2]);
                 for (int i=3; i<7;i++)
                 {
-                    programLine.m_Events.Add(int.Parse(tokens[i]));
+                    programLine.m_Events[i - 3] = int.Parse(tokens[i]);
                 }
                 programLine.m_iStartFlag = int.Parse(tokens[7]);
                 addLine(programLine);

@@ -181,18 +181,20 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
         }
 
         /// <summary>
-        /// Creates devices for the requested type and appends them to Devices. UVD21L adds one
-        /// detector, NONE adds nothing, and any other value builds the full demo set: a pump, a
-        /// detector and two ASM units with their sub-devices.
+        /// Creates devices for the requested type and appends them to Devices. P61L adds one pump,
+        /// UVD21L one detector, ASM21L one ASM unit with its sub-devices (pump, two valves), NONE
+        /// nothing, and All the full demo set: a pump, a detector and two ASM units with their
+        /// sub-devices.
         /// </summary>
         public static DeviceList Add(EInstrType initInstruments, string param1 = "")
         {
             DeviceList newDevices = new DeviceList();
             switch (initInstruments)
             {
+                case EInstrType.P61L:
                 case EInstrType.UVD21L:
                     {
-                        newDevices.Add(new DeviceConfig(EInstrType.UVD21L, param1));
+                        newDevices.Add(new DeviceConfig(initInstruments, param1));
                         break;
                     }
                 case EInstrType.NONE:
@@ -200,8 +202,11 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
 
                 default:
                     {
-                        newDevices.Add(new DeviceConfig(EInstrType.P61L));
-                        newDevices.Add(new DeviceConfig(EInstrType.UVD21L));
+                        if (initInstruments == EInstrType.All)
+                        {
+                            newDevices.Add(new DeviceConfig(EInstrType.P61L));
+                            newDevices.Add(new DeviceConfig(EInstrType.UVD21L));
+                        }
                         DeviceConfig asm20 = new DeviceConfig(EInstrType.ASM21L);
                         newDevices.Add(asm20);
                         newDevices.AddRange(
@@ -210,6 +215,10 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
                                 EInstrType.ASM_VVALVE_6_2,
                                 EInstrType.ASM_VVALVE_6_6
                                 ));
+                        if (initInstruments != EInstrType.All)
+                        {
+                            break;
+                        }
 
                         DeviceConfig asm52 = new DeviceConfig(EInstrType.ASM21L);
                         newDevices.Add(asm52);

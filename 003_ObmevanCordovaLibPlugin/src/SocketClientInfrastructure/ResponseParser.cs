@@ -67,7 +67,7 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
                 if (nCntRead >= buffer.Length)
                 {
                     FileLogger.Log("ResponseParser->Parse: Response exceeds buffer size",
-                        FileLogger.LogSection.Error);
+                        FileLogger.LogSection.CommunicationErrors);
 
                     throw new ResponseParseException("Response exceeds buffer size", SocketClientExceptionType.Unknown);
                 }
@@ -77,7 +77,7 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
                     // Reading one byte at a time lets the signature and terminator checks see
                     // every byte as it arrives.
                     var nb = stream.Read(buffer, nCntRead, 1);
-                    if (-1 == nb)
+                    if (0 == nb)
                     {
                         break; // EOF
                     }
@@ -197,9 +197,9 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
             if (timeoutOccured)
             {
                 FileLogger.Log("ResponseParser->Parse: Response timeout is elapsed",
-                    FileLogger.LogSection.Error);
+                    FileLogger.LogSection.CommunicationErrors);
 
-                throw new ResponseParseException("Response timeout is elapsed", SocketClientExceptionType.Timeout);
+                throw new ResponseParseException("Response timeout is elapsed", SocketClientExceptionType.ResponseTimeoutElapsed);
             }
 
             // "\r\n" is appended to every successful reply, including empty text and hex strings.

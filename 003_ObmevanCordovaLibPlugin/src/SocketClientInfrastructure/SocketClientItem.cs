@@ -42,7 +42,7 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
                 // propagate unchanged. Because this runs first, a failed connect leaves no logger
                 // or processor to dispose.
                 if (ex.SocketErrorCode == SocketError.TimedOut) {
-                    FileLogger.Log("SocketClientItem->SocketClientItem: Device unavailable", FileLogger.LogSection.Mobile);
+                    FileLogger.Log("SocketClientItem->SocketClientItem: Device unavailable", FileLogger.LogSection.Communication);
                     throw new InvalidOperationException(MessageDeviceUnavailable);
                 }
                 throw;
@@ -100,23 +100,23 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
                     }
                     catch(InvalidOperationException ex)
                     {
-                        FileLogger.Log("SocketClientItem->SendCommand1: Device unavailable", FileLogger.LogSection.Mobile);
+                        FileLogger.Log("SocketClientItem->SendCommand1: Device unavailable", FileLogger.LogSection.Communication);
                         var sex = new SocketClientException(MessageDeviceUnavailable, SocketClientExceptionType.DeviceUnavailable);
                         LogException(sex.Message, ex.Message);
-                        var error = new PluginResult(PluginResult.Status.Error, sex);
+                        var error = new PluginResult(PluginResult.Status.ERROR, sex);
                         _commandDispatcher.DispatchCommandResult(error, item.CallbackId);
                     }
                     catch(ResponseParseException ex)
                     {
                         var sex = new SocketClientException(ex.Message, ex.Code);
                         LogException(sex.Message, ex.Message);
-                        var error = new PluginResult(PluginResult.Status.Error, sex);
+                        var error = new PluginResult(PluginResult.Status.ERROR, sex);
                         _commandDispatcher.DispatchCommandResult(error, item.CallbackId);
                     }
                     catch (Exception ex)
                     {
                         var message = ex.Message;
-                        var type = SocketClientExceptionType.UnknownError;
+                        var type = SocketClientExceptionType.Unknown;
                         //Test for Socket Errors
                         if (ex.InnerException is SocketException)
                         {
@@ -132,8 +132,8 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
                         }
                         var sex = new SocketClientException(message, type);
                         LogException(sex.Message, ex.Message);
-                        FileLogger.Log("SocketClientItem->SendCommand2: " + message, FileLogger.LogSection.Mobile);
-                        var error = new PluginResult(PluginResult.Status.Error, sex);
+                        FileLogger.Log("SocketClientItem->SendCommand2: " + message, FileLogger.LogSection.Communication);
+                        var error = new PluginResult(PluginResult.Status.ERROR, sex);
                         _commandDispatcher.DispatchCommandResult(error, item.CallbackId);
                     }
                 }
@@ -162,17 +162,17 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
                 _logger.Debug("Response: Time in Queue: " + item.Stopwatch.ElapsedMilliseconds + " Time: " + totalTime.ElapsedMilliseconds, DateTime.Now.ToString(_timestampformat), value);
                 return value;
             } catch(InvalidOperationException ex) {
-                FileLogger.Log("SocketClientItem->SendCommandEx1: Device unavailable", FileLogger.LogSection.Mobile);
+                FileLogger.Log("SocketClientItem->SendCommandEx1: Device unavailable", FileLogger.LogSection.Communication);
                 var sex = new SocketClientException(MessageDeviceUnavailable, SocketClientExceptionType.DeviceUnavailable);
                 LogException(sex.Message, ex.Message);
-                var error = new PluginResult(PluginResult.Status.Error, sex);
+                var error = new PluginResult(PluginResult.Status.ERROR, sex);
             } catch(ResponseParseException ex) {
                 var sex = new SocketClientException(ex.Message, ex.Code);
                 LogException(sex.Message, ex.Message);
-                var error = new PluginResult(PluginResult.Status.Error, sex);
+                var error = new PluginResult(PluginResult.Status.ERROR, sex);
             } catch (Exception ex) {
                 var message = ex.Message;
-                var type = SocketClientExceptionType.UnknownError;
+                var type = SocketClientExceptionType.Unknown;
                 //Test for Socket Errors
                 if (ex.InnerException is SocketException) {
                     var innerEx = (SocketException)ex.InnerException;
@@ -186,8 +186,8 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
                 }
                 var sex = new SocketClientException(message, type);
                 LogException(sex.Message, ex.Message);
-                FileLogger.Log("SocketClientItem->SendCommandEx2: " + message, FileLogger.LogSection.Mobile);
-                var error = new PluginResult(PluginResult.Status.Error, sex);
+                FileLogger.Log("SocketClientItem->SendCommandEx2: " + message, FileLogger.LogSection.Communication);
+                var error = new PluginResult(PluginResult.Status.ERROR, sex);
             }
             return "";
         }

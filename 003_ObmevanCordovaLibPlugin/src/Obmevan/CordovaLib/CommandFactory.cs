@@ -14,6 +14,8 @@ namespace Obmevan.CordovaLib
     {
         private static readonly Dictionary<string, Type> Plugins = new Dictionary<string, Type> {
             { "NetworkStatus", typeof(Plugin.NetworkStatus) },
+            { "SocketClient", typeof(Plugin.SocketClientPlugin) },
+            { "VirtualDevice", typeof(Plugin.VirtualDevicePlugin) },
         };
 
         private static readonly Dictionary<string, BaseCommand> Commands = new Dictionary<string, BaseCommand>();
