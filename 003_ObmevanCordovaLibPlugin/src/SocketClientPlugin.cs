@@ -7,6 +7,7 @@ using System.Net.Sockets;
 
 using Obmevan.CordovaLib.Commands;
 using Obmevan.CordovaLib.Plugin.BroadcastInfrastructure;
+using Obmevan.CordovaLib.Plugin.MonitorModeInfrastructure;
 using Obmevan.CordovaLib.Plugin.SocketClientInfrastructure;
 using Obmevan.Logger;
 
@@ -292,19 +293,48 @@ namespace Obmevan.CordovaLib.Plugin
             handler.ProccessLantronixSetup(deviceIp, message, timeout, callbackId);
         }
 
+        private MonitorModeHandler _monitorModeHandler;
+
+        /// <summary>
+        /// Starts the monitor mode server once. Each request a monitor client (a PC) sends reaches
+        /// the page on this call's callback id, kept for them, as {response, guid}.
+        /// </summary>
         public void startMonitorMode(string json)
         {
-            
-        }
-        
-        public void monitorStatus(string json)
-        {
-            
+            if (_monitorModeHandler == null)
+            {
+                _monitorModeHandler = new MonitorModeHandler(this, LoggerFactory.Create("Monitor Mode", "Information"), GetCallbackId(json));
+                _monitorModeHandler.Start();
+            }
         }
 
+        /// <summary>
+        /// Where monitor clients reach this machine, and whether the server runs.
+        /// </summary>
+        public void monitorStatus(string json)
+        {
+            var info = new PcMonitorModeInfo
+            {
+                Message = _monitorModeHandler != null ? "Monitor mode started" : "Monitor mode stopped",
+                IpAddress = VirtualDevicePlugin.LocalIPAddress(),
+                Port = MonitorModeHandler.Port
+            };
+            DispatchCommandResult(new PluginResult(PluginResult.Status.OK, info), GetCallbackId(json));
+        }
+
+        /// <summary>
+        /// Expects [message, guid]: the answer to the monitor client that the guid names.
+        /// </summary>
         public void monitorSend(string json)
         {
-            
+            var param = JsonToArray(json);
+            var callbackId = GetCallbackId(param);
+            if (_monitorModeHandler == null)
+            {
+                DispatchCommandResult(new PluginResult(PluginResult.Status.ERROR, "Monitor mode is not started"), callbackId);
+                return;
+            }
+            _monitorModeHandler.SendAnswer(param[0], param[1], callbackId);
         }
 
         /// <summary>
@@ -334,6 +364,10 @@ namespace Obmevan.CordovaLib.Plugin
                     client.Value.Dispose();
                 }
                 _clients.Clear();
+                if (_monitorModeHandler != null)
+                {
+                    _monitorModeHandler.Dispose();
+                }
             }
             catch 
             {

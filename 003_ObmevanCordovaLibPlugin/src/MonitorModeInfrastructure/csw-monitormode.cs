@@ -13,6 +13,11 @@ namespace Obmevan.CordovaLib.Plugin.MonitorModeInfrastructure
 {
     public class MonitorModeHandler: IDisposable
     {
+        /// <summary>
+        /// The TCP port monitor clients connect to.
+        /// </summary>
+        public const int Port = 10001;
+
         private readonly string _callbackId;
         private readonly ICommandDispatcher _commandDispatcher;
         private TcpListener _listener;
@@ -34,7 +39,7 @@ namespace Obmevan.CordovaLib.Plugin.MonitorModeInfrastructure
         {
             if (!_started)
             {
-                _listener = new TcpListener(IPAddress.Any, 10001);
+                _listener = new TcpListener(IPAddress.Any, Port);
                 _listener.Start();
                 _started = true;
             }
@@ -90,11 +95,13 @@ namespace Obmevan.CordovaLib.Plugin.MonitorModeInfrastructure
                     try
                     {
                         StringBuilder sb = new StringBuilder();
+                        bool endOfStream = false;
                         try
                         {
                             byte[] buffer = new byte[1];
-                            // Loop to receive all the data sent by the client.                      
-                            while (stream.Read(buffer, 0, buffer.Length) != -1)
+                            // Loop to receive all the data sent by the client; 0 bytes read means
+                            // the client closed.
+                            while (!(endOfStream = stream.Read(buffer, 0, buffer.Length) == 0))
                             {
                                 String data = Encoding.ASCII.GetString(buffer);
                                 if (data == "\0") continue;   //ignore terminated char                            
@@ -117,6 +124,11 @@ namespace Obmevan.CordovaLib.Plugin.MonitorModeInfrastructure
                         if (sb.Length > 0)
                         {
                             Notify(sb, guid);
+                        }
+                        if (endOfStream)
+                        {
+                            _logger.Debug(Color.Aqua, "Client disconnected");
+                            break;
                         }
                     }
                     catch (Exception e)
