@@ -261,7 +261,9 @@ namespace Obmevan.CordovaLib.Plugin
        
         /// <summary>
         /// Expects [port, broadcastIp, message, timeout]. int.Parse throws on a missing or
-        /// non-numeric port or timeout.
+        /// non-numeric port or timeout. The identify requests are the library's own, sent to the
+        /// broadcast address of broadcastIp (a /24 unless it is one already), the port standing
+        /// for the requests without one of their own.
         /// </summary>
         public void sendBroadcastIdentify(string json)
         {
@@ -274,11 +276,13 @@ namespace Obmevan.CordovaLib.Plugin
             var timeout = Int32.Parse(param[3]);
 
             var handler = new BroadcastHandler(this);
-            handler.ProccessIdentify(message, broadcastIp, port, timeout, callbackId);
+            handler.ProccessIdentify(broadcastIp, "null", port, 0, callbackId);
         }
 
         /// <summary>
-        /// param[1] is not read: the device address is at 0, the message at 2 and the timeout at 3.
+        /// Expects [deviceIp, port, message, timeout]: the message goes to the /24 broadcast
+        /// address of each address of this machine, on the port and on each identify request's
+        /// own port. The device address is not read.
         /// </summary>
         public void sendUdpSetupQuery(string json)
         {
@@ -290,7 +294,7 @@ namespace Obmevan.CordovaLib.Plugin
             var timeout = Int32.Parse(param[3]);
 
             var handler = new BroadcastHandler(this);
-            handler.ProccessLantronixSetup(deviceIp, message, timeout, callbackId);
+            handler.ProccessLantronixSetup(message, "null", Int32.Parse(param[1]), callbackId);
         }
 
         private MonitorModeHandler _monitorModeHandler;

@@ -70,6 +70,7 @@ namespace Obmevan.CordovaLib.Plugin
                     _VirtualHandlers.Add(_VirtualHandler);
                     _VirtualHandler.Start();
                 }
+                ListenForIdentify();
 
                 PluginResult result = new PluginResult(PluginResult.Status.OK);
                 DispatchCommandResult(result, callbackId); 
@@ -113,6 +114,7 @@ namespace Obmevan.CordovaLib.Plugin
                     _VirtualHandlers.Add(_VirtualHandler);
                     _VirtualHandler.Start();
                 }
+                ListenForIdentify();
 
                 PluginResult result = new PluginResult(PluginResult.Status.OK, list);
                 DispatchCommandResult(result, callbackId);
@@ -152,6 +154,51 @@ namespace Obmevan.CordovaLib.Plugin
         }
 
         /// <summary>
+        /// The UDP port on which the emulators hear discovery requests ("IDENTIFY?"): the one below
+        /// the devices' ports.
+        /// </summary>
+        public const int IdentifyPort = 10010;
+
+        private UdpClient _identifyListener;
+
+        /// <summary>
+        /// Answers each discovery request while emulators run: every device announces itself to
+        /// the requester from its own port (prepareVirtualDeveices).
+        /// </summary>
+        private void ListenForIdentify()
+        {
+            if (_identifyListener != null) return;
+            var listener = _identifyListener = new UdpClient(IdentifyPort);
+            new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var requester = new IPEndPoint(IPAddress.Any, 0);
+                        if (System.Text.Encoding.ASCII.GetString(listener.Receive(ref requester)).StartsWith("IDENTIFY?"))
+                        {
+                            prepareVirtualDeveices(requester.Address.ToString(), requester.Port);
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                    // closed when the emulators stop
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        private void StopListeningForIdentify()
+        {
+            if (_identifyListener != null)
+            {
+                _identifyListener.Close();
+                _identifyListener = null;
+            }
+        }
+
+        /// <summary>
         /// Returns the first IPv4 address of the host, or an empty string if there is none.
         /// </summary>
         public static string LocalIPAddress()
@@ -177,6 +224,7 @@ namespace Obmevan.CordovaLib.Plugin
         public void destroyVirtualDevices(string json)
         {
             ACTIVATED = false;
+            StopListeningForIdentify();
 
             DeviceEmulation.VirtualConfiguration.Destroy();
             if (_VirtualHandlers != null)
@@ -207,6 +255,7 @@ namespace Obmevan.CordovaLib.Plugin
                     }
                     _VirtualHandlers = null;
                 }
+                StopListeningForIdentify();
              }
              catch
              {

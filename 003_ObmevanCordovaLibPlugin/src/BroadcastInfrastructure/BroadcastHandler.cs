@@ -200,7 +200,7 @@ namespace Obmevan.CordovaLib.Plugin.BroadcastInfrastructure
 
             var broadcastResult = new BroadcastResult()
             {
-                ResultType = successes.All(x => x.ResultType == BroadcastResultType.Timeout) ? BroadcastResultType.Timeout : BroadcastResultType.Responce,
+                ResultType = successes.All(x => x.ResultType == BroadcastResultType.NOT_FOUND) ? BroadcastResultType.NOT_FOUND : BroadcastResultType.SUCCESS,
                 Instruments = instrumentDtos
             };
             getMMDevices(broadcastResult.Instruments);
