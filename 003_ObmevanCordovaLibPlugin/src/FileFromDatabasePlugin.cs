@@ -68,7 +68,6 @@ namespace Obmevan.CordovaLib.Plugin
                     {
                         con.Open();
 
-                        con.Flags = SQLiteConnectionFlags.PrepareRetry;
                         using (var cmd = con.CreateCommand())
                         {
                             cmd.CommandText =
@@ -122,7 +121,7 @@ namespace Obmevan.CordovaLib.Plugin
                 }
                 var t2 = DateTime.Now;
                 var timeSpan = t2.Subtract(t1);
-                FileLogger.Log("TXT log export lasted: " + timeSpan.ToString("g"),FileLogger.LogSection.Applications);
+                FileLogger.Log("TXT log export lasted: " + timeSpan.ToString("g"),FileLogger.LogSection.Misc);
             });
 
             var pluginResult = new PluginResult(PluginResult.Status.NO_RESULT) {KeepCallback = true};
@@ -141,7 +140,6 @@ namespace Obmevan.CordovaLib.Plugin
                     {
                         con.Open();
 
-                        con.Flags = SQLiteConnectionFlags.PrepareRetry;
                         using (var cmd = con.CreateCommand())
                         {
                             cmd.CommandText = "SELECT source, level, user, datetime, message, instrumentSN FROM SystemLog " +
@@ -184,7 +182,7 @@ namespace Obmevan.CordovaLib.Plugin
                 }
                 var t2 = DateTime.Now;
                 var timeSpan = t2.Subtract(t1);
-                FileLogger.Log("XML log export lasted: " + timeSpan.ToString("g"), FileLogger.LogSection.Applications);
+                FileLogger.Log("XML log export lasted: " + timeSpan.ToString("g"), FileLogger.LogSection.Misc);
             });
 
             var pluginResult = new PluginResult(PluginResult.Status.NO_RESULT) {KeepCallback = true};

@@ -1,22 +1,27 @@
 /*
- * Stand-in for the Windows DLL functions the program P/Invokes (user32, powrprof), built as
- * libwin32.so and mapped by <dllmap> in ObmevanCordovaLibPlugin.exe.config.
+ * Stand-in for the Windows DLL functions the program P/Invokes (user32, powrprof, shell32), built as
+ * libwin32.so and mapped by <dllmap> in ObmevanCordovaLibPlugin.exe.config (shell32: Obmevan.dll.config).
  *   GetSystemMetrics(SM_TABLETPC)        WIN32_TABLETPC=1 in the environment makes this a tablet
  *   SetDisplayAutoRotationPreferences    keeps the preference (there is no rotation here)
  *   GetLastInputInfo                     time of the last input, from the X server's idle time
  *   PostMessageW                         queues the message for a window of the program (Mono's
  *                                        WinForms message queue)
  *   PowerSetActiveScheme                 keeps the active power scheme and tells it on stderr
+ *   ILCreateFromPathW, ILFree            an item id list is the item's path (UTF-8)
+ *   SHOpenFolderAndSelectItems           there is no Explorer: tells the folder and the selected
+ *                                        item on stderr
  * Build: make -C stubs/win32
  */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
+#include <string.h>
 #include <time.h>
 #include <X11/Xlib.h>
 #include <X11/extensions/scrnsaver.h>
 #include <mono/jit/jit.h>
 #include <mono/metadata/assembly.h>
+#include <mono/metadata/object.h>
 
 #define SM_TABLETPC 86
 
@@ -87,5 +92,32 @@ uint32_t PowerSetActiveScheme(void *root_key, const GUID *scheme)
     fprintf(stderr, "[powrprof] active scheme %08x-%04x-%04x-%02x%02x-%02x%02x%02x%02x%02x%02x\n",
             scheme->Data1, scheme->Data2, scheme->Data3, scheme->Data4[0], scheme->Data4[1], scheme->Data4[2],
             scheme->Data4[3], scheme->Data4[4], scheme->Data4[5], scheme->Data4[6], scheme->Data4[7]);
+    return 0;
+}
+
+/* The path comes as UTF-16 (CharSet.Unicode); Mono converts it. */
+void *ILCreateFromPathW(const mono_unichar2 *path)
+{
+    char *utf8, *pidl;
+    if (path == NULL)
+        return NULL;
+    utf8 = mono_string_to_utf8(mono_string_from_utf16((mono_unichar2 *)path));
+    pidl = strdup(utf8);
+    mono_free(utf8);
+    return pidl;
+}
+
+void ILFree(void *pidl)
+{
+    free(pidl);
+}
+
+int32_t SHOpenFolderAndSelectItems(const char *pidl, uint32_t cidl, void *apidl, uint32_t flags)
+{
+    const char *slash;
+    if (pidl == NULL)
+        return (int32_t)0x80070057; /* E_INVALIDARG */
+    slash = strrchr(pidl, '/');
+    fprintf(stderr, "[shell32] open folder %.*s selecting %s\n", slash ? (int)(slash - pidl) : 0, pidl, slash ? slash + 1 : pidl);
     return 0;
 }

@@ -14,6 +14,10 @@ namespace Obmevan.CordovaLib
     {
         private static readonly Dictionary<string, Type> Plugins = new Dictionary<string, Type> {
             { "NetworkStatus", typeof(Plugin.NetworkStatus) },
+            { "CSVFile", typeof(BaseCommand).Assembly.GetType("Obmevan.CordovaLib.Plugin.CSVFilePlugin") },
+            { "RunProgram", typeof(BaseCommand).Assembly.GetType("Obmevan.CordovaLib.Plugin.RunProgramPlugin") },
+            { "FileFromDatabase", typeof(Plugin.FileFromDatabasePlugin) },
+            { "License", typeof(Plugin.LicensePlugin) },
         };
 
         private static readonly Dictionary<string, BaseCommand> Commands = new Dictionary<string, BaseCommand>();
