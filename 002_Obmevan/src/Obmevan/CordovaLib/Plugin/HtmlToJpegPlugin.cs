@@ -123,7 +123,7 @@ namespace Obmevan.CordovaLib.Plugin
                 template = template.Replace("#DDD","#EEE");
 
                 _browser.Size = new Size(1220, 550);
-                _browser.LoadHtml(template, _ALNOVIADiagramUrl);
+                _browser.LoadHtml(template, _simpleGraphUrl);
                 
             }
             catch (Exception e)
