@@ -14,6 +14,7 @@ namespace Obmevan.CordovaLib
     {
         private static readonly Dictionary<string, Type> Plugins = new Dictionary<string, Type> {
             { "NetworkStatus", typeof(Plugin.NetworkStatus) },
+            { "HDF5", Type.GetType("Obmevan.CordovaLib.Plugin.HDF5Plugin, Obmevan", true) },
         };
 
         private static readonly Dictionary<string, BaseCommand> Commands = new Dictionary<string, BaseCommand>();

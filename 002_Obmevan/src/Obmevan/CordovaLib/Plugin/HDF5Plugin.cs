@@ -7,6 +7,7 @@ using System.Threading;
 
 
 using Obmevan.CordovaLib.Commands;
+using Obmevan.CordovaLib.JSON;
 using Obmevan.Logger;
 
 using org.json;
@@ -528,7 +529,8 @@ namespace Obmevan.CordovaLib.Plugin
             }
             catch ( Exception )
             {
-                DispatchCommandResult( new PluginResult( PluginResult.Status.JSON_EXCEPTION ), CurrentCommandCallbackId );
+                DispatchCommandResult( new PluginResult( PluginResult.Status.JSON_EXCEPTION ), callbackId );
+                return;
             }
             // DNA-ladder Length
             int ladderLength = 0;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Web.Script.Serialization;
 using com.mt.Torretia.common.model.instrument;
-using com.mt.Torretia.common.model.monitormode;
 using PeakDetection;
 using java.util;
 using System;
@@ -135,7 +134,7 @@ namespace Obmevan.CordovaLib.Plugin.NIOInfrastructure
                             intEvent.m_dStartMin = 0.0;
                             intEvent.m_dStopMin = dnr.Length * step;
                             intEvent.m_dValue = integrationParams.m_dMinArea / 60.0;
-                            intEvent.m_eIntEvent = eIntegrationEvents.eMinArea;
+                            intEvent.m_eIntEvent = eIntegrationEvents.IE_SET_MIN_A;
                             cParam.IntegrEvents.Add(intEvent);
 
                             if (integrationParams.m_dStart >= 0.0 && integrationParams.m_dEnd > 0.0)
@@ -143,7 +142,7 @@ namespace Obmevan.CordovaLib.Plugin.NIOInfrastructure
                                 var intEvent1 = new CIntegrationEvent();
                                 intEvent1.m_dStartMin = integrationParams.m_dStart;
                                 intEvent1.m_dStopMin = integrationParams.m_dEnd;
-                                intEvent1.m_eIntEvent = eIntegrationEvents.ePeakStart;
+                                intEvent1.m_eIntEvent = eIntegrationEvents.IE_FORCE_PEAK_START;
                                 cParam.IntegrEvents.Add(intEvent1);
                             }
 
@@ -152,7 +151,7 @@ namespace Obmevan.CordovaLib.Plugin.NIOInfrastructure
                                 var intEvent2 = new CIntegrationEvent();
                                 intEvent2.m_dStartMin = intEvent.m_dStartMin;
                                 intEvent2.m_dStopMin = intEvent.m_dStopMin;
-                                intEvent2.m_eIntEvent = eIntegrationEvents.eNoNegativePeaks;
+                                intEvent2.m_eIntEvent = eIntegrationEvents.IE_ALLOW_NEGATIVE_PEAKS;
                                 cParam.IntegrEvents.Add(intEvent2);
                             }
 
