@@ -105,11 +105,14 @@ public class PeakDetectionTests
     [Fact]
     public void PeaksUnderTheMinimumAreaOrWidthAreDropped()
     {
-        var data = Trace(0, (2, 0.05, 1000), (5, 0.05, 20), (8, 0.005, 1000));
-        Assert.Equal(3, Detect(data).Length);
+        var data = Trace(0, (2, 0.05, 1000), (2.2, 0.05, 30), (5, 0.05, 20), (8, 0.005, 1000));
+        var all = Detect(data);
+        Assert.Equal(4, all.Length);
+        Assert.True(all[0].IsBP());
 
         var peak = Assert.Single(Detect(data, minArea: 5, minWidth: 0.05));
         Assert.Equal(2, peak.RTime, 2);
+        Assert.True(peak.IsBB());
     }
 
     [Fact]

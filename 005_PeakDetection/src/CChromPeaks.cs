@@ -35,13 +35,13 @@ namespace PeakDetection
 		/// SmoothPoints, a peak starts where the slope passes FDerivThresh and ends where, after its
 		/// fall, the slope stays under it for SmoothPoints points (at least 3). A rise before that
 		/// is a valley: the peaks on either side share one baseline, from the first start to the
-		/// last end, and are split by a drop line at the lowest point ('P'); an end on the baseline
-		/// is 'B'. Height, area and half-height width are taken from the raw data over that
-		/// baseline. By retention time a peak is dropped when negative, if noNegativePeaks or an
-		/// IE_ALLOW_NEGATIVE_PEAKS event with m_lValue 0 says so (one with m_lValue not 0 keeps it),
-		/// under the minimum area or width (IE_SET_MIN_A, IE_SET_MIN_W events set
-		/// them in their windows), inside an IE_INHIBIT_INTEGR window, and outside every
-		/// IE_FORCE_PEAK_START window where there is one (the time range peaks are searched in).
+		/// last end, and are split by a drop line at the lowest point. Height, area and half-height
+		/// width are taken from the raw data over that baseline. By retention time a peak is dropped
+		/// when negative, if noNegativePeaks or an IE_ALLOW_NEGATIVE_PEAKS event with m_lValue 0
+		/// says so (one with m_lValue not 0 keeps it); under the minimum area or width (IE_SET_MIN_A
+		/// and IE_SET_MIN_W events set them in their windows); inside an IE_INHIBIT_INTEGR window;
+		/// and outside every IE_FORCE_PEAK_START window where there is one (the time range peaks are
+		/// searched in). In PType an end that a kept peak shares is 'P' (drop line), any other 'B'.
 		/// </summary>
 		public void PeakDetection(ref double[] data, double step, ref CDetectParam param, bool noNegativePeaks)
 		{
@@ -110,6 +110,8 @@ namespace PeakDetection
 			{
 				p.HeightPrc = 100 * Math.Abs(p.Height) / heights;
 				p.AreaPrc = 100 * Math.Abs(p.Area) / areas;
+				p.PType[0] = m_Peaks.Any(q => q.End == p.Beg) ? 'P' : 'B';
+				p.PType[1] = m_Peaks.Any(q => q.Beg == p.End) ? 'P' : 'B';
 			}
 		}
 
@@ -146,8 +148,6 @@ namespace PeakDetection
 				double height = up(data, top);
 				var peak = new CPeak { RTime = (top + shift) * step, Beg = beg * step, End = end * step, Height = sign * height, Area = sign * area };
 				peak.Width = (Cross(j => up(data, j), top, end, height / 2) - Cross(j => up(data, j), top, beg, height / 2)) * step;
-				peak.PType[0] = k == 0 ? 'B' : 'P';
-				peak.PType[1] = k + 2 == cuts.Count ? 'B' : 'P';
 				m_Peaks.Add(peak);
 			}
 		}
