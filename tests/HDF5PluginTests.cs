@@ -195,6 +195,9 @@ namespace Tests
             Assert.Equal(new[] { "D1", "D2", "V1" }, data.Keys.OrderBy(k => k));
             var d2 = ((ArrayList)data["D2"]).Cast<ArrayList>().ToList();
             Assert.InRange(d2.Count, 90, 101);
+            var times = d2.Select(row => Convert.ToInt64(row[0])).ToList();
+            Assert.True(times.Zip(times.Skip(1), (a, b) => a < b).All(x => x), string.Join(",", times));
+            Assert.Equal(119900, times.Last());
             Assert.Equal(3000, d2.Max(row => Convert.ToInt64(row[3])));
             var valve = ((ArrayList)data["V1"]).Cast<ArrayList>().Select(row => Convert.ToInt64(row[1])).ToArray();
             Assert.Equal(new long[] { 1, 2, 3, 4 }, valve);

@@ -288,7 +288,7 @@ namespace com.mt.Torretia.common.data.acquisition.service
 				result[columnIndex++] = minMaxBlock[0];
 				result[columnIndex++] = minMaxBlock[1];
 				startIndex += cutOffSize;
-				cutOffSize = (int)(columnIndex / 2 * sectionSearchMax - startIndex);
+				cutOffSize = (int)((columnIndex / 2 + 1) * sectionSearchMax - startIndex);
 				if (columnIndex >= countOfVisiblePixels)
 				{
 					break;
