@@ -163,5 +163,7 @@ class Program
       2, 1e-10, 0, 300, false, null, Encoding.ASCII.GetBytes( "LM" ) );
     Console.WriteLine( "info {0} eigenvalues {1}", arnoldi.Info,
       S( Enumerable.Range( 0, arnoldi.Eigenvalues.Length ).Select( i => arnoldi.Eigenvalues[i] ).ToArray() ) );
+
+    VendorJobs.Run();
   }
 }

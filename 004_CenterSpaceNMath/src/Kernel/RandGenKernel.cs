@@ -1816,6 +1816,7 @@ namespace CenterSpace.NMath.Kernel
 
       // The handle is passed by ref so that the native side can update the caller's variable when
       // it deletes the stream.
+      streamCallbacks_.TryRemove( stream, out _ );
       int status = vslDeleteStream( ref stream );
       return ConvertVSLErrorToStatus( status );
     }
@@ -1934,6 +1935,9 @@ namespace CenterSpace.NMath.Kernel
       // must therefore outlive the stream.
       vsldNewAbstractStream( ref stream, n, buff,
         a, b, Marshal.GetFunctionPointerForDelegate( cb ) );
+      // The delegate is kept with its stream, or the collector could free it while the native
+      // side still calls it; DeleteBasicRngStream lets it go.
+      streamCallbacks_[stream] = cb;
 
       // Returns the buffer, not the stream; the stream is handed back through the ref parameter.
       // The caller owns this memory and releases it with FreeUnmanagedMemory, and only after the
@@ -1993,6 +1997,12 @@ namespace CenterSpace.NMath.Kernel
     /// abstract-stream callback. Changing any pointer or int here changes how native code reads the
     /// stack.
     /// </summary>
+    /// <summary>
+    /// The callbacks of the abstract streams, by stream handle, for as long as the stream lives.
+    /// </summary>
+    private static readonly System.Collections.Concurrent.ConcurrentDictionary<IntPtr, StreamCallbackDelegate>
+      streamCallbacks_ = new System.Collections.Concurrent.ConcurrentDictionary<IntPtr, StreamCallbackDelegate>();
+
     private unsafe delegate int StreamCallbackDelegate( IntPtr stream, int* n,
       double* buff, int* min, int* max, int* idx );
     #endregion
