@@ -55,6 +55,14 @@ static class VendorJobs
     mr.SetBackwardScale( 0.25 );
     fixed ( double* p = r ) fft.BackwardRealToComplex( mr, p, 1, 1 );
     Console.WriteLine( "and backward, scale 1/4: {0}", S( r ) );
+    var m2r = new FFTManager();
+    m2r.ConfigureFFTManager( FFTPrecision.Double, FFTDomain.Real, new[] { 2, 3 }, 2 );
+    var r2 = new double[] { 1, 2, 3, 4, 5, 6 };
+    fixed ( double* p = r2 ) fft.ForwardRealToComplex( m2r, p, 1, 1 );
+    Console.WriteLine( "2-D real [1 2 3; 4 5 6] forward, packed X00 Re X01 Im X01; X10 Re X11 Im X11: {0}", S( r2 ) );
+    m2r.SetBackwardScale( 1 / 6.0 );
+    fixed ( double* p = r2 ) fft.BackwardRealToComplex( m2r, p, 1, 1 );
+    Console.WriteLine( "and backward, scale 1/6: {0}", S( r2 ) );
     var mf = new FFTManager();
     mf.ConfigureFFTManager( FFTPrecision.FFT_Single, FFTDomain.Real, new[] { 5 }, 1 );
     var rf = new float[] { 1, 0, 0, 0, 0 };
@@ -194,6 +202,12 @@ static class VendorJobs
     Console.WriteLine( "poisson, lambda 1 and 5 by turns: mean {0:F3} (expected 3.000)", k.Average() );
     rng.IntNegbinomial( 0, s, n, 0, k, 3, 0.5 );
     Console.WriteLine( "negative binomial(3, 0.5): {0}", Moments( D( k ), 3, 6 ) );
+
+    var blas = new DotNetBlas();
+    blas.NormalRandomNumbers( 5, 10, 1, x );
+    Console.WriteLine( "dense kernel normal(10, 1), seed 5: {0}", Moments( x, 10, 1 ) );
+    blas.UniformRandomNumbers( 5, 2, 4, x );
+    Console.WriteLine( "dense kernel uniform(2, 4), seed 5: {0}", Moments( x, 3, 1 / 3.0 ) );
 
     Console.WriteLine( "-- streams" );
     IntPtr c1 = IntPtr.Zero, c2 = IntPtr.Zero;

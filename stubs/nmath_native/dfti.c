@@ -9,7 +9,8 @@
  *             transforms, 21 storage of a real transform's result;
  *   values:   33 complex forward domain, 32 real (FFTManager passes 33 for FFTDomain.Complex),
  *             35 single, 36 double, 43 in place, 44 out of place,
- *             55 packed (n reals: R0 R1 I1 R2 I2 ...), 54 n/2+1 complex (R0 0 R1 I1 ...);
+ *             55 packed (n reals: R0 R1 I1 R2 I2 ...; two dimensions: see real_2d),
+ *             54 n/2+1 complex (R0 0 R1 I1 ...; one dimension only);
  *   statuses: 0 no error, 1 memory, 3 inconsistent configuration, 5 bad descriptor.
  * Element k (row-major over the lengths) of transform t sits at
  * offset + t * distance + k * stride, in units of the domain's element; out of place, the
@@ -44,7 +45,7 @@ static int check(const dfti *d)
     if (d->len[i] < 1) return INCONSISTENT;
   if (d->stride == 0 || d->offset < 0 || d->transforms < 1 || (d->transforms > 1 && d->distance == 0))
     return INCONSISTENT;
-  if (d->domain == REAL && d->dim != 1) return INCONSISTENT; /* real transforms are 1-D */
+  if (d->domain == REAL && d->dim > 2) return INCONSISTENT; /* real transforms are 1-D or 2-D */
   return NO_ERROR;
 }
 
@@ -183,38 +184,80 @@ static long im_index(int storage, long n, long k)
   return k == 0 || 2 * k == n ? -1 : 2 * k;
 }
 
-/* A real transform: forward real to stored spectrum, backward spectrum to real. */
+/* 1-D real transform of v[0], v[step] ... in place: forward n reals to the storage form,
+ * backward from it to n reals. */
+static void real_1d(double *v, long n, long step, int storage, int sign)
+{
+  double *r = fftw_malloc(n * sizeof *r);
+  fftw_complex *c = fftw_malloc((n / 2 + 1) * sizeof *c);
+  if (sign == FFTW_FORWARD) {
+    fftw_plan plan = fftw_plan_dft_r2c_1d(n, r, c, FFTW_ESTIMATE);
+    for (long k = 0; k < n; k++) r[k] = v[k * step];
+    fftw_execute(plan);
+    fftw_destroy_plan(plan);
+    for (long k = 0; k <= n / 2; k++) {
+      long ri = re_index(storage, k), ii = im_index(storage, n, k);
+      v[ri * step] = creal(c[k]);
+      if (ii >= 0) v[ii * step] = cimag(c[k]);
+    }
+  } else {
+    fftw_plan plan = fftw_plan_dft_c2r_1d(n, c, r, FFTW_ESTIMATE);
+    for (long k = 0; k <= n / 2; k++) {
+      long ri = re_index(storage, k), ii = im_index(storage, n, k);
+      c[k] = v[ri * step] + I * (ii >= 0 ? v[ii * step] : 0);
+    }
+    fftw_execute(plan);
+    fftw_destroy_plan(plan);
+    for (long k = 0; k < n; k++) v[k * step] = r[k];
+  }
+  fftw_free(c);
+  fftw_free(r);
+}
+
+/* 1-D complex transform in place of re[k * step] + i im[k * step]. */
+static void complex_1d(double *re, double *im, long n, long step, int sign)
+{
+  fftw_complex *c = fftw_malloc(n * sizeof *c);
+  fftw_plan plan = fftw_plan_dft_1d(n, c, c, sign, FFTW_ESTIMATE);
+  for (long k = 0; k < n; k++) c[k] = re[k * step] + I * im[k * step];
+  fftw_execute(plan);
+  fftw_destroy_plan(plan);
+  for (long k = 0; k < n; k++) re[k * step] = creal(c[k]), im[k * step] = cimag(c[k]);
+  fftw_free(c);
+}
+
+/* A real n1 x n2 transform, packed (row-major, n1 * n2 reals): each row's packed transform,
+ * then down the columns: the real columns (frequency 0, and n2/2 for even n2) by packed real
+ * transforms, each pair of columns (real and imaginary part of one frequency) by a complex one.
+ * Backward undoes the steps in reverse order. */
+static void real_2d(double *v, long n1, long n2, int sign)
+{
+  if (sign == FFTW_FORWARD)
+    for (long i = 0; i < n1; i++) real_1d(v + i * n2, n2, 1, PACK, sign);
+  real_1d(v, n1, n2, PACK, sign);
+  if (n2 % 2 == 0) real_1d(v + n2 - 1, n1, n2, PACK, sign);
+  for (long k = 1; 2 * k < n2; k++) complex_1d(v + 2 * k - 1, v + 2 * k, n1, n2, sign);
+  if (sign == FFTW_BACKWARD)
+    for (long i = 0; i < n1; i++) real_1d(v + i * n2, n2, 1, PACK, sign);
+}
+
+/* A real transform: forward real to stored spectrum, backward spectrum to real. The stored
+ * spectrum of one dimension takes n reals packed and n + 2 otherwise. */
 static void real_transform(const dfti *d, int sign, long n, const void *in, void *out)
 {
   int single = d->precision == SINGLE;
   double scale = d->scale[sign == FFTW_FORWARD ? 0 : 1];
-  double *r = fftw_malloc(n * sizeof *r);
-  fftw_complex *c = fftw_malloc((n / 2 + 1) * sizeof *c);
-  fftw_plan plan = sign == FFTW_FORWARD ? fftw_plan_dft_r2c_1d(n, r, c, FFTW_ESTIMATE)
-                                        : fftw_plan_dft_c2r_1d(n, c, r, FFTW_ESTIMATE);
+  long spectrum = d->dim == 1 && d->storage != PACK ? n + 2 : n;
+  long count_in = sign == FFTW_FORWARD ? n : spectrum, count_out = sign == FFTW_FORWARD ? spectrum : n;
+  double *v = malloc((n + 2) * sizeof *v);
   for (long t = 0; t < d->transforms; t++) {
     long base = d->offset + t * d->distance;
-    if (sign == FFTW_FORWARD) {
-      for (long k = 0; k < n; k++) r[k] = get(in, single, base + k * d->stride);
-      fftw_execute(plan);
-      for (long k = 0; k <= n / 2; k++) {
-        long ri = re_index(d->storage, k), ii = im_index(d->storage, n, k);
-        put(out, single, base + ri * d->stride, creal(c[k]) * scale);
-        if (ii >= 0) put(out, single, base + ii * d->stride, cimag(c[k]) * scale);
-      }
-    } else {
-      for (long k = 0; k <= n / 2; k++) {
-        long ri = re_index(d->storage, k), ii = im_index(d->storage, n, k);
-        c[k] = get(in, single, base + ri * d->stride) +
-               I * (ii >= 0 ? get(in, single, base + ii * d->stride) : 0);
-      }
-      fftw_execute(plan);
-      for (long k = 0; k < n; k++) put(out, single, base + k * d->stride, r[k] * scale);
-    }
+    for (long k = 0; k < count_in; k++) v[k] = get(in, single, base + k * d->stride);
+    if (d->dim == 1) real_1d(v, n, 1, d->storage, sign);
+    else real_2d(v, d->len[0], d->len[1], sign);
+    for (long k = 0; k < count_out; k++) put(out, single, base + k * d->stride, v[k] * scale);
   }
-  fftw_destroy_plan(plan);
-  fftw_free(c);
-  fftw_free(r);
+  free(v);
 }
 
 /* One entry point serves the in-place form (data) and the out-of-place one (input, output):
@@ -223,6 +266,7 @@ static int compute(dfti *d, int sign, void *in, void *out)
 {
   int status = check(d);
   if (status) return status;
+  if (d->domain == REAL && d->dim == 2 && d->storage != PACK) return INCONSISTENT;
   if (d->placement == INPLACE) out = in;
   long n = 1;
   for (int i = 0; i < d->dim; i++) n *= d->len[i];
