@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using CenterSpace.NMath.Analysis;
 using CenterSpace.NMath.Core;
 using CenterSpace.NMath.Kernel;
 
@@ -163,5 +164,137 @@ class Program
       2, 1e-10, 0, 300, false, null, Encoding.ASCII.GetBytes( "LM" ) );
     Console.WriteLine( "info {0} eigenvalues {1}", arnoldi.Info,
       S( Enumerable.Range( 0, arnoldi.Eigenvalues.Length ).Select( i => arnoldi.Eigenvalues[i] ).ToArray() ) );
+    SparseTrustRegionAndSpecialFunctions();
   }
+
+  static void SparseTrustRegionAndSpecialFunctions()
+  {
+    Console.WriteLine( "-- sparse vectors: x = [1 2 3] at indices [0 2 4] of y = [10 10 10 10 10]" );
+    var l1 = new LevelOneSparseBlas();
+    double[] sx = { 1, 2, 3 }, sy = { 10, 10, 10, 10, 10 };
+    int[] indx = { 0, 2, 4 };
+    l1.axpyi( 3, 2.0, sx, indx, sy, 0 );
+    Console.WriteLine( "y += 2x: {0}; x.y = {1}", S( sy ), l1.doti( 3, sx, indx, sy, 0 ) );
+    var zd = l1.doti( 2, new[] { new DoubleComplex( 1, 1 ), new DoubleComplex( 2, 0 ) }, new[] { 0, 1 },
+      new[] { new DoubleComplex( 1, -1 ), new DoubleComplex( 0, 1 ) }, 0 );
+    Console.WriteLine( "complex [1+i 2].[1-i i] = {0}", zd );
+    l1.gthrz( 3, sy, 0, sx, indx );
+    Console.WriteLine( "gather and zero: x {0} y {1}", S( sx ), S( sy ) );
+    l1.sctr( 3, sx, indx, sy );
+    l1.scal( 3, 3.0, sx, 1 );
+    Console.WriteLine( "scatter back: y {0}; 3x = {1}", S( sy ), S( sx ) );
+
+    Console.WriteLine( "-- CSR (one-based): A = [1 0 2; 0 3 0; 4 0 5], I = identity" );
+    var l2 = new LevelTwoSparseBlas();
+    double[] a = { 1, 2, 3, 4, 5 }, id = { 1, 1, 1 };
+    int[] ia = { 1, 3, 4, 6 }, ja = { 1, 3, 2, 1, 3 }, iid = { 1, 2, 3, 4 }, jid = { 1, 2, 3 };
+    var gy = new DoubleVector( 3 );
+    l2.csrgemv( 'N', 3, a, ia, ja, new DoubleVector( D( 1, 1, 1 ), 3, 1 ), gy );
+    Console.WriteLine( "A*[1 1 1] = {0}", S( gy.Data ) );
+    l2.csrgemv( 'T', 3, a, ia, ja, new DoubleVector( D( 1, 1, 1 ), 3, 1 ), gy );
+    Console.WriteLine( "A'*[1 1 1] = {0}", S( gy.Data ) );
+    var my = new double[3];
+    l2.csrmv( 'N', 3, 3, 1.0, "G  F".ToCharArray(), a, ja, ia, new double[] { 1, 2, 3 }, 0, 0.0, my );
+    Console.Write( "csrmv A*[1 2 3] = {0}", S( my ) );
+    l2.csrmv( 'N', 2, 2, 1.0, "SUNF".ToCharArray(), new double[] { 2, 1, 3 }, new[] { 1, 2, 2 }, new[] { 1, 3, 4 },
+      new double[] { 1, 1 }, 0, 0.0, my );
+    Console.WriteLine( ", symmetric [2 1; 1 3] (upper stored) * [1 1] = {0}", S( my, 2 ) );
+    double[] c = new double[9];
+    int[] jc = new int[9], ic = new int[4];
+    int info = l2.csradd( 'N', 0, 0, 3, 3, a, ja, ia, 2.0, id, jid, iid, c, jc, ic, 9 );
+    Console.WriteLine( "A + 2I: info {0} values {1} columns {2} rows {3}", info, S( c, ic[3] - 1 ), S( jc, ic[3] - 1 ), S( ic ) );
+    l2.csrmultcsr( 'N', 1, 0, 3, 3, 3, a, ja, ia, a, ja, ia, null, null, ic, 0 );
+    info = l2.csrmultcsr( 'N', 2, 0, 3, 3, 3, a, ja, ia, a, ja, ia, c, jc, ic, 9 );
+    Console.WriteLine( "A*A in two requests: {0} nonzeros, values {1} columns {2}", ic[3] - 1, S( c, ic[3] - 1 ), S( jc, ic[3] - 1 ) );
+    l2.csrmultd( 'T', 3, 3, 3, a, ja, ia, id, jid, iid, c, 3 );
+    Console.WriteLine( "A'*I dense (column-major) = {0}", S( c ) );
+    double[] acsr = new double[9];
+    int[] aj = new int[9], ai = new int[4];
+    info = l2.ddnscsr( new[] { 0, 1, 1, 2, 9, 1 }, 3, 3, new double[] { 1, 0, 4, 0, 3, 0, 2, 0, 5 }, 3, acsr, aj, ai );
+    Console.WriteLine( "dense A to CSR: info {0} values {1} columns {2} rows {3}", info, S( acsr, 5 ), S( aj, 5 ), S( ai ) );
+
+    Console.WriteLine( "-- sparse direct solve (pardiso_ on UMFPACK)" );
+    var soln = new double[3];
+    var nonsym = new MklPardisoSolver( 0, 11 );
+    info = nonsym.Factor( 3, a, ia, ja );
+    info += nonsym.Solve( 3, a, ia, ja, 1, new double[] { 3, 3, 9 }, soln );
+    Console.WriteLine( "A x = [3 3 9]: error {0} x {1}", info, S( soln ) );
+    SolveSymmetricPositiveDefinite();
+    GC.Collect();
+    GC.WaitForPendingFinalizers();
+    Console.WriteLine( "(the finalizer released the SPD factorization: the phase -1 line above)" );
+    var fsoln = new float[3];
+    var single = new MklPardisoSolver( 0, 11 );
+    float[] fa = { 1, 2, 3, 4, 5 };
+    info = single.Factor( 3, fa, ia, ja ) + single.Solve( 3, fa, ia, ja, 1, new float[] { 3, 3, 9 }, fsoln );
+    Console.WriteLine( "single precision, A x = [3 3 9]: error {0} x {1}", info, S( fsoln ) );
+    var herm = new[] { new DoubleComplex( 2, 0 ), new DoubleComplex( 0, 1 ), new DoubleComplex( 2, 0 ) };
+    var zsoln = new DoubleComplex[2];
+    var hermitian = new MklPardisoSolver( 0, 4 );
+    info = hermitian.Factor( 2, herm, new[] { 1, 3, 4 }, new[] { 1, 2, 2 } );
+    info += hermitian.Solve( 2, herm, new[] { 1, 3, 4 }, new[] { 1, 2, 2 }, 1,
+      new[] { new DoubleComplex( 2, 1 ), new DoubleComplex( 2, -1 ) }, zsoln );
+    Console.WriteLine( "Hermitian [2 i; -i 2] x = [2+i 2-i]: error {0} x {1}", info, S( zsoln ) );
+
+    Console.WriteLine( "-- trust region: F(x) = [10(x1 - x0^2), 1 - x0] from [-1.2 1]" );
+    var tr = new TrustRegionKernel();
+    double[] eps = { 1e-10, 1e-10, 1e-10, 1e-10, 1e-10, 1e-10 };
+    TrustRegionFunction rosenbrock = x => new[] { 10 * ( x[1] - x[0] * x[0] ), 1 - x[0] };
+    int iterations = 0, stop = 0;
+    double r0 = 0, r1 = 0;
+    var xr = new double[] { -1.2, 1 };
+    tr.Solve( 2, 2, rosenbrock, xr, 0, null, eps, 1000, 100, 0, ref iterations, ref stop, ref r0, ref r1 );
+    Console.WriteLine( "minimum {0} after {1} iterations, stop criterion {2}, residual {3} -> {4}", S( xr ), iterations, stop,
+      Math.Round( r0, 4 ), Math.Round( r1, 10 ) );
+    xr = new double[] { -1.2, 1 };
+    tr.SolveWithBoundaryContraints( 2, 2, rosenbrock, xr, new double[] { -2, -2 }, new double[] { 0.5, 2 },
+      x => new[] { -20 * x[0], -1, 10, 0 }, eps, 1000, 100, 0, ref iterations, ref stop, ref r0, ref r1 );
+    Console.WriteLine( "with x0 <= 0.5: {0}, residual {1}", S( xr ), Math.Round( r1, 6 ) );
+    var jac = new double[4];
+    tr.ComputeJacobian( 2, 2, x => new[] { x[0] * x[0], x[0] * x[1] }, new double[] { 1, 2 }, ref jac, 1e-6 );
+    Console.WriteLine( "Jacobian of [x0^2, x0 x1] at [1 2] (column-major) = {0}", S( jac ) );
+
+    Console.WriteLine( "-- special functions (table values in brackets)" );
+    var sf = new SpecialFunctionsKernel();
+    Console.WriteLine( "Gamma(5) {0} [24], Gamma(0.5) {1} [1.7725], GammaLog(10) {2} [12.8018], Factorial(10) {3} [3628800]",
+      sf.Gamma( 5 ), R( sf.Gamma( 0.5 ) ), R( sf.GammaLog( 10 ) ), sf.Factorial( 10 ) );
+    Console.WriteLine( "Zeta(2) {0} [1.6449], Polylog(2, 0.5) {1} [0.5822], Digamma(1) {2} [-0.5772], Beta(2, 3) {3} [0.0833]",
+      R( sf.Zeta( 2 ) ), R( sf.Polylog( 2, 0.5 ) ), R( sf.Digamma( 1 ) ), R( sf.Beta( 2, 3 ) ) );
+    Console.WriteLine( "GammaIncomplete(1, 1) {0} [0.6321], BetaIncomplete(0.5, 2, 2) {1} [0.5], Ellpk(0.5) {2} [1.8541], Ellpe(0.5) {3} [1.3506]",
+      R( sf.GammaIncomplete( 1, 1 ) ), R( sf.BetaIncomplete( 0.5, 2, 2 ) ), R( sf.Ellpk( 0.5 ) ), R( sf.Ellpe( 0.5 ) ) );
+    Console.WriteLine( "J0(1) {0} [0.7652], Y0(1) {1} [0.0883], Jn(2, 1) {2} [0.1149], I0(1) {3} [1.2661], K0(1) {4} [0.4210], Jv(0.5, 1) {5} [0.6714]",
+      R( sf.J0( 1 ) ), R( sf.Y0( 1 ) ), R( sf.Jn( 2, 1 ) ), R( sf.I0( 1 ) ), R( sf.K0( 1 ) ), R( sf.Jv( 0.5, 1 ) ) );
+    double airyAi, airyAip, airyBi, airyBip, sn, cn, dn, phi;
+    sf.Airy( 0, out airyAi, out airyAip, out airyBi, out airyBip );
+    sf.Ellpj( 0.5, 0, out sn, out cn, out dn, out phi );
+    Console.WriteLine( "Airy(0): Ai {0} [0.3550] Bi {1} [0.6149]; Ellpj(0.5, m = 0): sn {2} [sin 0.5 = 0.4794] phi {3} [0.5]; Ei(1) {4} [1.8951]; Hyp2f1(1, 1, 2, 0.5) {5} [2 ln 2 = 1.3863]",
+      R( airyAi ), R( airyBi ), R( sn ), R( phi ), R( sf.Ei( 1 ) ), R( sf.Hyp2f1( 1, 1, 2, 0.5 ) ) );
+
+    Console.WriteLine( "-- in-place transpose and scale; library service calls" );
+    var blasLike = new BlasLikeFunctions();
+    var m23 = new DoubleMatrix( 2, 3, new double[] { 1, 4, 2, 5, 3, 6 }, StorageType.ColumnMajor );
+    blasLike.InPlaceTranspositionAndScaling( 2.0, m23, ConjugateTransposeOption.Transpose );
+    Console.WriteLine( "2 * [1 2 3; 4 5 6]' (column-major) = {0}", S( m23.DataBlock.Data ) );
+    var zm = new DoubleComplexMatrix( 1, 2, new[] { new DoubleComplex( 1, 1 ), new DoubleComplex( 2, -1 ) }, StorageType.ColumnMajor );
+    blasLike.InPlaceTranspositionAndScaling( new DoubleComplex( 1, 0 ), zm, ConjugateTransposeOption.ConjugateTranspose );
+    Console.WriteLine( "[1+i 2-i]^H = {0}", S( zm.DataBlock.Data ) );
+    var blas = new DotNetBlas();
+    blas.MklSetNumThreads( 2 );
+    blas.MklSetCbwr( 1 );
+    blas.MklFreeBuffers();
+    Console.WriteLine( "native library version: {0}", blas.MKLGetVersion() );
+  }
+
+  /// <summary>With message level 1 the solver prints each phase; the finalizer releases it.</summary>
+  static void SolveSymmetricPositiveDefinite()
+  {
+    double[] spd = { 4, 1, 4, 1, 4 }, soln = new double[3];
+    int[] sia = { 1, 3, 5, 6 }, sja = { 1, 2, 2, 3, 3 };
+    var symmetric = new MklPardisoSolver( 1, 2 );
+    int info = symmetric.Factor( 3, spd, sia, sja );
+    info += symmetric.Solve( 3, spd, sia, sja, 1, new double[] { 6, 12, 14 }, soln );
+    Console.WriteLine( "SPD [4 1 0; 1 4 1; 0 1 4] (upper stored) x = [6 12 14]: error {0} x {1}", info, S( soln ) );
+  }
+
+  static double R( double v ) { return Math.Round( v, 4 ); }
 }
