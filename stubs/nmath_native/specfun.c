@@ -55,8 +55,8 @@ double nmath_sf_ei(double x) { return gsl_sf_expint_Ei(x); }
 
 /* Jacobian elliptic functions of u and parameter m, and the amplitude phi (sn = sin phi,
  * cn = cos phi), continued past +-pi by the quarter period K: am(u + 2K) = am(u) + pi.
- * Returns 0, or -1 outside GSL's domain. */
-int nmath_sf_ellpj(double u, double m, double *sn, double *cn, double *dn, double *phi)
+ * Returns 0, or -1 outside GSL's domain, as a double (the kernel binds it so). */
+double nmath_sf_ellpj(double u, double m, double *sn, double *cn, double *dn, double *phi)
 {
   int status = gsl_sf_elljac_e(u, m, sn, cn, dn);
   double k = m < 1 ? gsl_sf_ellint_Kcomp(sqrt(m), GSL_PREC_DOUBLE) : INFINITY;
