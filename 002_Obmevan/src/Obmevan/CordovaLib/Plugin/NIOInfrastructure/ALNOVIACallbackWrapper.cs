@@ -70,10 +70,6 @@ namespace Obmevan.CordovaLib.Plugin.NIOInfrastructure
         /// </summary>
         public Fraction updateFractions( string[] traces )
         {
-            if ( _data == null )
-            {
-                throw new InvalidOperationException( "No ALNOVIA run analysed yet" );
-            }
             var serializer = new JavaScriptSerializer();
             return Analyze( ( from text in traces
                               let trace = serializer.Deserialize<AnalyzeCallbackWrapper.TracesToAnalyze>( text )
@@ -123,6 +119,8 @@ namespace Obmevan.CordovaLib.Plugin.NIOInfrastructure
                 double rate = _instruments[ trace.Key ].getDataRate(), step = 1.0 / rate / 60.0;
                 var param = new CChromPeaks.CDetectParam();
                 param.Init();
+                // No integration settings come with an ALNOVIA run: smoothing over a second, slope
+                // threshold 1 % of the trace's range per second.
                 param.SmoothPoints = Math.Max( 3, (int)Math.Round( rate ) );
                 param.FDerivThresh = ( signal.Max() - signal.Min() ) * 0.6;
                 var detection = new CChromPeaks();
