@@ -96,10 +96,10 @@ namespace PdfExport
                     y += 16;
                     var brush = new XSolidBrush(XColor.FromArgb(_pens[i].A, _pens[i].R, _pens[i].G, _pens[i].B));
                     page.DrawString((i + 1).ToString(CultureInfo.InvariantCulture), text, XBrushes.Black, Margin, y);
-                    for (var c = 0; c < _bars[i].Length && c < FractionColumns.Length; c++)
+                    for (var c = 0; c < FractionColumns.Length; c++)
                     {
                         var x = Margin + 60 + c * column;
-                        page.DrawRectangle(brush, x, y - 9, (column - 50) * Math.Max(0, Math.Min(1, _bars[i][c])), 10);
+                        page.DrawRectangle(brush, x, y - 9, (column - 50) * _bars[i][c], 10);
                         page.DrawString(_bars[i][c].ToString("0.0%", CultureInfo.InvariantCulture), text, XBrushes.Black, x + column - 46, y);
                     }
                 }
