@@ -14,8 +14,10 @@ namespace Obmevan.CordovaLib
     {
         private static readonly Dictionary<string, Type> Plugins = new Dictionary<string, Type> {
             { "NetworkStatus", typeof(Plugin.NetworkStatus) },
-            { "CSVFile", typeof(BaseCommand).Assembly.GetType("Obmevan.CordovaLib.Plugin.CSVFilePlugin") },
-            { "RunProgram", typeof(BaseCommand).Assembly.GetType("Obmevan.CordovaLib.Plugin.RunProgramPlugin") },
+            { "HtmlToJpeg", Type.GetType("Obmevan.CordovaLib.Plugin.HtmlToJpegPlugin, Obmevan", true) },
+            { "HDF5", Type.GetType("Obmevan.CordovaLib.Plugin.HDF5Plugin, Obmevan", true) },
+            { "CSVFile", Type.GetType("Obmevan.CordovaLib.Plugin.CSVFilePlugin, Obmevan", true) },
+            { "RunProgram", Type.GetType("Obmevan.CordovaLib.Plugin.RunProgramPlugin, Obmevan", true) },
             { "FileFromDatabase", typeof(Plugin.FileFromDatabasePlugin) },
             { "License", typeof(Plugin.LicensePlugin) },
         };
