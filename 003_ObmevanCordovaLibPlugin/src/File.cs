@@ -1,12 +1,10 @@
+// Stand-in for the Cordova File plugin, the base of the program's file plugins. The page calls none
+// of its own actions, so it holds only the constructor its plugins call.
 using Obmevan.CordovaLib.Commands;
 using Obmevan.Logger;
 
 namespace Obmevan.CordovaLib.Plugin
 {
-    /// <summary>
-    /// Stand-in for the Cordova File plugin, the base of the program's file plugins. The page calls
-    /// none of its own actions, so it holds only the constructor its plugins call.
-    /// </summary>
     internal class File : BaseCommand
     {
         public File(ILoggerFactory loggerFactory) : base(loggerFactory)
