@@ -284,13 +284,20 @@ namespace com.mt.Torretia.common.data.acquisition.service {
             }
         }
         public virtual void interrupt(nio.socket.model.TorretiaDataAcquisitionRequest request) {
+            // The thread ends before the writer is written and closed here: a paused one is let go
+            // first, then woken from its sleep.
+            bool paused = isPausing();
+            if (paused)
+                resumeDataAcquisition();
+            base.interrupt();
+            join();
             if (null != request) {
                 HDF5Writer.@string().setAttr("/info", "startTime", request.getStartTime());
                 HDF5Writer.@string().setAttr("/info", "status", request.getStatus());
                 HDF5Writer.@string().setAttr("/info", "activeTraces", request.getActiveTraces());
                 HDF5Writer.@string().setAttr("/info", "program", request.getProgram());
             }
-            if (!isPausing()) {
+            if (!paused) {
                 java.util.Iterator iterator = watchedInstruments.values().iterator();
                 while (iterator.hasNext()) {
                     data.acquisition.model.DataAcquisitionItem dataAcquisitionItem = (data.acquisition.model.DataAcquisitionItem)iterator.next();
@@ -300,10 +307,7 @@ namespace com.mt.Torretia.common.data.acquisition.service {
                     }
                 }
             }
-            else
-                resumeDataAcquisition();
             ((ch.systemsx.cisd.hdf5.IHDF5SimpleReader)HDF5Writer).close();
-            base.interrupt();
         }
         public virtual string getUsername() {
             return username;

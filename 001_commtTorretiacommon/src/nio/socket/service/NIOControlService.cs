@@ -600,8 +600,20 @@ namespace com.mt.Torretia.common.nio.socket.service
 			incomingDisconnectsQueue.add(connection);
 		}
 		
+		/// <summary>
+		/// Closes every connection the selector holds, each as closeConnection would (on the
+		/// selector thread, the communication service told first).
+		/// </summary>
 		public virtual void destroyAllConnections()
 		{
+			if (null == selector)
+			{
+				return;
+			}
+			foreach (SelectionKey selectionKey in selector.keys().toArray())
+			{
+				closeConnection(new TorretiaConnection(selectionKey.attachment().ToString(), null));
+			}
 		}
 		
 		public virtual void startDataAcquisition(TorretiaDataAcquisitionRequest request)
@@ -631,7 +643,7 @@ namespace com.mt.Torretia.common.nio.socket.service
 		
 		public virtual void pauseDataAcquisitionService()
 		{
-			if (!dataAcquisitionService.isPausing())
+			if (dataAcquisitionService != null && !dataAcquisitionService.isPausing())
 			{
 				dataAcquisitionService.pauseDataAcquisition();
 			}
