@@ -14,6 +14,7 @@ namespace Obmevan.CordovaLib
     {
         private static readonly Dictionary<string, Type> Plugins = new Dictionary<string, Type> {
             { "NetworkStatus", typeof(Plugin.NetworkStatus) },
+            { "HtmlToJpeg", Type.GetType("Obmevan.CordovaLib.Plugin.HtmlToJpegPlugin, Obmevan", true) },
             { "HDF5", Type.GetType("Obmevan.CordovaLib.Plugin.HDF5Plugin, Obmevan", true) },
             { "SocketClient", typeof(Plugin.SocketClientPlugin) },
             { "VirtualDevice", typeof(Plugin.VirtualDevicePlugin) },
