@@ -75,14 +75,23 @@ namespace java.net
             try
             {
                 if (timeout <= 0) { socket.Connect(ep); return; }
-                var ar = socket.BeginConnect(ep, null, null);
-                if (!ar.AsyncWaitHandle.WaitOne(timeout))
+                // A non-blocking connect waited for by poll: no thread-pool callback, which a busy
+                // pool could hold back past the timeout.
+                socket.Blocking = false;
+                try { socket.Connect(ep); }
+                catch (Sockets.SocketException e) when (e.SocketErrorCode == Sockets.SocketError.WouldBlock || e.SocketErrorCode == Sockets.SocketError.InProgress)
                 {
-                    socket.Close();
-                    closed = true;
-                    throw new SocketTimeoutException("connect timed out");
+                    bool ready = socket.Poll(timeout * 1000, Sockets.SelectMode.SelectWrite);
+                    int error = (int)socket.GetSocketOption(Sockets.SocketOptionLevel.Socket, Sockets.SocketOptionName.Error);
+                    if (error != 0) throw new Sockets.SocketException(error);
+                    if (!ready)
+                    {
+                        socket.Close();
+                        closed = true;
+                        throw new SocketTimeoutException("connect timed out");
+                    }
                 }
-                socket.EndConnect(ar);
+                socket.Blocking = true;
             }
             catch (Sockets.SocketException e) { throw SocketErrors.Map(e); }
             catch (global::System.ObjectDisposedException) { throw new SocketException("Socket is closed"); }
