@@ -7,6 +7,7 @@ using System.Net.Sockets;
 
 using Obmevan.CordovaLib.Commands;
 using Obmevan.CordovaLib.Plugin.BroadcastInfrastructure;
+using Obmevan.CordovaLib.Plugin.MonitorModeInfrastructure;
 using Obmevan.CordovaLib.Plugin.SocketClientInfrastructure;
 using Obmevan.Logger;
 
@@ -43,21 +44,21 @@ namespace Obmevan.CordovaLib.Plugin
 
             if (param == null || param.Length < 2)
             {
-                ProcessingErrorHandler("invalid arguments parameters", SocketClientExceptionType.Argument, callbackId);
+                ProcessingErrorHandler("invalid arguments parameters", SocketClientExceptionType.ExpectedEmptyArgument, callbackId);
                 return;
             }
 
             var host = param[0];
             if (String.IsNullOrWhiteSpace(param[1]) || String.IsNullOrWhiteSpace(host))
             {
-                ProcessingErrorHandler("Expected host and port.", SocketClientExceptionType.Host, callbackId);
+                ProcessingErrorHandler("Expected host and port.", SocketClientExceptionType.ExpectedHost, callbackId);
                 return;
             }
 
             int port;
             if (!Int32.TryParse(param[1], out port))
             {
-                ProcessingErrorHandler("Expected host and port.", SocketClientExceptionType.Host, callbackId);
+                ProcessingErrorHandler("Expected host and port.", SocketClientExceptionType.ExpectedHost, callbackId);
                 return;
             }
 
@@ -87,11 +88,11 @@ namespace Obmevan.CordovaLib.Plugin
             }
             catch (SocketException soex)
             {
-                ProcessingErrorHandler(soex.Message, SocketClientExceptionType.SocketConnection, callbackId);
+                ProcessingErrorHandler(soex.Message, SocketClientExceptionType.SocketException, callbackId);
             }
             catch (IOException ioex)
             {
-                ProcessingErrorHandler(ioex.Message, SocketClientExceptionType.SocketConnection, callbackId);
+                ProcessingErrorHandler(ioex.Message, SocketClientExceptionType.SocketException, callbackId);
             }
             catch (Exception ex)
             {
@@ -180,8 +181,8 @@ namespace Obmevan.CordovaLib.Plugin
             Guid guid;
             if (!Guid.TryParse(param[1], out guid))
             {
-                FileLogger.Log("SocketClientPlugin->sendCommand1: Socket does not exist", FileLogger.LogSection.Error);
-                ProcessingErrorHandler("Socket does not exist", SocketClientExceptionType.Socket, this.CurrentCommandCallbackId);
+                FileLogger.Log("SocketClientPlugin->sendCommand1: Socket does not exist", FileLogger.LogSection.CommunicationErrors);
+                ProcessingErrorHandler("Socket does not exist", SocketClientExceptionType.SocketDoesNotExist, this.CurrentCommandCallbackId);
                 return;
             }
 
@@ -189,15 +190,15 @@ namespace Obmevan.CordovaLib.Plugin
 
             if (String.IsNullOrWhiteSpace(command))
             {
-                FileLogger.Log("SocketClientPlugin->sendCommand: Expected one non-empty string argument", FileLogger.LogSection.Error);
-                ProcessingErrorHandler("Expected one non-empty string argument", SocketClientExceptionType.Argument, callbackId);
+                FileLogger.Log("SocketClientPlugin->sendCommand: Expected one non-empty string argument", FileLogger.LogSection.CommunicationErrors);
+                ProcessingErrorHandler("Expected one non-empty string argument", SocketClientExceptionType.ExpectedEmptyArgument, callbackId);
                 return;
             }
 
             if (!_clients.ContainsKey(guid))
             {
-                FileLogger.Log("SocketClientPlugin->sendCommand2: Socket does not exist", FileLogger.LogSection.Error);
-                ProcessingErrorHandler("Socket does not exist", SocketClientExceptionType.Socket, callbackId);
+                FileLogger.Log("SocketClientPlugin->sendCommand2: Socket does not exist", FileLogger.LogSection.CommunicationErrors);
+                ProcessingErrorHandler("Socket does not exist", SocketClientExceptionType.SocketDoesNotExist, callbackId);
                 return;
             }
 
@@ -292,19 +293,48 @@ namespace Obmevan.CordovaLib.Plugin
             handler.ProccessLantronixSetup(deviceIp, message, timeout, callbackId);
         }
 
+        private MonitorModeHandler _monitorModeHandler;
+
+        /// <summary>
+        /// Starts the monitor mode server once. Each request a monitor client (a PC) sends reaches
+        /// the page on this call's callback id, kept for them, as {response, guid}.
+        /// </summary>
         public void startMonitorMode(string json)
         {
-            
-        }
-        
-        public void monitorStatus(string json)
-        {
-            
+            if (_monitorModeHandler == null)
+            {
+                _monitorModeHandler = new MonitorModeHandler(this, LoggerFactory.Create("Monitor Mode", "Information"), GetCallbackId(json));
+                _monitorModeHandler.Start();
+            }
         }
 
+        /// <summary>
+        /// Where monitor clients reach this machine, and whether the server runs.
+        /// </summary>
+        public void monitorStatus(string json)
+        {
+            var info = new PcMonitorModeInfo
+            {
+                Message = _monitorModeHandler != null ? "Monitor mode started" : "Monitor mode stopped",
+                IpAddress = VirtualDevicePlugin.LocalIPAddress(),
+                Port = MonitorModeHandler.Port
+            };
+            DispatchCommandResult(new PluginResult(PluginResult.Status.OK, info), GetCallbackId(json));
+        }
+
+        /// <summary>
+        /// Expects [message, guid]: the answer to the monitor client that the guid names.
+        /// </summary>
         public void monitorSend(string json)
         {
-            
+            var param = JsonToArray(json);
+            var callbackId = GetCallbackId(param);
+            if (_monitorModeHandler == null)
+            {
+                DispatchCommandResult(new PluginResult(PluginResult.Status.ERROR, "Monitor mode is not started"), callbackId);
+                return;
+            }
+            _monitorModeHandler.SendAnswer(param[0], param[1], callbackId);
         }
 
         /// <summary>
@@ -334,6 +364,10 @@ namespace Obmevan.CordovaLib.Plugin
                     client.Value.Dispose();
                 }
                 _clients.Clear();
+                if (_monitorModeHandler != null)
+                {
+                    _monitorModeHandler.Dispose();
+                }
             }
             catch 
             {

@@ -20,6 +20,8 @@ namespace Obmevan.CordovaLib
             { "RunProgram", Type.GetType("Obmevan.CordovaLib.Plugin.RunProgramPlugin, Obmevan", true) },
             { "FileFromDatabase", typeof(Plugin.FileFromDatabasePlugin) },
             { "License", typeof(Plugin.LicensePlugin) },
+            { "SocketClient", typeof(Plugin.SocketClientPlugin) },
+            { "VirtualDevice", typeof(Plugin.VirtualDevicePlugin) },
         };
 
         private static readonly Dictionary<string, BaseCommand> Commands = new Dictionary<string, BaseCommand>();
