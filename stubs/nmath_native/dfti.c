@@ -7,7 +7,7 @@
  *   settings: 4 forward scale, 5 backward scale (double), 7 number of transforms,
  *             11 placement, 12 input strides (int[2]: offset, stride), 14 distance between
  *             transforms, 21 storage of a real transform's result;
- *   values:   33 complex forward domain, 32 real (FFTManager passes 33 for FFTDomain.Complex),
+ *   values:   32 complex domain, 33 real,
  *             35 single, 36 double, 43 in place, 44 out of place,
  *             55 packed (n reals: R0 R1 I1 R2 I2 ...; two dimensions: see real_2d),
  *             54 n/2+1 complex (R0 0 R1 I1 ...; one dimension only);
@@ -24,7 +24,7 @@
 
 enum { FORWARD_SCALE = 4, BACKWARD_SCALE = 5, TRANSFORMS = 7, PLACEMENT = 11, STRIDES = 12,
        DISTANCE = 14, REAL_STORAGE = 21 };
-enum { REAL = 32, COMPLEX = 33, SINGLE = 35, DOUBLE = 36, INPLACE = 43, NOT_INPLACE = 44,
+enum { COMPLEX = 32, REAL = 33, SINGLE = 35, DOUBLE = 36, INPLACE = 43, NOT_INPLACE = 44,
        CCS = 54, PACK = 55 };
 enum { NO_ERROR = 0, MEMORY_ERROR = 1, INCONSISTENT = 3, BAD_DESCRIPTOR = 5 };
 #define MAX_DIM 7

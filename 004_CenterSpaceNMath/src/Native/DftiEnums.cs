@@ -9,10 +9,11 @@ namespace CenterSpace.NMath.Native {
 
     /// <summary>
     /// Configuration values of the native transform descriptor; each value is the native value
-    /// number in its name.
+    /// number in its name, but for the domains: FFTManager passes Code33 for the complex domain
+    /// (native 32) and Code32 for the real one (native 33).
     /// </summary>
     internal enum ResultCode {
-        Code32 = 32, Code33 = 33, Code35 = 35, Code36 = 36, Code43 = 43, Code44 = 44, Code54 = 54, Code55 = 55
+        Code32 = 33, Code33 = 32, Code35 = 35, Code36 = 36, Code43 = 43, Code44 = 44, Code54 = 54, Code55 = 55
     }
 
     /// <summary>
