@@ -14,14 +14,14 @@ namespace Obmevan.CordovaLib
     {
         private static readonly Dictionary<string, Type> Plugins = new Dictionary<string, Type> {
             { "NetworkStatus", typeof(Plugin.NetworkStatus) },
-            { "SocketClient", typeof(Plugin.SocketClientPlugin) },
-            { "VirtualDevice", typeof(Plugin.VirtualDevicePlugin) },
             { "HtmlToJpeg", Type.GetType("Obmevan.CordovaLib.Plugin.HtmlToJpegPlugin, Obmevan", true) },
             { "HDF5", Type.GetType("Obmevan.CordovaLib.Plugin.HDF5Plugin, Obmevan", true) },
             { "CSVFile", Type.GetType("Obmevan.CordovaLib.Plugin.CSVFilePlugin, Obmevan", true) },
             { "RunProgram", Type.GetType("Obmevan.CordovaLib.Plugin.RunProgramPlugin, Obmevan", true) },
             { "FileFromDatabase", typeof(Plugin.FileFromDatabasePlugin) },
             { "License", typeof(Plugin.LicensePlugin) },
+            { "SocketClient", typeof(Plugin.SocketClientPlugin) },
+            { "VirtualDevice", typeof(Plugin.VirtualDevicePlugin) },
         };
 
         private static readonly Dictionary<string, BaseCommand> Commands = new Dictionary<string, BaseCommand>();
