@@ -61,14 +61,14 @@ namespace Obmevan.CordovaLib
 
         /// <summary>
         /// cordova.callbackFromNative(callbackId, isSuccess, status, [message], keepCallback); a
-        /// message that is JSON goes as its value, any other text as a string.
+        /// message that is JSON goes as its value, any other text (blank text too) as a string.
         /// </summary>
         public void SendResult(PluginResult result)
         {
             string message;
             try {
                 _serializer.DeserializeObject(result.Message);
-                message = result.Message;
+                message = string.IsNullOrWhiteSpace(result.Message) ? _serializer.Serialize(result.Message) : result.Message;
             }
             catch (Exception) {
                 message = _serializer.Serialize(result.Message);
