@@ -4,6 +4,7 @@ using CenterSpace.NMath.Analysis;
 using CenterSpace.NMath.Core;
 using CenterSpace.NMath.Kernel;
 using Xunit;
+using static KernelTests;
 
 // The numeric kernel's vendor-only jobs (004): sparse BLAS, the sparse direct solver, trust region,
 // special functions, in-place transposition and the service calls, through the kernel's classes.
@@ -14,16 +15,6 @@ public class KernelSparseTests
   static readonly int[] IA = { 1, 3, 4, 6 }, JA = { 1, 3, 2, 1, 3 };
   static readonly LevelTwoSparseBlas L2 = new LevelTwoSparseBlas();
 
-  static void Near( double[] expected, double[] actual, double tol = 1e-9 )
-  {
-    Assert.Equal( expected.Length, actual.Length );
-    for ( int i = 0; i < expected.Length; i++ )
-      Assert.True( Math.Abs( expected[i] - actual[i] ) <= tol, $"[{i}] expected {expected[i]}, got {actual[i]}" );
-  }
-  static void Near( double re, double im, DoubleComplex z, double tol = 1e-9 )
-  {
-    Assert.True( Math.Abs( z.Real - re ) <= tol && Math.Abs( z.Imag - im ) <= tol, $"expected ({re},{im}), got {z}" );
-  }
 
   [Fact]
   public void SparseVectorOps()

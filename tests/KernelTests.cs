@@ -18,13 +18,13 @@ public class KernelTests
   static DoubleComplex Zc( double re, double im ) { return new DoubleComplex( re, im ); }
   static FloatComplex Cc( double re, double im ) { return new FloatComplex( re, im ); }
 
-  static void Near( double[] expected, double[] actual, double tol = 1e-9 )
+  internal static void Near( double[] expected, double[] actual, double tol = 1e-9 )
   {
     Assert.Equal( expected.Length, actual.Length );
     for ( int i = 0; i < expected.Length; i++ )
       Assert.True( Math.Abs( expected[i] - actual[i] ) <= tol, $"[{i}] expected {expected[i]}, got {actual[i]}" );
   }
-  static void Near( double re, double im, DoubleComplex z, double tol = 1e-9 )
+  internal static void Near( double re, double im, DoubleComplex z, double tol = 1e-9 )
   {
     Assert.True( Math.Abs( z.Real - re ) <= tol && Math.Abs( z.Imag - im ) <= tol, $"expected ({re},{im}), got {z}" );
   }

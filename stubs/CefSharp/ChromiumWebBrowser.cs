@@ -269,12 +269,12 @@ namespace CefSharp.WinForms
             method.Invoke(bound.Key, args);
         }
 
-        private class Browser : IBrowser
+        internal class Browser : IBrowser
         {
             public int Identifier { get { return 1; } }
         }
 
-        private class Frame : IFrame
+        internal class Frame : IFrame
         {
             public Frame(string url) { Url = url; }
             public bool IsMain { get { return true; } }

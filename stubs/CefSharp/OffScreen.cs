@@ -47,7 +47,7 @@ namespace CefSharp.OffScreen
             {
                 var handler = FrameLoadEnd;
                 if (handler != null)
-                    handler(this, new FrameLoadEndEventArgs(new Browser(), new Frame(url), 200));
+                    handler(this, new FrameLoadEndEventArgs(new WinForms.ChromiumWebBrowser.Browser(), new WinForms.ChromiumWebBrowser.Frame(url), 200));
             });
         }
 
@@ -97,18 +97,6 @@ namespace CefSharp.OffScreen
             {
                 Directory.Delete(dir, true);
             }
-        }
-
-        private class Browser : IBrowser
-        {
-            public int Identifier { get { return 1; } }
-        }
-
-        private class Frame : IFrame
-        {
-            public Frame(string url) { Url = url; }
-            public bool IsMain { get { return true; } }
-            public string Url { get; private set; }
         }
     }
 }
