@@ -46,7 +46,7 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
                 _listener.Start();
                 _started = true;
             }
-            ThreadPool.QueueUserWorkItem(o => { HandleConnections(); });
+            new Thread(HandleConnections) { IsBackground = true }.Start();
         }
 
         private void HandleConnections()
@@ -95,7 +95,7 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
 
                     // A reader is queued for every accept, including reconnects from the same
                     // endpoint, so several readers can share _client.
-                    ThreadPool.QueueUserWorkItem(HandleClient, _client);
+                    new Thread(HandleClient) { IsBackground = true }.Start(_client);
 
                 }
                 catch (SocketException ex)
