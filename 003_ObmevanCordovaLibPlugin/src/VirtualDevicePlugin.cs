@@ -61,9 +61,8 @@ namespace Obmevan.CordovaLib.Plugin
                 DeviceEmulation.VirtualConfiguration.DeviceList list 
                     = DeviceEmulation.VirtualConfiguration.Add(initInstruments);
 
-                // Replaces the previous handler list without disposing it, so handlers from an
-                // earlier call are no longer reachable from this plugin.
-                _VirtualHandlers = new System.Collections.Generic.List<DeviceEmulation.VirtualDeviceHandler>(list.Count);
+                // Adds to the handlers of earlier calls, so destroyVirtualDevices stops them all.
+                _VirtualHandlers = _VirtualHandlers ?? new System.Collections.Generic.List<DeviceEmulation.VirtualDeviceHandler>(list.Count);
                 foreach (DeviceEmulation.VirtualConfiguration.DeviceConfig device in  list)
                 {
                     DeviceEmulation.VirtualDeviceHandler _VirtualHandler = new DeviceEmulation.VirtualDeviceHandler(device.GetDevice(), _logger);
@@ -107,7 +106,7 @@ namespace Obmevan.CordovaLib.Plugin
 		        DeviceEmulation.VirtualConfiguration.DeviceList list 
 			        = DeviceEmulation.VirtualConfiguration.Add(initInstruments, param1);
 
-                _VirtualHandlers = new System.Collections.Generic.List<DeviceEmulation.VirtualDeviceHandler>(list.Count);
+                _VirtualHandlers = _VirtualHandlers ?? new System.Collections.Generic.List<DeviceEmulation.VirtualDeviceHandler>(list.Count);
                 foreach (DeviceEmulation.VirtualConfiguration.DeviceConfig device in list)
                 {
                     DeviceEmulation.VirtualDeviceHandler _VirtualHandler = new DeviceEmulation.VirtualDeviceHandler(device.GetDevice(), _logger);
@@ -234,6 +233,7 @@ namespace Obmevan.CordovaLib.Plugin
                     handler.Dispose();
                     _logger.Debug("Handler listener cleaned");
                 }
+                _VirtualHandlers = null;
             }
 
             DispatchCommandResult(PluginResult.Status.OK, "OK", GetCallbackId(json));
