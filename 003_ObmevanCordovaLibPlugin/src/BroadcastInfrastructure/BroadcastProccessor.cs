@@ -45,7 +45,7 @@ namespace Obmevan.CordovaLib.Plugin.BroadcastInfrastructure
             }
             catch (SocketException ex)
             {
-                _responseHandler.Fail(ex.Message);
+                _responseHandler.Finish(ex.Message);
                 return;
             }
             _responseHandler.Proccess();

@@ -51,10 +51,10 @@ namespace Obmevan.CordovaLib.Plugin.BroadcastInfrastructure
                 }
                 catch (Exception ex)
                 {
-                    Fail(ex.Message);
+                    Finish(ex.Message);
                     return;
                 }
-                Fail(null);
+                Finish(null);
             });
         }
 
@@ -80,7 +80,7 @@ namespace Obmevan.CordovaLib.Plugin.BroadcastInfrastructure
         /// <summary>
         /// Ends the round: keeps the error (if any), closes the socket and releases the waiter.
         /// </summary>
-        internal void Fail(string errorMessage)
+        internal void Finish(string errorMessage)
         {
             if (errorMessage != null)
             {

@@ -83,10 +83,9 @@ namespace Obmevan.CordovaLib.Plugin.NIOInfrastructure
             var sums = new Dictionary<Fraction, double[]>();
             var run = new Fraction();
             sums[ run ] = new double[ 4 ];
-            var valve = _program.FractionCollection.FirstInstrumentSN;
-            if ( valve != null )
+            if ( _program.FractionCollection.FirstInstrumentSN != null )
             {
-                foreach ( var setting in _program.FractionCollection.Instruments[ valve ].Settings( Constants.Position ) )
+                foreach ( var setting in _program.GetFractionValve().Settings( Constants.Position ) )
                 {
                     var last = run.fractions.LastOrDefault();
                     if ( last == null || last.position != (int)setting.Value )
@@ -100,8 +99,7 @@ namespace Obmevan.CordovaLib.Plugin.NIOInfrastructure
                     }
                 }
             }
-            var pump = _program.EluentDelivery.FirstInstrumentSN;
-            var gradientStart = pump == null ? 0.0 : _program.EluentDelivery.Instruments[ pump ].Settings( Constants.Gradient )
+            var gradientStart = _program.EluentDelivery.FirstInstrumentSN == null ? 0.0 : _program.GetPump().Settings( Constants.Gradient )
                 .Where( s => s.Value > 0 ).Select( s => s.Key / 60000.0 ).DefaultIfEmpty( 0.0 ).First();
 
             foreach ( var trace in traces )
