@@ -372,12 +372,15 @@ namespace com.mt.Torretia.common.nio.socket.model
         }
 
         /// <summary>
-        /// The argument is ignored. Any call, even with false, switches the command to BINARY, and
+        /// Only a true argument switches the command to BINARY. False leaves the type as it is, and
         /// nothing switches it back.
         /// </summary>
         virtual public void setIsBinary(java.lang.Boolean isBinary)
         {
-            this.type = CmdType.BINARY;
+            if (java.lang.Boolean.TRUE.equals(isBinary))
+            {
+                this.type = CmdType.BINARY;
+            }
         }
 
         virtual public java.lang.Boolean getIsBinary()
