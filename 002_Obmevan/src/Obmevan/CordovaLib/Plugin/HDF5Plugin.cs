@@ -151,6 +151,8 @@ namespace Obmevan.CordovaLib.Plugin
 
             if ( Directory.Exists( path ) )
             {
+                try
+                {
                 JSONObject ret = new JSONObject();
 
                 //pamatujeme, root je v podobe "C:", nejde tedy poslat pouze root
@@ -185,6 +187,15 @@ namespace Obmevan.CordovaLib.Plugin
 
 
                 DispatchCommandResult( new PluginResult( PluginResult.Status.OK, ret.toString() ), callbackId );
+                }
+                catch ( ThreadAbortException )
+                {
+                    throw;
+                }
+                catch ( Exception )
+                {
+                    DispatchCommandResult( new PluginResult( PluginResult.Status.ERROR, "Cannot read directory: " + NotReadableErr ), callbackId );
+                }
             }
             else
             {
