@@ -118,6 +118,7 @@ namespace Obmevan.CordovaLib.Plugin.NIOInfrastructure
                             {
                                 if (bdata[k] == null)
                                 {
+                                    Array.Resize(ref dnr, k);
                                     break;
                                 }
                                 
