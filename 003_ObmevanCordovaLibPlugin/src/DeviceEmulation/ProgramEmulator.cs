@@ -22,6 +22,7 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
 		protected List<ProgramLineBase> m_Program;
 		protected long m_lStartTime;
 		protected int m_iCurrentLine;
+		protected bool m_bLastLineDone;
 		StateObjClass StateObj;
 		System.Threading.Timer m_Timer;
 
@@ -51,6 +52,7 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
 				{
 					m_iCurrentLine++;
 				}
+				m_bLastLineDone = bLastOne;
 			}
 
 			// Never true after the range check above, so in effect only a stop ends the timer and
@@ -97,15 +99,20 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
 			// Program time is measured in ms from this moment, matching m_lRunTimeMs of each line.
 			m_lStartTime = DateTime.Now.Ticks / 10000;
 			m_iCurrentLine = 0;
+			m_bLastLineDone = false;
 
 			var timerDelegate = new TimerCallback( ProgramTask );
+
+			if( m_Timer != null )
+			{
+				m_Timer.Dispose();
+			}
+			StateObj.m_bIsRunning = true;
 
 			// Fires immediately, then every getTimerPeriod() ms; a line runs up to one period
 			// after its time.
 			m_Timer = new System.Threading.Timer( timerDelegate, StateObj, 0, getTimerPeriod() );
 			StateObj.TimerReference = m_Timer;
-
-			StateObj.m_bIsRunning = true;
 		}
 
 		public void stop()
@@ -126,7 +133,8 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
 
 		public bool isLastLine()
 		{
-			return m_Program.Count() == m_iCurrentLine;
+			// The index stays on the last line, so a flag tells that the last line has run.
+			return m_bLastLineDone;
 		}
 
 		public bool isRunning()
