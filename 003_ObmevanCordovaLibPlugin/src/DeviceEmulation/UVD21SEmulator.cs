@@ -190,6 +190,16 @@ namespace Obmevan.CordovaLib.Plugin.DeviceEmulation
                 m_iState = SYS_ST_HOLD;
                 response = COMMAND_OK;
             }
+            else if (strCommand.StartsWith(COMMAND_UNHOLD))
+            {
+                m_iState = SYS_ST_RUN;
+                response = COMMAND_OK;
+            }
+            else if (strCommand.StartsWith(COMMAND_STOP_SET))
+            {
+                m_iState = SYS_ST_IDLE;
+                response = COMMAND_OK;
+            }
             else if (strCommand.StartsWith(COMMAND_AUTOZERO))
             {
                 m_iSignal = 0;
