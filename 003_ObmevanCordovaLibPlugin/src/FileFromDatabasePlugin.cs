@@ -24,6 +24,11 @@ namespace Obmevan.CordovaLib.Plugin
             {
                 var newData = Encoding.UTF8.GetBytes(data);
 
+                if (position == 0)
+                {
+                    fileStream.SetLength(0);
+                }
+
                 fileStream.Seek(fileStream.Length > position ? fileStream.Length : position, SeekOrigin.Begin);
                 fileStream.Write(newData, 0, newData.Length);
                 return newData.Length;
