@@ -70,14 +70,19 @@ namespace Obmevan.CordovaLib.Plugin
             }
 
             // Only the first up adapter in enumeration order decides the result. Ethernet maps to
-            // "ethernet"; any other type returns its enum name, e.g. "Wireless80211", not one of
-            // the constants above.
+            // "ethernet", wireless to "wifi", mobile broadband to "cellular"; anything else is
+            // reported as "unknown".
             switch (connections.Distinct().FirstOrDefault())
             {
                 case NetworkInterfaceType.Ethernet:
                     return ETHERNET;
+                case NetworkInterfaceType.Wireless80211:
+                    return WIFI;
+                case NetworkInterfaceType.Wwanpp:
+                case NetworkInterfaceType.Wwanpp2:
+                    return CELL;
                 default:
-                    return connections.Distinct().FirstOrDefault().ToString();
+                    return UNKNOWN;
             }
         }
 
@@ -86,7 +91,7 @@ namespace Obmevan.CordovaLib.Plugin
             if (_hasCallback)
             {
                 var result = new PluginResult(PluginResult.Status.OK, type);
-                result.KeepCallback = false;
+                result.KeepCallback = true;
                 DispatchCommandResult(result);
             }
         }
