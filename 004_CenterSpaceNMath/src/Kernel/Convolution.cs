@@ -1,5 +1,7 @@
 using System;
 using System.Security;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
 
 using CenterSpace.NMath.Core;
 using CenterSpace.NMath.Native;
@@ -16,6 +18,31 @@ namespace CenterSpace.NMath.Kernel
     {
     }
 
+    // Fixed-input arrays stay pinned while their native task exists.
+    private static readonly Dictionary<IntPtr, GCHandle> PinnedInputs = new Dictionary<IntPtr, GCHandle>();
+
+    // Called inside the fixed block that created the task, so x never moves in between.
+    internal static void PinInput(IntPtr task, Array x)
+    {
+      lock (PinnedInputs)
+      {
+        PinnedInputs[task] = GCHandle.Alloc(x, GCHandleType.Pinned);
+      }
+    }
+
+    internal static void UnpinInput(IntPtr task)
+    {
+      GCHandle pin;
+      lock (PinnedInputs)
+      {
+        if (PinnedInputs.TryGetValue(task, out pin))
+        {
+          PinnedInputs.Remove(task);
+          pin.Free();
+        }
+      }
+    }
+
     public IConvCorrManager NewConvTaskX1d(ConvolutionMode mode, Int32 xshape, 
       Int32 yshape, Int32 zshape, double[] x, int xstride, int xoffset)
     {
@@ -30,12 +57,12 @@ namespace CenterSpace.NMath.Kernel
 
       unsafe
       {
-        // The pointer is pinned only during task creation, so x must not be assumed to stay pinned
-        // after this call returns.
+        // x stays pinned from task creation until the task is deleted.
         fixed (double* px = &x[xoffset])
         {
           if (NMathConfiguration.LogVerbose) NMathConfiguration.Log("Native call: vsldConvNewTaskX1D");
           CheckError(NativeLapack.VslCorrNative.vsldConvNewTaskX1D(ref task, ((int)mode), xshape, yshape, zshape, px, xstride));
+          PinInput(task, x);
         }
       }
 
@@ -132,6 +159,7 @@ namespace CenterSpace.NMath.Kernel
           // The complex double task is created with the same mode, shapes and stride rules as the
           // real one.
           CheckError(NativeLapack.VslCorrNative.vslzConvNewTaskX1D(ref task, ((int)mode), xshape, yshape, zshape, px, xstride));
+          PinInput(task, x);
         }
       }
 
@@ -217,6 +245,7 @@ namespace CenterSpace.NMath.Kernel
         {
           if (NMathConfiguration.LogVerbose) NMathConfiguration.Log("Native call: vslsConvNewTaskX1D");
           CheckError(NativeLapack.VslCorrNative.vslsConvNewTaskX1D(ref task, ((int)mode), xshape, yshape, zshape, px, xstride));
+          PinInput(task, x);
         }
       }
 
@@ -302,6 +331,7 @@ namespace CenterSpace.NMath.Kernel
         {
           if (NMathConfiguration.LogVerbose) NMathConfiguration.Log("Native call: vslcConvNewTaskX1D");
           CheckError(NativeLapack.VslCorrNative.vslcConvNewTaskX1D(ref task, ((int)mode), xshape, yshape, zshape, px, xstride));
+          PinInput(task, x);
         }
       }
 
@@ -379,7 +409,9 @@ namespace CenterSpace.NMath.Kernel
       // afterwards.
       IntPtr taskPtr = task.TaskDescriptor;
       if (NMathConfiguration.LogVerbose) NMathConfiguration.Log("Native call: vslConvDeleteTask");
-      return NativeLapack.VslCorrNative.vslConvDeleteTask(ref taskPtr);
+      Int32 status = NativeLapack.VslCorrNative.vslConvDeleteTask(ref taskPtr);
+      UnpinInput(task.TaskDescriptor);
+      return status;
     }
 
     public void SetPrecisionHigh(IConvCorrManager task)
