@@ -385,10 +385,10 @@ namespace CenterSpace.NMath.Kernel {
       // Indexing counts whole complex elements, so xoffset and xstride are in DoubleComplex units.
       fixed ( DoubleComplex* xPtr = &x[xoffset] ) {
         if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: vslzCorrNewTaskX1D" );
-        // The returned status is stored in a local, and this create call does not pass through
-        // nmCorrHandleError.
+        // The returned status is stored in a local and passed through nmCorrHandleError.
         int status = VslCorrNative.vslzCorrNewTaskX1D( ref taskDesc, (int)mode, xshape,
           yshape, zshape, xPtr, xstride );
+        nmCorrHandleError( status );
       }
       // The manager wraps whatever descriptor the native call left in taskDesc.
       return new ConvCorrManager( taskDesc, xshape, yshape, zshape );
@@ -456,8 +456,9 @@ namespace CenterSpace.NMath.Kernel {
       IntPtr taskDesc = IntPtr.Zero;
 
       if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: vslzCorrNewTask1D" );
-      // The status is stored in a local and is not passed through nmCorrHandleError.
+      // The status is stored in a local and passed through nmCorrHandleError.
       int status = VslCorrNative.vslzCorrNewTask1D( ref taskDesc, (int)mode, xshape, yshape, zshape );
+      nmCorrHandleError( status );
 
       return new ConvCorrManager( taskDesc, xshape, yshape, zshape );
     }
@@ -547,9 +548,9 @@ namespace CenterSpace.NMath.Kernel {
 
       fixed ( FloatComplex* xPtr = &x[xoffset] ) {
         if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: vslcCorrNewTaskX1D" );
-        // The native status is neither captured nor checked at this call.
-        VslCorrNative.vslcCorrNewTaskX1D( ref taskDesc, (int)mode, xshape,
-          yshape, zshape, xPtr, xstride );
+        // A nonzero native status becomes an NMathException.
+        nmCorrHandleError( VslCorrNative.vslcCorrNewTaskX1D( ref taskDesc, (int)mode, xshape,
+          yshape, zshape, xPtr, xstride ) );
       }
       // The manager wraps the descriptor written through ref by the native call.
       return new ConvCorrManager( taskDesc, xshape, yshape, zshape );
@@ -617,8 +618,9 @@ namespace CenterSpace.NMath.Kernel {
       IntPtr taskDesc = IntPtr.Zero;
 
       if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: vslcCorrNewTask1D" );
-      // The status is kept in a local and is not passed through nmCorrHandleError.
+      // The status is kept in a local and passed through nmCorrHandleError.
       int status = VslCorrNative.vslcCorrNewTask1D( ref taskDesc, (int)mode, xshape, yshape, zshape );
+      nmCorrHandleError( status );
 
       return new ConvCorrManager( taskDesc, xshape, yshape, zshape );
     }
