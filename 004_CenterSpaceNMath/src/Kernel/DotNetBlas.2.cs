@@ -446,7 +446,7 @@ public unsafe int aminL2( int length, FloatComplexDataBlock b, int stride )
     {
       // j indexes floats, while stride counts complex elements of two floats each; the real part
       // sits at v[j] and the imaginary part at v[j + 1].
-      j = i * stride;
+      j = 2 * i * stride;
       // The squared magnitude is compared, not the modulus, so no square root is taken; the
       // ordering is the same because both are non-negative.
       mag = v[j] * v[j] + v[j + 1] * v[j + 1];
@@ -785,9 +785,9 @@ public unsafe int amaxL2( int length, DoubleComplexDataBlock b, int stride )
     // and there are massive performance issue with struct pointer
     for ( int i = 0; i < length; ++i )
     {
-      // Element i starts at float offset i * stride, and re and im are read from v[j] and v[j +
+      // Element i starts at double offset 2 * i * stride, and re and im are read from v[j] and v[j +
       // 1].
-      j = i * stride;
+      j = 2 * i * stride;
       // Squared modulus, with no square root; starting from max = 0.0, an all-zero vector leaves
       // index at 0.
       mag = v[j] * v[j] + v[j + 1] * v[j + 1];
@@ -856,7 +856,7 @@ public unsafe int aminL2( int length, DoubleComplexDataBlock b, int stride )
     // and there are massive performance issue with struct pointer
     for ( int i = 0; i < length; ++i )
     {
-      j = i * stride; 
+      j = 2 * i * stride; 
       // On ties the first index is kept, because the comparison is strict.
       mag = v[j] * v[j] + v[j + 1] * v[j + 1];
       if ( mag < min )
