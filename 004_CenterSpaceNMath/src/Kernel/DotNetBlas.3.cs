@@ -455,19 +455,19 @@ namespace CenterSpace.NMath.Kernel {
                                 int aRowStride, int aColStride,
                                 FloatDataBlock x, int incx,
                                 FloatDataBlock y, int incy ) {
-      // The vector start indices are adjusted for their strides before pointers are taken. n is
-      // used for both x and y here.
+      // The vector start indices are adjusted for their strides before pointers are taken. x has
+      // n elements and y has m.
       int xStart = AdjustVectorOffset( n, incx, x.Offset );
-      int yStart = AdjustVectorOffset( n, incy, y.Offset );
+      int yStart = AdjustVectorOffset( m, incy, y.Offset );
       fixed ( float* px = &x.Data[ xStart ],
                      py = &y.Data[ yStart ] ) {
         // Compact storage goes through one matrix-vector call with leading dimension m. Any other
         // layout falls back to one dot product per row.
         if ( IsCompactStride( m, aRowStride, aColStride ) ) {
           fixed ( float* pa = &a.Data[ a.Offset ] ) {
-            // With beta = 1 the routine adds A*x to the existing contents of y.
+            // With beta = 0 the routine overwrites y with A*x.
             float alpha = 1.0f;
-            float beta = 1.0f;
+            float beta = 0.0f;
             char doTransA = 'N';
             if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( ("Native call: sgemv") );
             Sgemv( &doTransA, &m, &n,
