@@ -465,13 +465,13 @@ namespace CenterSpace.NMath.Kernel
 
       fixed ( FloatComplex* bb = &b.Data[b.Offset] )
       {
-        // Treats each complex value as two adjacent floats, real then imaginary. Because stride is
-        // multiplied here in float units, not complex units, the offset below counts floats.
+        // Treats each complex value as two adjacent floats, real then imaginary. Because stride
+        // counts complex elements, it is doubled here so the offset below counts floats.
         float* p = (float*)bb;
         int offset;
         for ( int i = 0; i < length; i++ )
         {
-          offset = i * stride;
+          offset = 2 * i * stride;
           // Squared magnitude Re² + Im², with no square root; the ordering is the same, so the
           // index found does not change. Example: 3 + 4i gives 25.
           l2 = p[offset] * p[offset] + p[offset + 1] * p[offset + 1];
