@@ -276,6 +276,16 @@ namespace CenterSpace.NMath.Kernel
          for (int i = 0; i < dimension; i++)
             lengths_[i] = length[i];
 
+         // A descriptor from an earlier configuration is released before a new one is created.
+         if (descriptor_ != IntPtr.Zero)
+         {
+            if (NMathConfiguration.LogVerbose)
+               NMathConfiguration.Log(
+                  "Native call: DftiFreeDescriptor");
+            DftiNativeMethods.DftiFreeDescriptor(ref descriptor_);
+            descriptor_ = IntPtr.Zero;
+         }
+
          // Dimension 1 passes the single length by value; any other dimension passes a pointer to
          // the pinned lengths, matching the deserialization path.
          if (dimension != 1)
