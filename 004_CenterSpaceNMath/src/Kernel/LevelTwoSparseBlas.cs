@@ -475,10 +475,9 @@ namespace CenterSpace.NMath.Kernel
     public unsafe void csrgemv( char transa, int m,
       float[] a, int[] ia, int[] ja, FloatVector x, FloatVector y )
     {
-      // Only x honours its offset; y and a are pinned from index 0, so the native routine writes
-      // the result from the start of y's backing array. An empty array makes the &a[0] pin throw
-      // IndexOutOfRangeException before any native call.
-      fixed( float* xp = &x.Data[x.Offset], yp = &y.Data[0], ap = &a[0] )
+      // x and y honour their offsets; a is pinned from index 0. An empty array makes the &a[0]
+      // pin throw IndexOutOfRangeException before any native call.
+      fixed( float* xp = &x.Data[x.Offset], yp = &y.Data[y.Offset], ap = &a[0] )
       fixed( int* iaPtr = &ia[0], jaPtr = &ja[0] )
       {
         // This single-precision real overload logs every call, unlike the complex overloads, which
@@ -494,7 +493,7 @@ namespace CenterSpace.NMath.Kernel
       // The fixed statement pins x, y and a only for the duration of the block. The native routine
       // must not keep these pointers after it returns, because the collector may move the arrays
       // afterwards.
-      fixed( FloatComplex* xp = &x.Data[x.Offset], yp = &y.Data[0], ap = &a[0] )
+      fixed( FloatComplex* xp = &x.Data[x.Offset], yp = &y.Data[y.Offset], ap = &a[0] )
       fixed( int* iaPtr = &ia[0], jaPtr = &ja[0] )
       {
         if( NMathConfiguration.LogVerbose )
@@ -508,7 +507,7 @@ namespace CenterSpace.NMath.Kernel
     public unsafe void csrgemv( char transa, int m, double[] a, int[] ia, int[] ja,
       DoubleVector x, DoubleVector y )
     {
-      fixed( double* xp = &x.Data[x.Offset], yp = &y.Data[0], ap = &a[0] )
+      fixed( double* xp = &x.Data[x.Offset], yp = &y.Data[y.Offset], ap = &a[0] )
       fixed( int* iaPtr = &ia[0], jaPtr = &ja[0] )
       {
         // Like the single-precision real overload, this logs on every call rather than only under
@@ -522,7 +521,7 @@ namespace CenterSpace.NMath.Kernel
     public unsafe void csrgemv( char transa, int m, DoubleComplex[] a, int[] ia, int[] ja,
       DoubleComplexDataBlock x, DoubleComplexDataBlock y )
     {
-      fixed( DoubleComplex* xp = &x.Data[x.Offset], yp = &y.Data[0], ap = &a[0] )
+      fixed( DoubleComplex* xp = &x.Data[x.Offset], yp = &y.Data[y.Offset], ap = &a[0] )
       fixed( int* iaPtr = &ia[0], jaPtr = &ja[0] )
       {
         if( NMathConfiguration.LogVerbose )
@@ -540,10 +539,10 @@ namespace CenterSpace.NMath.Kernel
     public unsafe void csrmv( char transa, int m, int k, float alpha, char[] matdescra,
       float[] val, int[] indx, int[] pntrb, float[] x, int xOffset, float beta, float[] y )
     {
-      // The offset argument is applied to indx, not to x: the column-index pointer starts at
-      // indx[xOffset] while x, val and y are all pinned from index 0.
-      fixed( float* pinVal = &val[0], pinX = &x[0], pinY = &y[0] )
-      fixed( int* pinIndx = &indx[xOffset], pinPntrb = &pntrb[0], pinPntre = &pntrb[1] )
+      // The offset argument is applied to x: x is pinned from x[xOffset] while val, indx and y
+      // are all pinned from index 0.
+      fixed( float* pinVal = &val[0], pinX = &x[xOffset], pinY = &y[0] )
+      fixed( int* pinIndx = &indx[0], pinPntrb = &pntrb[0], pinPntre = &pntrb[1] )
       {
         // The native routine takes the descriptor as bytes, so the chars are narrowed one at a
         // time. The buffer has room for six flags. A matdescra longer than six throws
@@ -575,10 +574,10 @@ namespace CenterSpace.NMath.Kernel
       FloatComplex[] val, int[] indx, int[] pntrb, FloatComplex[] x, int xOffset,
       FloatComplex beta, FloatComplex[] y )
     {
-      // This uses the same pinning pattern as the float overload: the offset is applied to indx,
+      // This uses the same pinning pattern as the float overload: the offset is applied to x,
       // and pntre is taken as pntrb[1].
-      fixed( FloatComplex* pinVal = &val[0], pinX = &x[0], pinY = &y[0] )
-      fixed( int* pinIndx = &indx[xOffset], pinPntrb = &pntrb[0], pinPntre = &pntrb[1] )
+      fixed( FloatComplex* pinVal = &val[0], pinX = &x[xOffset], pinY = &y[0] )
+      fixed( int* pinIndx = &indx[0], pinPntrb = &pntrb[0], pinPntre = &pntrb[1] )
       {
         byte[] byteMatdescr = new byte[6];
         for( int i = 0; i < matdescra.Length; i++ )
@@ -601,10 +600,10 @@ namespace CenterSpace.NMath.Kernel
     public unsafe void csrmv( char transa, int m, int k, double alpha, char[] matdescra,
       double[] val, int[] indx, int[] pntrb, double[] x, int xOffset, double beta, double[] y )
     {
-      // This uses the same pinning pattern as the float overload: the offset is applied to indx,
+      // This uses the same pinning pattern as the float overload: the offset is applied to x,
       // and pntre is taken as pntrb[1].
-      fixed( double* pinVal = &val[0], pinX = &x[0], pinY = &y[0] )
-      fixed( int* pinIndx = &indx[xOffset], pinPntrb = &pntrb[0], pinPntre = &pntrb[1] )
+      fixed( double* pinVal = &val[0], pinX = &x[xOffset], pinY = &y[0] )
+      fixed( int* pinIndx = &indx[0], pinPntrb = &pntrb[0], pinPntre = &pntrb[1] )
       {
         byte[] byteMatdescr = new byte[6];
         for( int i = 0; i < matdescra.Length; i++ )
@@ -628,10 +627,10 @@ namespace CenterSpace.NMath.Kernel
       DoubleComplex[] val, int[] indx, int[] pntrb, DoubleComplex[] x, int xOffset,
       DoubleComplex beta, DoubleComplex[] y )
     {
-      // This uses the same pinning pattern as the float overload: the offset is applied to indx,
+      // This uses the same pinning pattern as the float overload: the offset is applied to x,
       // and pntre is taken as pntrb[1].
-      fixed( DoubleComplex* pinVal = &val[0], pinX = &x[0], pinY = &y[0] )
-      fixed( int* pinIndx = &indx[xOffset], pinPntrb = &pntrb[0], pinPntre = &pntrb[1] )
+      fixed( DoubleComplex* pinVal = &val[0], pinX = &x[xOffset], pinY = &y[0] )
+      fixed( int* pinIndx = &indx[0], pinPntrb = &pntrb[0], pinPntre = &pntrb[1] )
       {
         byte[] byteMatdescr = new byte[6];
         for( int i = 0; i < matdescra.Length; i++ )
