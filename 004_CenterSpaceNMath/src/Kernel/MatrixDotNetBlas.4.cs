@@ -186,8 +186,8 @@ namespace CenterSpace.NMath.Kernel
                                   int ldq, ref int k, ref int l, double[] alpha, double[] beta,
                                   DoubleComplex[] u, DoubleComplex[] v, DoubleComplex[] q)
     {
-      // For m=5, n=3, p=2: max(9, 5+3) = 9 complex elements.
-      int lwork = System.Math.Max(3 * n, System.Math.Max(m, p) + n);
+      // For m=5, n=3, p=2: max(9, 5) + 3 = 12 complex elements.
+      int lwork = System.Math.Max(3 * n, System.Math.Max(m, p)) + n;
       DoubleComplex[] work = new DoubleComplex[lwork];
       // Floored at 1 so &iwork[0] and &rwork[0] stay valid when n is 0.
       int[] iwork = new int[System.Math.Max(1, n)];
