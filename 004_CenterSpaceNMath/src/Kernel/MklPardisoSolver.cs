@@ -271,11 +271,12 @@ namespace CenterSpace.NMath.Kernel
     }
 
     /// <summary>
-    /// Double-precision factor leaves iparm as the constructor or the last call set it; after a
-    /// single-precision call, entry 27 is still 1 here.
+    /// Double-precision factor clears the precision flag in entry 27 and otherwise leaves iparm as
+    /// the constructor or the last call set it.
     /// </summary>
     unsafe int _pardisoFactor( int numEquations, double* c, int* ia, int* ja )
     {
+      _iparm[27] = 0; // double precision
       fixed ( IntPtr* pt = &_pt[0] )
       fixed ( int* iparm = &_iparm[0] )
       {
@@ -554,12 +555,13 @@ namespace CenterSpace.NMath.Kernel
     }
 
     /// <summary>
-    /// Double-precision solve does not reset iparm, so it runs with whatever settings the last
-    /// factor or solve on this instance left in place.
+    /// Double-precision solve clears only the precision flag in entry 27, so the other settings are
+    /// those the last factor or solve on this instance left in place.
     /// </summary>
     unsafe int _pardisoSolve( int numEquations, double* c, int* ia, int* ja, int nrhs,
       double* rhsf, double* solnf )
     {
+      _iparm[27] = 0; // double precision
       fixed ( IntPtr* pt = &_pt[0] )
       fixed ( int* iparm = &_iparm[0] )
       {
