@@ -215,7 +215,10 @@ namespace CenterSpace.NMath.Kernel
                 }
                 else
                 {
-                  ComputeJacobian( n, m, objective_function, x, ref jacx, eps[0] ); 
+                  double[] xs = new double[n];
+                  System.Array.Copy( x, xOffset, xs, 0, n );
+                  ComputeJacobian( n, m, delegate( double[] v ) { System.Array.Copy( v, 0, x, xOffset, n ); return objective_function( x ); }, (double[])xs.Clone(), ref jacx, eps[0] );
+                  System.Array.Copy( xs, 0, x, xOffset, n );
                 }
               }
             }
