@@ -138,7 +138,7 @@ int DftiGetValue(dfti *d, int setting, void *out)
   return NO_ERROR;
 }
 
-int DftiErrorClass(long status, int errorClass) { return status == errorClass; }
+int DftiErrorClass(int status, int errorClass) { return status == errorClass; }
 
 /* Element i of a data block as a double, or stored back from one. */
 static double get(const void *p, int single, long i)

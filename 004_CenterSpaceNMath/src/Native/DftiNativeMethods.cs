@@ -64,7 +64,8 @@ namespace CenterSpace.NMath.Native {
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiGetValue")]
         internal static extern int DftiGetValue(nint descriptor, Phase parameter, ref float value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiErrorClass")]
-        internal static extern bool DftiErrorClass(long status, Numeral errorClass);
+        private static extern bool DftiErrorClassNative(int status, Numeral errorClass);
+        internal static bool DftiErrorClass(long status, Numeral errorClass) => DftiErrorClassNative(unchecked((int)status), errorClass);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiComputeForward")]
         internal static unsafe extern int DftiComputeForward(nint descriptor, [In] void *input, [Out] void *output);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiComputeForward")]
