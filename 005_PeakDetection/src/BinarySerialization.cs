@@ -331,7 +331,9 @@ namespace PeakDetection
 			// Reserves the full fixed width of the string field, since the packer always writes
 			// that many bytes.
 			this.CheckSize(iMaxLen * 2);
-			this.m_iSize += BinarySerializationEx.Serialize(str, iMaxLen, ref this.m_btArray, ref this.m_iOffset);
+			int iWritten = BinarySerializationEx.Serialize(str, iMaxLen, ref this.m_btArray, ref this.m_iOffset);
+			if (iWritten > 0)
+				this.m_iSize += iWritten;
 		}
 		public string Get(ref string sVal, int iMaxLen)
 		{
