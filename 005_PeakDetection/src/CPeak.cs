@@ -156,7 +156,7 @@ namespace PeakDetection
 				s.Add(this.Height);
 				s.Add(this.Area);
 				s.Add(this.Concentration);
-				s.Add(this.Area);
+				s.Add(this.Selectivity);
 				s.Add(this.HeightPrc);
 				s.Add(this.AreaPrc);
 				s.Add(this.ConcentrationPrc);
@@ -209,7 +209,7 @@ namespace PeakDetection
 				o.Get(ref Height);
 				o.Get(ref Area);
 				o.Get(ref Concentration);
-				o.Get(ref Area);
+				o.Get(ref Selectivity);
 				o.Get(ref HeightPrc);
 				o.Get(ref AreaPrc);
 				o.Get(ref ConcentrationPrc);
