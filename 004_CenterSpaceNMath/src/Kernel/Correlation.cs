@@ -61,7 +61,7 @@ namespace CenterSpace.NMath.Kernel {
         xshape = (int)Math.Ceiling( (double)( x.GetLength( 0 ) - xoffset ) / xstride );
       }
 
-      // x stays pinned only inside this block, so the native call must be made here. Taking
+      // The fixed block pins x for the create call, and x stays pinned until the task is deleted. Taking
       // &x[xoffset] throws IndexOutOfRangeException if x is empty or xoffset lies outside the
       // array.
       fixed ( double* xPtr = &x[xoffset] ) {
@@ -70,6 +70,7 @@ namespace CenterSpace.NMath.Kernel {
         // task.
         nmCorrHandleError( VslCorrNative.vsldCorrNewTaskX1D( ref taskDesc, (int)mode, xshape,
           yshape, zshape, xPtr, xstride ) );
+        Convolution.PinInput( taskDesc, x );
       }
       // The manager records the xshape actually passed to the native task, which may be the
       // recomputed value, not the argument.
@@ -241,6 +242,7 @@ namespace CenterSpace.NMath.Kernel {
         if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: vslsCorrNewTaskX1D" );
         nmCorrHandleError( VslCorrNative.vslsCorrNewTaskX1D( ref taskDesc, (int)mode, xshape,
           yshape, zshape, xPtr, xstride ) );
+        Convolution.PinInput( taskDesc, x );
       }
       // Returns the manager with the xshape passed to native, which may differ from the argument.
       return new ConvCorrManager( taskDesc, xshape, yshape, zshape );
@@ -389,6 +391,7 @@ namespace CenterSpace.NMath.Kernel {
         int status = VslCorrNative.vslzCorrNewTaskX1D( ref taskDesc, (int)mode, xshape,
           yshape, zshape, xPtr, xstride );
         nmCorrHandleError( status );
+        Convolution.PinInput( taskDesc, x );
       }
       // The manager wraps whatever descriptor the native call left in taskDesc.
       return new ConvCorrManager( taskDesc, xshape, yshape, zshape );
@@ -551,6 +554,7 @@ namespace CenterSpace.NMath.Kernel {
         // A nonzero native status becomes an NMathException.
         nmCorrHandleError( VslCorrNative.vslcCorrNewTaskX1D( ref taskDesc, (int)mode, xshape,
           yshape, zshape, xPtr, xstride ) );
+        Convolution.PinInput( taskDesc, x );
       }
       // The manager wraps the descriptor written through ref by the native call.
       return new ConvCorrManager( taskDesc, xshape, yshape, zshape );
@@ -690,6 +694,7 @@ namespace CenterSpace.NMath.Kernel {
       if ( NMathConfiguration.LogVerbose ) NMathConfiguration.Log( "Native call: vslCorrDeleteTask" );
       // The native status is returned to the caller rather than thrown.
       int status = VslCorrNative.vslCorrDeleteTask( ref td );
+      Convolution.UnpinInput( task.TaskDescriptor );
 
       return status;
     }
