@@ -19,7 +19,7 @@ namespace CenterSpace.NMath.Kernel
       // When we send the arrays to the unmanaged code we have to make
       // sure there are no elements before the first element referenced.
       int xoffset = AdjustVectorOffset(n, incx, x.Offset);
-      int yoffset = AdjustVectorOffset(n, incy, y.Offset);
+      int yoffset = AdjustVectorOffset(m, incy, y.Offset);
       unsafe
       {
         fixed ( DoubleComplex * xptr = &x.Data[xoffset],
@@ -35,15 +35,14 @@ namespace CenterSpace.NMath.Kernel
             fixed( DoubleComplex * aptr = &a.Data[a.Offset] )
             {
               DoubleComplex alpha = new DoubleComplex(1.0, 0.0);
-              DoubleComplex beta = new DoubleComplex(1.0, 0.0);
+              DoubleComplex beta = new DoubleComplex(0.0, 0.0);
               char trans = 'N';
               if ( NMathConfiguration.LogVerbose )
               {
                 NMathConfiguration.Log("Native call: zgemv");
               }
-              // beta is 1, so y is accumulated into (y = A*x + y) rather than overwritten. Callers
-              // must zero y first if they want a plain product. lda is m because the compact
-              // layout has no padding between columns.
+              // beta is 0, so y is overwritten with A*x, as the dot loop does. lda is m because
+              // the compact layout has no padding between columns.
               Zgemv(&trans, &m, &n, &alpha, aptr, &m, xptr, &incx,
                     &beta, yptr, &incy);
             }
@@ -66,7 +65,7 @@ namespace CenterSpace.NMath.Kernel
       // When we send the arrays to the unmanaged code we have to make
       // sure there are no elements before the first element referenced.
       int xoffset = AdjustVectorOffset(n, incx, x.Offset);
-      int yoffset = AdjustVectorOffset(n, incy, y.Offset);
+      int yoffset = AdjustVectorOffset(m, incy, y.Offset);
       unsafe
       {
         fixed (DoubleComplex * xptr = &x.Data[xoffset],
@@ -101,7 +100,7 @@ namespace CenterSpace.NMath.Kernel
       // When we send the arrays to the unmanaged code we have to make
       // sure there are no elements before the first element referenced.
       int xoffset = AdjustVectorOffset(m, incx, x.Offset);
-      int yoffset = AdjustVectorOffset(m, incy, y.Offset);
+      int yoffset = AdjustVectorOffset(n, incy, y.Offset);
       unsafe
       {
         fixed (DoubleComplex * xptr = &x.Data[xoffset],
@@ -117,14 +116,14 @@ namespace CenterSpace.NMath.Kernel
             fixed (DoubleComplex * aptr = &a.Data[a.Offset])
             {
               DoubleComplex alpha = new DoubleComplex(1.0, 0.0);
-              DoubleComplex beta = new DoubleComplex(1.0, 0.0);
+              DoubleComplex beta = new DoubleComplex(0.0, 0.0);
               char trans = 'C';
               if ( NMathConfiguration.LogVerbose )
               {
                 NMathConfiguration.Log("Native call: zgemv");
               }
-              // With trans 'C', zgemv computes y = A^H*x + y, reading x as length m and writing y
-              // as length n.
+              // With trans 'C', zgemv computes y = A^H*x, reading x as length m and writing y as
+              // length n.
               Zgemv(&trans, &m, &n, &alpha, aptr, &m, xptr, &incx,
                     &beta, yptr, &incy);
             }
