@@ -52,6 +52,9 @@ public class KernelSparseTests
     // lower triangle of A with a unit diagonal: [1 0 0; 0 1 0; 4 0 1]
     L2.csrmv( 'N', 3, 3, 1.0, "TLUF".ToCharArray(), A, JA, IA, new double[] { 1, 2, 3 }, 0, 0.0, yy );
     Near( new double[] { 1, 2, 7 }, yy );
+    // x read from its offset
+    L2.csrmv( 'N', 3, 3, 1.0, "G  F".ToCharArray(), A, JA, IA, new double[] { 9, 1, 2, 3 }, 1, 0.0, yy );
+    Near( new double[] { 7, 6, 19 }, yy );
     // Hermitian [2 i; -i 3] from its upper triangle, conjugate-transposed: the same matrix
     var z = new DoubleComplex[2];
     L2.csrmv( 'C', 2, 2, new DoubleComplex( 1, 0 ), "HUNF".ToCharArray(),
@@ -97,6 +100,11 @@ public class KernelSparseTests
   {
     var x = new double[6];
     var solver = new MklPardisoSolver( 0, 11 );
+    // a single-precision solve first, on the same solver
+    var fa = A.Select( v => (float)v ).ToArray();
+    var fx = new float[3];
+    Assert.Equal( 0, solver.Factor( 3, fa, IA, JA ) + solver.Solve( 3, fa, IA, JA, 1, new float[] { 3, 3, 9 }, fx ) );
+    Near( new double[] { 1, 1, 1 }, fx.Select( v => (double)v ).ToArray(), 1e-6 );
     Assert.Equal( 0, solver.Factor( 3, A, IA, JA ) );
     // two right-hand sides: A [1 1 1]' and A [1 2 3]'
     Assert.Equal( 0, solver.Solve( 3, A, IA, JA, 2, new double[] { 3, 3, 9, 7, 6, 19 }, x ) );
@@ -128,6 +136,10 @@ public class KernelSparseTests
     Near( new double[] { 1, 1 }, xs, 1e-6 );
     Assert.Equal( Math.Sqrt( 4.4 * 4.4 + 2.2 * 2.2 ), r0, 9 );
     Assert.True( r1 < 1e-8 && iterations > 0 && stop >= 1 && stop <= 6 );
+    // the unknowns from an offset, the Jacobian taken there
+    xs = new double[] { 9, -1.2, 1 };
+    tr.Solve( 2, 2, x => new[] { 10 * ( x[2] - x[1] * x[1] ), 1 - x[1] }, xs, 1, null, eps, 1000, 100, 0, ref iterations, ref stop, ref r0, ref r1 );
+    Near( new double[] { 9, 1, 1 }, xs, 1e-6 );
     // y = x0 + x1 t through (0,1) (1,3) (2,5) with x1 <= 1.5: x0 = 1.5
     xs = new double[] { 0, 0 };
     tr.SolveWithBoundaryContraints( 2, 3, x => new[] { x[0] - 1, x[0] + x[1] - 3, x[0] + 2 * x[1] - 5 }, xs,

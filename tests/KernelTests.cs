@@ -72,6 +72,11 @@ public class KernelTests
     var w = Z( Zc( 1, 2 ), Zc( 0.5, -0.5 ), Zc( -2, 0 ) );
     Assert.Equal( 0, blas.MaxAbsIndexDoubleComplex( 3, w, 1 ) );
     Assert.Equal( 1, blas.MinAbsIndexDoubleComplex( 3, w, 1 ) );
+    // by squared modulus, each element's real and imaginary part read together
+    Assert.Equal( 1, blas.amaxL2( 2, Z( Zc( 1, 0 ), Zc( 0, 3 ) ), 1 ) );
+    Assert.Equal( 0, blas.aminL2( 2, Z( Zc( 0, 1 ), Zc( 3, 0 ) ), 1 ) );
+    Assert.Equal( 1, blas.amaxL2( 2, C( Cc( 1, 0 ), Cc( 0, 3 ) ), 1 ) );
+    Assert.Equal( 0, blas.aminL2( 2, C( Cc( 0, 1 ), Cc( 3, 0 ) ), 1 ) );
     // axpy and scale
     var y = D( 1, 1, 1, 1 );
     blas.Add( 4, 1, D( 1, 2, 3, 4 ), 1, 4, y, 1, 4 );
@@ -117,6 +122,16 @@ public class KernelTests
     blas.TransposeProduct( 2, 2, 2, C( Cc( 0, 1 ), 0, 1, 2 ), 1, 2, C( 1, Cc( 0, 1 ), 0, 1 ), 1, 2, C( cc ), 1, 2 );
     Near( 0, 1, (DoubleComplex)cc[0], 1e-6 ); Near( 1, 2, (DoubleComplex)cc[1], 1e-6 );
     Near( 0, 0, (DoubleComplex)cc[2], 1e-6 ); Near( 2, 0, (DoubleComplex)cc[3], 1e-6 );
+
+    // matrix times vector overwrites y: [1 2; 3 4; 5 6] [1 1] = [3 7 11], y stepping backwards
+    var fy = new float[] { 9, 9, 9 };
+    blas.Product( 3, 2, F( 1, 3, 5, 2, 4, 6 ), 1, 3, F( 1, 1 ), 1, new FloatDataBlock( fy, 2 ), -1 );
+    Near( new double[] { 11, 7, 3 }, Dbl( fy ) );
+    var zy = new[] { Zc( 9, 9 ), Zc( 9, 9 ) };
+    blas.Product( 2, 2, za, 1, 2, Z( 1, 1 ), 1, Z( zy ), 1 );
+    Near( 1, 1, zy[0] ); Near( 2, 0, zy[1] );
+    blas.ConjTransposeProduct( 2, 2, za, 1, 2, Z( 1, 1 ), 1, Z( zy ), 1 );
+    Near( 0, -1, zy[0] ); Near( 3, 0, zy[1] );
 
     Assert.Equal( 6.0, blas.MatrixNorm( '1', 2, 2, 2, D( A ) ) );
     Assert.Equal( 7.0, blas.MatrixNorm( 'I', 2, 2, 2, D( A ) ) );

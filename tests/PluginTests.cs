@@ -175,6 +175,9 @@ namespace Tests
                 "\"source\":\"Detector\":\"level\":\"Error\":\"user\":\"anna\":\"datetime\":\"2026-12-01 10:00\":\"message\":\"Lamp off\":\"instrumentSN\":\"P61L-1\"",
                 "\"source\":\"Pump\":\"level\":\"Info\":\"user\":\"anna\":\"datetime\":\"2026-12-01 10:00\":\"message\":\"Flow <1.0>\":\"instrumentSN\":\"P61L-1\""
             }, File.ReadAllLines(txt));
+            // A later export to the same file replaces what it held.
+            Assert.Equal(PluginResult.Status.OK, Result("FileFromDatabase", "writeLog", txt, db, "WHERE level = 'Error'").Result);
+            Assert.Single(File.ReadAllLines(txt));
 
             Assert.Equal(PluginResult.Status.ERROR, Result("FileFromDatabase", "writeLog", NewFile("bad.txt"), db, "WHERE nosuchcolumn = 1").Result);
             Assert.Equal(PluginResult.Status.ERROR, Result("FileFromDatabase", "writeLog", NewFile("none.xml"), db + "missing", "").Result);

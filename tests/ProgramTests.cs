@@ -39,6 +39,8 @@ namespace Tests
         {
             var script = PageCall("NetworkStatus", "getConnectionInfo", "NetworkStatus7", "[]");
             Assert.StartsWith("cordova.callbackFromNative(\"NetworkStatus7\",true,1,[\"", script);
+            // The callback is kept, so later changes of the network reach the page too.
+            Assert.EndsWith("],true);", script.TrimEnd());
         }
 
         [Fact]
