@@ -102,7 +102,7 @@ public class CommonTests
         }
 
         // A WIZ module's own reply (starting "MA") is read as hex digits, from its second byte on
-        // (as 003's copy of the parser does), until the module closes.
+        // (as the program's copy of the parser does), until the module closes.
         var module = new TcpListener(IPAddress.Loopback, 0);
         module.Start();
         new Thread(() =>

@@ -19,7 +19,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Run files as 001's DataAcquisitionService writes them: two UVD21L detectors (D1, D2) and a
+    /// Run files as com.mt.Torretia.common's DataAcquisitionService writes them: two UVD21L detectors (D1, D2) and a
     /// valve (V1), 120 s at 10 rows a second, rows [elapsed ms, 5, 0, signal]. D1 holds Gaussian
     /// peaks at 0.25, 0.6, 1.0 and 1.4 min (heights 800, 1000, 2000, 600) and a negative one at
     /// 1.75 min (-500); D2 one peak at 0.5 min (3000); V1 goes to positions 1, 2, 3, 4 every 30 s.

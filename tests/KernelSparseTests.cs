@@ -6,7 +6,7 @@ using CenterSpace.NMath.Kernel;
 using Xunit;
 using static KernelTests;
 
-// The numeric kernel's vendor-only jobs (004): sparse BLAS, the sparse direct solver, trust region,
+// The numeric kernel's vendor-only jobs: sparse BLAS, the sparse direct solver, trust region,
 // special functions, in-place transposition and the service calls, through the kernel's classes.
 // A = [1 0 2; 0 3 0; 4 0 5] in one-based CSR throughout.
 public class KernelSparseTests

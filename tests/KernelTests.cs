@@ -5,7 +5,7 @@ using CenterSpace.NMath.Core;
 using CenterSpace.NMath.Kernel;
 using Xunit;
 
-// The numeric kernel's jobs (004) through its own classes, on small column-major matrices.
+// The numeric kernel's jobs through its own classes, on small column-major matrices.
 public class KernelTests
 {
   readonly DotNetBlas blas = new DotNetBlas();

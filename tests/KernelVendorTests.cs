@@ -5,7 +5,7 @@ using CenterSpace.NMath.Core;
 using CenterSpace.NMath.Kernel;
 using Xunit;
 
-// The kernel's FFT, convolution and correlation, vector functions and random numbers (004)
+// The kernel's FFT, convolution and correlation, vector functions and random numbers
 // through its own classes, on inputs small enough to check by hand.
 public class KernelVendorTests
 {

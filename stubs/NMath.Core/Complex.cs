@@ -1,4 +1,4 @@
-// Stand-in for the numeric library's complex number types (Core), as the 004 kernel calls them.
+// Stand-in for the numeric library's complex number types (Core), as the numeric kernel calls them.
 // Both are blittable, sequential structs (real part first) because the kernel passes them to
 // native BLAS/LAPACK by pointer.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the numeric library's configuration, bridge manager and kernel hub (Core), as the
-// 004 kernel calls them. The bridge kernel and the FFT manager live in the kernel assembly; they
+// numeric kernel calls them. The bridge kernel and the FFT manager live in the kernel assembly; they
 // are created through its factory classes, found by name, so Core needs no reference to it.
 using System;
 using System.Collections.Generic;

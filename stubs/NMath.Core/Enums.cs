@@ -1,4 +1,4 @@
-// Stand-in for the numeric library's enumerations (Core) that the 004 kernel uses. Values that
+// Stand-in for the numeric library's enumerations (Core) that the numeric kernel uses. Values that
 // reach native code match what those calls expect.
 using System;
 

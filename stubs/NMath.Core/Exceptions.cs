@@ -1,4 +1,4 @@
-// Stand-in for the numeric library's exceptions (Core) that the 004 kernel throws.
+// Stand-in for the numeric library's exceptions (Core) that the numeric kernel throws.
 using System;
 
 namespace CenterSpace.NMath.Core

@@ -1,4 +1,4 @@
-// Stand-in for the numeric library's kernel interfaces (Core, Matrix, Analysis) that the 004
+// Stand-in for the numeric library's kernel interfaces (Core, Matrix, Analysis) that the numeric
 // kernel implements or calls. Interfaces whose members the kernel never calls stay empty.
 using System;
 

@@ -1,4 +1,4 @@
-// Stand-in for the numeric library's dense matrices and vectors (Core), as the 004 kernel calls
+// Stand-in for the numeric library's dense matrices and vectors (Core), as the numeric kernel calls
 // them: column-major views on a data block (element (i,j) at Offset + i*RowStride + j*ColStride).
 using System;
 

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the vendor library's 1-D convolution and correlation tasks (vsl?Conv*, vsl?Corr*),
- * as the 004 kernel's Convolution and Correlation bind them (VslCorrNative.cs). Every mode is
+ * as the numeric kernel's Convolution and Correlation bind them (VslCorrNative.cs). Every mode is
  * computed directly, in double or double complex accumulators:
  *   convolution  z[k] = sum_j x[j] y[k - j],            k = 0 .. zshape-1;
  *   correlation  z[k] = sum_j x[j] y[k - (xshape-1) + j], k = 0 .. zshape-1 (lag -(xshape-1) first);

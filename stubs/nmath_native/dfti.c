@@ -1,5 +1,5 @@
 /*
- * Stand-in for the vendor library's FFT descriptor interface (Dfti*), as the 004 kernel's
+ * Stand-in for the vendor library's FFT descriptor interface (Dfti*), as the numeric kernel's
  * FFTManager and FFTKernel call it; the transforms themselves are done by Debian's FFTW3.
  * Single precision data is widened to double for FFTW and narrowed back.
  *

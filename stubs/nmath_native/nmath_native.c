@@ -1,5 +1,5 @@
 /*
- * Stand-in for the vendor native library "nmath_native_x86.dll" that the 004 kernel binds.
+ * Stand-in for the vendor native library "nmath_native_x86.dll" that the numeric kernel binds.
  * The standard BLAS/LAPACK entry points are mapped by dllmap straight to Debian's LAPACK/BLAS;
  * this library holds the entry points whose form Debian's BLAS does not have:
  *   - the complex dot products, bound by the kernel with the result pointer first

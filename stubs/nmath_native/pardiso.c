@@ -1,6 +1,6 @@
 /*
  * Part of the nmath_native stand-in (see nmath_native.c): the sparse direct solver entry point
- * pardiso_ that the 004 kernel's MklPardisoSolver binds, handing the work on to Debian's UMFPACK
+ * pardiso_ that the numeric kernel's MklPardisoSolver binds, handing the work on to Debian's UMFPACK
  * (SuiteSparse, libumfpack5).
  *   - The matrix is CSR (iparm[34] = 0: one-based, the default; else zero-based). The symmetric
  *     types (2, -2, 6 and the Hermitian 4, -4) hold the upper triangle, which is mirrored here

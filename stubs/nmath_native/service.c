@@ -1,6 +1,6 @@
 /*
  * Part of the nmath_native stand-in (see nmath_native.c): the vendor library's service entry
- * points that the 004 kernel's DotNetBlas calls, and the in-place transpose-and-scale
+ * points that the numeric kernel's DotNetBlas calls, and the in-place transpose-and-scale
  * mkl_?imatcopy of its BlasLikeFunctions, named nmath_* and mapped by dllmap.
  *   - mkl_free_buffers: this library keeps no buffers between calls (pardiso_ frees its own at
  *     phase -1), so there is nothing to free.

@@ -1,6 +1,6 @@
 /*
  * Part of the nmath_native stand-in (see nmath_native.c): the vendor-only sparse BLAS entry
- * points that the 004 kernel's LevelOneSparseBlas and LevelTwoSparseBlas bind, in the four
+ * points that the numeric kernel's LevelOneSparseBlas and LevelTwoSparseBlas bind, in the four
  * precisions (s, d, c, z), all arguments by pointer, named nmath_* and mapped by dllmap.
  *   - Level 1 (sparse vector x with indices indx, dense y): axpyi, doti/dotui, gthr, gthrz, sctr.
  *     Indices are zero-based, counted from the y pointer the kernel passes (y[yOffset + indx[i]]).

@@ -1,5 +1,5 @@
 /*
- * Part of the nmath_native stand-in (see nmath_native.c): the special functions that the 004
+ * Part of the nmath_native stand-in (see nmath_native.c): the special functions that the numeric
  * kernel's SpecialFunctionsKernel binds from the vendor library "nmath_sf_x86.dll", in the
  * vendor's argument forms, named nmath_sf_* and mapped by dllmap (j0, j1, jn, y0, y1, yn go to
  * libm itself). They hand on to Debian's GSL (libgsl27); polylog and the amplitude of ellpj are

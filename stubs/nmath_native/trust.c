@@ -1,7 +1,7 @@
 /*
  * Part of the nmath_native stand-in (see nmath_native.c): the trust-region nonlinear least
  * squares solvers (dtrnlsp_*, and dtrnlspbc_* with bounds) and the Jacobian by central
- * differences (djacobi_*) that the 004 kernel's TrustRegionKernel drives by reverse
+ * differences (djacobi_*) that the numeric kernel's TrustRegionKernel drives by reverse
  * communication. Each call returns 1501 (success), 1502 (invalid option) or 1503 (out of memory).
  *
  * Least squares: minimise ||F(x)||2 over x (n unknowns, m >= n residuals), x the caller's array,

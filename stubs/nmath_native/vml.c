@@ -1,6 +1,6 @@
 /*
  * Stand-in for the vendor library's element-wise vector functions (v?Div, v?Mul, v?Sub, v?Abs,
- * v?Cos, v?Exp, v?Ln, v?PackI, v?UnpackI, vddiv) as the 004 kernel's VectorMathFunctions and
+ * v?Cos, v?Exp, v?Ln, v?PackI, v?UnpackI, vddiv) as the numeric kernel's VectorMathFunctions and
  * DotNetBlas bind them: plain loops over C99 real and complex arithmetic and libm.
  * Prefixes: s float, d double, c float complex, z double complex (two reals, real part first).
  */

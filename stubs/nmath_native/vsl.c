@@ -1,6 +1,6 @@
 /*
  * Stand-in for the vendor library's random number streams and distributions (vsl*Stream*,
- * v?Rng*), as the 004 kernel's RandGenKernel and DotNetBlas bind them, on Debian's GSL.
+ * v?Rng*), as the numeric kernel's RandGenKernel and DotNetBlas bind them, on Debian's GSL.
  * Every basic generator number (brng > 0) is GSL's MT19937 seeded with the given seed (the
  * parameters of vslNewStreamEx are folded into one seed); an abstract stream reads the caller's
  * buffer of numbers in [a, b) and calls the caller back to refill it. The distributions draw
