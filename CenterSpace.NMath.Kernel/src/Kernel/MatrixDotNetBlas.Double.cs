@@ -142,7 +142,7 @@ namespace CenterSpace.NMath.Kernel
         /// <summary>
         /// Hands the double-precision QR factorization to the active bridge kernel, which logs and routes it.
         /// </summary>
-        private static unsafe void ForwardToBridgeKernelA(int* m, int* n, double* a, int* lda, double* tau, double* work, int* lwork, int* info)
+        private static unsafe void QrFactorizationBridged(int* m, int* n, double* a, int* lda, double* tau, double* work, int* lwork, int* info)
         {
             ((BridgeKernel) BridgeManager.Instance.CurrentBridgeKernel).DoubleQrFactor(m, n, a, lda, tau, work, lwork, info);
         }
@@ -150,7 +150,7 @@ namespace CenterSpace.NMath.Kernel
         /// <summary>
         /// Hands the forming of Q from a double-precision QR factorization to the active bridge kernel.
         /// </summary>
-        private static unsafe void ForwardToBridgeKernelB(int* m, int* n, int* k, double* a, int* lda, double* tau, double* work, int* lwork, int* info)
+        private static unsafe void FormQFromQrBridged(int* m, int* n, int* k, double* a, int* lda, double* tau, double* work, int* lwork, int* info)
         {
             ((BridgeKernel) BridgeManager.Instance.CurrentBridgeKernel).DoubleFormQ(m, n, k, a, lda, tau, work, lwork, info);
         }

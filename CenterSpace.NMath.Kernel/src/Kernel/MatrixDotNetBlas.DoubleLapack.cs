@@ -801,7 +801,7 @@ namespace CenterSpace.NMath.Kernel
                int lWork = -1, info;
                fixed (double* pWork = work)
                {
-                  ForwardToBridgeKernelA(&m, &n, pa, &lda, ptau, pWork, &lWork,
+                  QrFactorizationBridged(&m, &n, pa, &lda, ptau, pWork, &lWork,
                      &info);
                }
                // The returned optimal size replaces the one-element buffer before the real
@@ -810,7 +810,7 @@ namespace CenterSpace.NMath.Kernel
                work = new double[lWork];
                fixed (double* pWork = work)
                {
-                  ForwardToBridgeKernelA(&m, &n, pa, &lda, ptau, pWork, &lWork,
+                  QrFactorizationBridged(&m, &n, pa, &lda, ptau, pWork, &lWork,
                      &info);
                }
                return info;
@@ -889,7 +889,7 @@ namespace CenterSpace.NMath.Kernel
                int lWork = -1, info;
                fixed (double* pWork = &work[0])
                {
-                  ForwardToBridgeKernelB(&m, &n, &k, pa, &lda, ptau, pWork, &lWork,
+                  FormQFromQrBridged(&m, &n, &k, pa, &lda, ptau, pWork, &lWork,
                      &info);
                }
                // Second call: a is overwritten by the explicit Q, built from the reflectors and
@@ -898,7 +898,7 @@ namespace CenterSpace.NMath.Kernel
                work = new double[lWork];
                fixed (double* pWork = &work[0])
                {
-                  ForwardToBridgeKernelB(&m, &n, &k, pa, &lda, ptau, pWork, &lWork,
+                  FormQFromQrBridged(&m, &n, &k, pa, &lda, ptau, pWork, &lWork,
                      &info);
                }
                return info;

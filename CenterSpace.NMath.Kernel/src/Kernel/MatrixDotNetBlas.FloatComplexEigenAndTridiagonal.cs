@@ -51,7 +51,7 @@ namespace CenterSpace.NMath.Kernel
     /// directly. It forwards to whichever bridge kernel is current, and the cast throws
     /// InvalidCastException if that kernel is not a BridgeKernel.
     /// </summary>
-    private static unsafe void DispatchComplexBridgeCall(char* JOBVL, char* JOBVR, int* N, FloatComplex* A, int* LDA, FloatComplex* W, FloatComplex* VL, int* LDVL, FloatComplex* VR, int* LDVR, FloatComplex* WORK, int* LWORK, float* RWORK, int* INFO)
+    private static unsafe void ComplexEigenDriver(char* JOBVL, char* JOBVR, int* N, FloatComplex* A, int* LDA, FloatComplex* W, FloatComplex* VL, int* LDVL, FloatComplex* VR, int* LDVR, FloatComplex* WORK, int* LWORK, float* RWORK, int* INFO)
     {
       ((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexSingleEigen(JOBVL, JOBVR, N, A, LDA, W, VL, LDVL, VR, LDVR, WORK, LWORK, RWORK, INFO);
     }

@@ -21,7 +21,7 @@ namespace CenterSpace.NMath.Kernel
           int info;
           // Every scalar is passed by address, and the routine works on a and tau through the
           // pinned pointers. Its status comes back through info.
-          RunComplexKernelWithWorkspace(&m, &n, aPtr, &lda, tauPtr, &info);
+          FactorComplexQR(&m, &n, aPtr, &lda, tauPtr, &info);
           return info;
         }
       }

@@ -176,7 +176,7 @@ namespace CenterSpace.NMath.Kernel
          /// -1 so the routine only reports the workspace size it wants in element 0, then with a
          /// buffer of that size. The same a, tau and info pointers are passed to both calls.
          /// </summary>
-         static unsafe void RunComplexKernelWithWorkspace(int* m, int* n, FloatComplex* a, int* lda, FloatComplex* tau, int* info) {
+         static unsafe void FactorComplexQR(int* m, int* n, FloatComplex* a, int* lda, FloatComplex* tau, int* info) {
             int tmplw = -1;
             FloatComplex[] tmpwork = new FloatComplex[1];
             fixed (FloatComplex* pwork = tmpwork) {
@@ -189,11 +189,11 @@ namespace CenterSpace.NMath.Kernel
 
             {
                // The buffer length and tmplw both come from the query, so the size passed to the
-               // second call matches the array. If the query reports 0, taking &mendworkarray[0]
+               // second call matches the array. If the query reports 0, taking &workarray[0]
                // throws IndexOutOfRangeException.
-               FloatComplex[] mendworkarray = new FloatComplex[tmplw];
-               fixed (FloatComplex* pmendwork = &mendworkarray[0]) {
-                  ((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexSingleQrFactor(m, n, a, lda, tau, pmendwork, &tmplw, info);
+               FloatComplex[] workarray = new FloatComplex[tmplw];
+               fixed (FloatComplex* pworkarray = &workarray[0]) {
+                  ((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexSingleQrFactor(m, n, a, lda, tau, pworkarray, &tmplw, info);
                }
             }
          }

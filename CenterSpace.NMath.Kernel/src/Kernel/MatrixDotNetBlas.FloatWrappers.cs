@@ -115,7 +115,7 @@ namespace CenterSpace.NMath.Kernel
         /// active at call time. The cast throws InvalidCastException if that kernel is not a
         /// BridgeKernel.
         /// </summary>
-        private unsafe static void BridgeKernelOperationOne(Int32* pM, Int32* pN, Single* pA, Int32* pLda, Single* pTau, Single* pWork, Int32* pLwork, Int32* pInfo)
+        private unsafe static void QrFactor(Int32* pM, Int32* pN, Single* pA, Int32* pLda, Single* pTau, Single* pWork, Int32* pLwork, Int32* pInfo)
         {
             ((BridgeKernel) BridgeManager.Instance.CurrentBridgeKernel).SingleQrFactor(pM , pN , pA , pLda , pTau , pWork , pLwork , pInfo );
         }
@@ -149,7 +149,7 @@ namespace CenterSpace.NMath.Kernel
         /// reflector data left in pA and pTau by a QR factorization, so those buffers must be
         /// passed on unchanged.
         /// </summary>
-        private unsafe static void BridgeKernelOperationTwo(Int32* pM, Int32* pN, Int32* pK, Single* pA, Int32* pLda, Single* pTau, Single* pWork, Int32* pLwork, Int32* pInfo)
+        private unsafe static void QrFormQ(Int32* pM, Int32* pN, Int32* pK, Single* pA, Int32* pLda, Single* pTau, Single* pWork, Int32* pLwork, Int32* pInfo)
         {
             ((BridgeKernel) BridgeManager.Instance.CurrentBridgeKernel).SingleFormQ(pM , pN , pK , pA , pLda , pTau , pWork , pLwork , pInfo );
         }
@@ -168,7 +168,7 @@ namespace CenterSpace.NMath.Kernel
         /// Routes the single-precision SVD through the active bridge kernel without logging. The
         /// cast fails if the current kernel is not a BridgeKernel.
         /// </summary>
-        private unsafe static void BridgeKernelOperationThree(Char* pJobu, Char* pJobvt, Int32* pM, Int32* pN, Single* pA, Int32* pLda, Single* pS, Single* pU, Int32* pLdu, Single* pVt, Int32* pLdvt, Single* pWork, Int32* pLwork, Int32* pInfo)
+        private unsafe static void Svd(Char* pJobu, Char* pJobvt, Int32* pM, Int32* pN, Single* pA, Int32* pLda, Single* pS, Single* pU, Int32* pLdu, Single* pVt, Int32* pLdvt, Single* pWork, Int32* pLwork, Int32* pInfo)
         {
             ((BridgeKernel) BridgeManager.Instance.CurrentBridgeKernel).SingleSvd(pJobu , pJobvt , pM , pN , pA , pLda , pS , pU , pLdu , pVt , pLdvt , pWork , pLwork , pInfo );
         }

@@ -791,7 +791,7 @@ namespace CenterSpace.NMath.Kernel
         fixed ( float* A = &a.Data[ a.Offset ], TAU = &tau.Data[ tau.Offset ],
           SIZEINFO = &sizeInfo[ 0 ] )
         {
-          BridgeKernelOperationOne( &m, &n, A, &lda, TAU, SIZEINFO, &lwork, &info );
+          QrFactor( &m, &n, A, &lda, TAU, SIZEINFO, &lwork, &info );
         }
       }
 
@@ -804,7 +804,7 @@ namespace CenterSpace.NMath.Kernel
         fixed ( float* A = &a.Data[ a.Offset ], TAU = &tau.Data[ tau.Offset ],
           WORK = work )
         {
-          BridgeKernelOperationOne( &m, &n, A, &lda, TAU, WORK, &lwork, &info );
+          QrFactor( &m, &n, A, &lda, TAU, WORK, &lwork, &info );
         }
       }
 
@@ -890,7 +890,7 @@ namespace CenterSpace.NMath.Kernel
         fixed ( float* A = &a.Data[ a.Offset ], TAU = &tau.Data[ tau.Offset ],
           SIZEINFO = &sizeInfo[ 0 ] )
         {
-          BridgeKernelOperationTwo( &m, &n, &k, A, &lda, TAU, SIZEINFO,
+          QrFormQ( &m, &n, &k, A, &lda, TAU, SIZEINFO,
             &lwork, &info );
         }
       }
@@ -903,7 +903,7 @@ namespace CenterSpace.NMath.Kernel
         fixed ( float* A = &a.Data[ a.Offset ], TAU = &tau.Data[ tau.Offset ],
           WORK = &work[ 0 ] )
         {
-          BridgeKernelOperationTwo( &m, &n, &k, A, &lda, TAU, WORK,
+          QrFormQ( &m, &n, &k, A, &lda, TAU, WORK,
             &lwork, &info );
         }
       }
@@ -1016,7 +1016,7 @@ namespace CenterSpace.NMath.Kernel
           int info;
           fixed ( float* TMP = tmpWork )
           {
-            BridgeKernelOperationThree( &jobu, &jobvt, &m, &n, A, &lda, S, U,
+            Svd( &jobu, &jobvt, &m, &n, A, &lda, S, U,
               &ldu, VT, &ldvt, TMP, &lwork, &info );
           }
           lwork = (int)tmpWork[ 0 ];
@@ -1026,7 +1026,7 @@ namespace CenterSpace.NMath.Kernel
 
           fixed ( float* WORK = &work[ 0 ] )
           {
-            BridgeKernelOperationThree( &jobu, &jobvt, &m, &n, A, &lda,
+            Svd( &jobu, &jobvt, &m, &n, A, &lda,
               S, U, &ldu, VT, &ldvt, WORK, &lwork, &info );
           }
 

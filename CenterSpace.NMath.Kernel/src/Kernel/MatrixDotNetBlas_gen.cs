@@ -560,7 +560,7 @@ namespace CenterSpace.NMath.Kernel
                           work_ptr = &work[0])
       fixed(float* rwork_ptr = &rwork[0])
       {
-        DispatchComplexBridgeCall(&jobvl, &jobvr, &n, ap, &lda, wp, vlp, &ldvl, vrp, &ldvr, work_ptr,
+        ComplexEigenDriver(&jobvl, &jobvr, &n, ap, &lda, wp, vlp, &ldvl, vrp, &ldvr, work_ptr,
           &lwork, rwork_ptr, &info);
 
         // do appropriate arrays shifting for Q eigenvalue wrapper
