@@ -191,7 +191,7 @@ namespace CenterSpace.NMath.Kernel {
             // element of the work array and leave the matrix untouched.
             int lwork = -1;
             fixed (DoubleComplex* queryPtr = query) {
-                ((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexDoubleQrFactor(m, n, a, lda, tau, queryPtr, &lwork, info);
+                ((BridgeKernel)BridgeManager.Instance.CurrentBridgeKernel).ComplexDoubleQrFactor(m, n, a, lda, tau, queryPtr, &lwork, info);
             }
             // The optimal length comes back as the real part of a complex value, so it is
             // truncated to an int here; the factorization itself happens only in the second call.
@@ -201,7 +201,7 @@ namespace CenterSpace.NMath.Kernel {
                 // Taking &work[0] throws if the queried length is zero, so this relies on the
                 // query reporting at least one element.
                 fixed (DoubleComplex* workPtr = &work[0]) {
-                    ((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexDoubleQrFactor(m, n, a, lda, tau, workPtr, &lwork, info);
+                    ((BridgeKernel)BridgeManager.Instance.CurrentBridgeKernel).ComplexDoubleQrFactor(m, n, a, lda, tau, workPtr, &lwork, info);
                 }
             }
         }

@@ -150,7 +150,7 @@ namespace CenterSpace.NMath.Kernel
 
 			fixed (DoubleComplex* WORK = _WORK_size)
 			{
-				((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexDoubleSvd(  JOBU, JOBVT, M, N, A, LDA, S, U, LDU, VT, LDVT, WORK, &LWORK, RWORK, INFO );
+				((BridgeKernel)BridgeManager.Instance.CurrentBridgeKernel).ComplexDoubleSvd(  JOBU, JOBVT, M, N, A, LDA, S, U, LDU, VT, LDVT, WORK, &LWORK, RWORK, INFO );
 			}
 
 
@@ -164,7 +164,7 @@ namespace CenterSpace.NMath.Kernel
 
 			fixed (DoubleComplex* WORK = &_WORK[0])
 			{
-				((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexDoubleSvd(  JOBU, JOBVT, M, N, A, LDA, S, U, LDU, VT, LDVT, WORK, &LWORK, RWORK, INFO );
+				((BridgeKernel)BridgeManager.Instance.CurrentBridgeKernel).ComplexDoubleSvd(  JOBU, JOBVT, M, N, A, LDA, S, U, LDU, VT, LDVT, WORK, &LWORK, RWORK, INFO );
 			}
 
 		}

@@ -53,7 +53,7 @@ namespace CenterSpace.NMath.Kernel
     /// </summary>
     private static unsafe void ComplexEigenDriver(char* JOBVL, char* JOBVR, int* N, FloatComplex* A, int* LDA, FloatComplex* W, FloatComplex* VL, int* LDVL, FloatComplex* VR, int* LDVR, FloatComplex* WORK, int* LWORK, float* RWORK, int* INFO)
     {
-      ((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexSingleEigen(JOBVL, JOBVR, N, A, LDA, W, VL, LDVL, VR, LDVR, WORK, LWORK, RWORK, INFO);
+      ((BridgeKernel)BridgeManager.Instance.CurrentBridgeKernel).ComplexSingleEigen(JOBVL, JOBVR, N, A, LDA, W, VL, LDVL, VR, LDVR, WORK, LWORK, RWORK, INFO);
     }
     #endregion
     #region Matlab interface cgebak

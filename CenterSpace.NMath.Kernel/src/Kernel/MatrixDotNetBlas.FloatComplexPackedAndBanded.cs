@@ -180,7 +180,7 @@ namespace CenterSpace.NMath.Kernel
             int tmplw = -1;
             FloatComplex[] tmpwork = new FloatComplex[1];
             fixed (FloatComplex* pwork = tmpwork) {
-               ((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexSingleQrFactor(m, n, a, lda, tau, pwork, &tmplw, info);
+               ((BridgeKernel)BridgeManager.Instance.CurrentBridgeKernel).ComplexSingleQrFactor(m, n, a, lda, tau, pwork, &tmplw, info);
             }
             // The workspace query reports its size as the real part of a complex number; for
             // example 4096.0 becomes lwork 4096. The truncating cast assumes the value is whole
@@ -193,7 +193,7 @@ namespace CenterSpace.NMath.Kernel
                // throws IndexOutOfRangeException.
                FloatComplex[] workarray = new FloatComplex[tmplw];
                fixed (FloatComplex* pworkarray = &workarray[0]) {
-                  ((BridgeKernel)(object)BridgeManager.Instance.CurrentBridgeKernel).ComplexSingleQrFactor(m, n, a, lda, tau, pworkarray, &tmplw, info);
+                  ((BridgeKernel)BridgeManager.Instance.CurrentBridgeKernel).ComplexSingleQrFactor(m, n, a, lda, tau, pworkarray, &tmplw, info);
                }
             }
          }
