@@ -101,7 +101,7 @@ namespace CenterSpace.NMath.Kernel
         #endregion
 
         /// <summary>
-        /// Returns normally only when DftiErrorClass reports the code in class Numeral.Digit0. Any
+        /// Returns normally only when DftiErrorClass reports the code in class ErrorClass.NoError. Any
         /// other code throws an FFTKernelException that carries the code, dimension, first length,
         /// precision and domain.
         /// </summary>
@@ -113,17 +113,17 @@ namespace CenterSpace.NMath.Kernel
             }
 
             if( !DftiNativeMethods.DftiErrorClass( error,
-                Numeral.Digit0 ) )
+                ErrorClass.NoError ) )
             {
                 if( NMathConfiguration.LogVerbose )
                 {
                     NMathConfiguration.Log( "Native call: DftiErrorClass" );
                 }
 
-                // Only codes in class Numeral.Digit1 get the "Memory Error" message. Every other
+                // Only codes in class ErrorClass.MemoryError get the "Memory Error" message. Every other
                 // failing code falls through to the general internal error below.
                 if( DftiNativeMethods.DftiErrorClass( error,
-                    Numeral.Digit1 ) )
+                    ErrorClass.MemoryError ) )
                 {
                     throw new FFTKernelException( "Memory Error: ", (int)error,
                         manager.Dimension, manager.Length[ 0 ],
@@ -172,8 +172,8 @@ namespace CenterSpace.NMath.Kernel
         /// The handle is taken by value, so the new handle that DftiCreateDescriptor writes through
         /// ref stays local to this method and is lost to the caller.
         /// </summary>
-        private static long CreateDescriptor( IntPtr hand, ResultCode precision,
-            ResultCode forwardDomain, int dimension, int length )
+        private static long CreateDescriptor( IntPtr hand, ConfigValue precision,
+            ConfigValue forwardDomain, int dimension, int length )
         {
             if( NMathConfiguration.LogVerbose )
             {
@@ -195,7 +195,7 @@ namespace CenterSpace.NMath.Kernel
         }
 
         /// <summary>
-        /// Writes 1 to Phase.Step7, 0 to Phase.Step14 and ResultCode.Code54 to Phase.Step21, then
+        /// Writes 1 to ConfigParam.NumberOfTransforms, 0 to ConfigParam.InputDistance and ConfigValue.CcsFormat to ConfigParam.PackedFormat, then
         /// commits. Only the commit result is returned; the results of the three DftiSetValue calls
         /// are discarded.
         /// </summary>
@@ -207,7 +207,7 @@ namespace CenterSpace.NMath.Kernel
             }
 
             int managed_error = DftiNativeMethods.DftiSetValue( hand,
-               Phase.Step7, 1 );
+               ConfigParam.NumberOfTransforms, 1 );
 
             if( NMathConfiguration.LogVerbose )
             {
@@ -215,7 +215,7 @@ namespace CenterSpace.NMath.Kernel
             }
 
             DftiNativeMethods.DftiSetValue( hand,
-               Phase.Step14, 0 );
+               ConfigParam.InputDistance, 0 );
 
             if( NMathConfiguration.LogVerbose )
             {
@@ -223,8 +223,8 @@ namespace CenterSpace.NMath.Kernel
             }
 
             DftiNativeMethods.DftiSetValue( hand,
-               Phase.Step21,
-               ResultCode.Code54 );
+               ConfigParam.PackedFormat,
+               ConfigValue.CcsFormat );
 
             if( NMathConfiguration.LogVerbose )
             {
@@ -249,8 +249,8 @@ namespace CenterSpace.NMath.Kernel
         }
 
         /// <summary>
-        /// Writes inputStride to Phase.Step7, outputStride to Phase.Step14 and ResultCode.Code55 to
-        /// Phase.Step21, then commits. The length parameter is not used, and only the commit result
+        /// Writes inputStride to ConfigParam.NumberOfTransforms, outputStride to ConfigParam.InputDistance and ConfigValue.PackFormat to
+        /// ConfigParam.PackedFormat, then commits. The length parameter is not used, and only the commit result
         /// is returned.
         /// </summary>
         private static long PrepareRealFFT( IntPtr hand, int length,
@@ -262,7 +262,7 @@ namespace CenterSpace.NMath.Kernel
             }
 
             int managed_error = DftiNativeMethods.DftiSetValue( hand,
-               Phase.Step7,
+               ConfigParam.NumberOfTransforms,
                inputStride );
 
             if( NMathConfiguration.LogVerbose )
@@ -271,7 +271,7 @@ namespace CenterSpace.NMath.Kernel
             }
 
             managed_error = DftiNativeMethods.DftiSetValue( hand,
-               Phase.Step14,
+               ConfigParam.InputDistance,
                outputStride );
 
             if( NMathConfiguration.LogVerbose )
@@ -280,8 +280,8 @@ namespace CenterSpace.NMath.Kernel
             }
 
             managed_error = DftiNativeMethods.DftiSetValue( hand,
-               Phase.Step21,
-               ResultCode.Code55 );
+               ConfigParam.PackedFormat,
+               ConfigValue.PackFormat );
 
             if( NMathConfiguration.LogVerbose )
             {
@@ -294,7 +294,7 @@ namespace CenterSpace.NMath.Kernel
         #endregion
 
         /// <summary>
-        /// The one-pointer overload makes sure Phase.Step11 holds ResultCode.Code43 before
+        /// The one-pointer overload makes sure ConfigParam.Placement holds ConfigValue.InPlace before
         /// computing, changing and recommitting the descriptor only when it does not. Consecutive
         /// calls of the same kind therefore skip the extra native calls.
         /// </summary>
@@ -315,8 +315,8 @@ namespace CenterSpace.NMath.Kernel
         }
 
         /// <summary>
-        /// The two-pointer overload switches the descriptor to ResultCode.Code44 when it currently
-        /// reads Code43. Switching back and forth between the one-pointer and two-pointer overloads
+        /// The two-pointer overload switches the descriptor to ConfigValue.NotInPlace when it currently
+        /// reads InPlace. Switching back and forth between the one-pointer and two-pointer overloads
         /// costs a set and a commit on every change.
         /// </summary>
         private static unsafe long ComputeForward( IntPtr hand, void* pSrcData,
@@ -372,12 +372,12 @@ namespace CenterSpace.NMath.Kernel
         #region Assorted Helper Functions
 
         /// <summary>
-        /// Reads Phase.Step11 and reports whether it equals ResultCode.Code43. The status of
+        /// Reads ConfigParam.Placement and reports whether it equals ConfigValue.InPlace. The status of
         /// DftiGetValue is ignored, so if the read fails, placement keeps its default value.
         /// </summary>
         private static bool GetInPlace( IntPtr hand )
         {
-            ResultCode placement = default( ResultCode );
+            ConfigValue placement = default( ConfigValue );
 
             if( NMathConfiguration.LogVerbose )
             {
@@ -385,9 +385,9 @@ namespace CenterSpace.NMath.Kernel
             }
 
             DftiNativeMethods.DftiGetValue( hand,
-                Phase.Step11, ref placement );
+                ConfigParam.Placement, ref placement );
 
-            return ( placement == ResultCode.Code43 );
+            return ( placement == ConfigValue.InPlace );
         }
 
         /// <summary>
@@ -402,8 +402,8 @@ namespace CenterSpace.NMath.Kernel
             }
 
             int managed_error = DftiNativeMethods.DftiSetValue( hand,
-               Phase.Step11,
-               ResultCode.Code43 );
+               ConfigParam.Placement,
+               ConfigValue.InPlace );
 
             if( NMathConfiguration.LogVerbose )
             {
@@ -421,8 +421,8 @@ namespace CenterSpace.NMath.Kernel
             }
 
             int managed_error = DftiNativeMethods.DftiSetValue( hand,
-               Phase.Step11,
-               ResultCode.Code44 );
+               ConfigParam.Placement,
+               ConfigValue.NotInPlace );
 
             if( NMathConfiguration.LogVerbose )
             {

@@ -74,8 +74,8 @@ namespace CenterSpace.NMath.Kernel
                         NMathConfiguration.Log(
                            "Native call: DftiCreateDescriptor");
                      DftiNativeMethods.DftiCreateDescriptor(
-                        ref descriptor_, ResultCode.Code36,
-                        ResultCode.Code33, dimension_, lengthsPtr);
+                        ref descriptor_, ConfigValue.Double,
+                        ConfigValue.Complex, dimension_, lengthsPtr);
                   }
                   else
                   {
@@ -83,8 +83,8 @@ namespace CenterSpace.NMath.Kernel
                         NMathConfiguration.Log(
                            "Native call: DftiCreateDescriptor");
                      DftiNativeMethods.DftiCreateDescriptor(
-                        ref descriptor_, ResultCode.Code35,
-                        ResultCode.Code33, dimension_, lengthsPtr);
+                        ref descriptor_, ConfigValue.Single,
+                        ConfigValue.Complex, dimension_, lengthsPtr);
                   }
                }
                else
@@ -95,8 +95,8 @@ namespace CenterSpace.NMath.Kernel
                         NMathConfiguration.Log(
                            "Native call: DftiCreateDescriptor");
                      DftiNativeMethods.DftiCreateDescriptor(
-                        ref descriptor_, ResultCode.Code36,
-                        ResultCode.Code32, dimension_, lengthsPtr);
+                        ref descriptor_, ConfigValue.Double,
+                        ConfigValue.Real, dimension_, lengthsPtr);
                   }
                   else
                   {
@@ -104,8 +104,8 @@ namespace CenterSpace.NMath.Kernel
                         NMathConfiguration.Log(
                            "Native call: DftiCreateDescriptor");
                      DftiNativeMethods.DftiCreateDescriptor(
-                        ref descriptor_, ResultCode.Code35,
-                        ResultCode.Code32, dimension_, lengthsPtr);
+                        ref descriptor_, ConfigValue.Single,
+                        ConfigValue.Real, dimension_, lengthsPtr);
                   }
                }
             }
@@ -120,8 +120,8 @@ namespace CenterSpace.NMath.Kernel
                      NMathConfiguration.Log(
                         "Native call: DftiCreateDescriptor");
                   DftiNativeMethods.DftiCreateDescriptor(
-                     ref descriptor_, ResultCode.Code36,
-                     ResultCode.Code33, dimension_, (int)lengths_[0]);
+                     ref descriptor_, ConfigValue.Double,
+                     ConfigValue.Complex, dimension_, (int)lengths_[0]);
                }
                else
                {
@@ -129,8 +129,8 @@ namespace CenterSpace.NMath.Kernel
                      NMathConfiguration.Log(
                         "Native call: DftiCreateDescriptor");
                   DftiNativeMethods.DftiCreateDescriptor(
-                     ref descriptor_, ResultCode.Code35,
-                     ResultCode.Code33, dimension_, (int)lengths_[0]);
+                     ref descriptor_, ConfigValue.Single,
+                     ConfigValue.Complex, dimension_, (int)lengths_[0]);
                }
             }
             else
@@ -141,8 +141,8 @@ namespace CenterSpace.NMath.Kernel
                      NMathConfiguration.Log(
                         "Native call: DftiCreateDescriptor");
                   DftiNativeMethods.DftiCreateDescriptor(
-                     ref descriptor_, ResultCode.Code36,
-                     ResultCode.Code32, dimension_, (int)lengths_[0]);
+                     ref descriptor_, ConfigValue.Double,
+                     ConfigValue.Real, dimension_, (int)lengths_[0]);
                }
                else
                {
@@ -150,8 +150,8 @@ namespace CenterSpace.NMath.Kernel
                      NMathConfiguration.Log(
                         "Native call: DftiCreateDescriptor");
                   DftiNativeMethods.DftiCreateDescriptor(
-                     ref descriptor_, ResultCode.Code35,
-                     ResultCode.Code32, dimension_, (int)lengths_[0]);
+                     ref descriptor_, ConfigValue.Single,
+                     ConfigValue.Real, dimension_, (int)lengths_[0]);
                }
             }
          }
@@ -162,8 +162,8 @@ namespace CenterSpace.NMath.Kernel
             NMathConfiguration.Log(
                "Native call: DftiSetValue");
          DftiNativeMethods.DftiSetValue(
-            descriptor_, Phase.Step21,
-            ResultCode.Code55);
+            descriptor_, ConfigParam.PackedFormat,
+            ConfigValue.PackFormat);
 
 
          // Placement and scales are replayed from the fields saved in OnSerializing; each setter
@@ -300,8 +300,8 @@ namespace CenterSpace.NMath.Kernel
                         NMathConfiguration.Log(
                            "Native call: DftiCreateDescriptor");
                      DftiNativeMethods.DftiCreateDescriptor(
-                        ref descriptor_, ResultCode.Code36,
-                        ResultCode.Code33, dimension, lengthsPtr);
+                        ref descriptor_, ConfigValue.Double,
+                        ConfigValue.Complex, dimension, lengthsPtr);
                   }
                   else
                   {
@@ -309,8 +309,8 @@ namespace CenterSpace.NMath.Kernel
                         NMathConfiguration.Log(
                            "Native call: DftiCreateDescriptor");
                      DftiNativeMethods.DftiCreateDescriptor(
-                        ref descriptor_, ResultCode.Code35,
-                        ResultCode.Code33,
+                        ref descriptor_, ConfigValue.Single,
+                        ConfigValue.Complex,
                         dimension, lengthsPtr);
                   }
                }
@@ -322,8 +322,8 @@ namespace CenterSpace.NMath.Kernel
                         NMathConfiguration.Log(
                            "Native call: DftiCreateDescriptor");
                      DftiNativeMethods.DftiCreateDescriptor(
-                        ref descriptor_, ResultCode.Code36,
-                        ResultCode.Code32, dimension, lengthsPtr);
+                        ref descriptor_, ConfigValue.Double,
+                        ConfigValue.Real, dimension, lengthsPtr);
                   }
                   else
                   {
@@ -331,8 +331,8 @@ namespace CenterSpace.NMath.Kernel
                         NMathConfiguration.Log(
                            "Native call: DftiCreateDescriptor");
                      DftiNativeMethods.DftiCreateDescriptor(
-                        ref descriptor_, ResultCode.Code35,
-                        ResultCode.Code32, dimension, lengthsPtr);
+                        ref descriptor_, ConfigValue.Single,
+                        ConfigValue.Real, dimension, lengthsPtr);
                   }
                }
             }
@@ -348,8 +348,8 @@ namespace CenterSpace.NMath.Kernel
                      NMathConfiguration.Log(
                         "Native call: DftiCreateDescriptor");
                   DftiNativeMethods.DftiCreateDescriptor(
-                     ref descriptor_, ResultCode.Code36,
-                     ResultCode.Code33, dimension, (int)lengths_[0]);
+                     ref descriptor_, ConfigValue.Double,
+                     ConfigValue.Complex, dimension, (int)lengths_[0]);
                }
                else
                {
@@ -357,8 +357,8 @@ namespace CenterSpace.NMath.Kernel
                      NMathConfiguration.Log(
                         "Native call: DftiCreateDescriptor");
                   DftiNativeMethods.DftiCreateDescriptor(
-                     ref descriptor_, ResultCode.Code35,
-                     ResultCode.Code33, dimension, (int)lengths_[0]);
+                     ref descriptor_, ConfigValue.Single,
+                     ConfigValue.Complex, dimension, (int)lengths_[0]);
                }
             }
             else
@@ -369,8 +369,8 @@ namespace CenterSpace.NMath.Kernel
                      NMathConfiguration.Log(
                         "Native call: DftiCreateDescriptor");
                   DftiNativeMethods.DftiCreateDescriptor(
-                     ref descriptor_, ResultCode.Code36,
-                     ResultCode.Code32, dimension, (int)lengths_[0]);
+                     ref descriptor_, ConfigValue.Double,
+                     ConfigValue.Real, dimension, (int)lengths_[0]);
                }
                else
                {
@@ -378,8 +378,8 @@ namespace CenterSpace.NMath.Kernel
                      NMathConfiguration.Log(
                         "Native call: DftiCreateDescriptor");
                   DftiNativeMethods.DftiCreateDescriptor(
-                     ref descriptor_, ResultCode.Code35,
-                     ResultCode.Code32, dimension, (int)lengths_[0]);
+                     ref descriptor_, ConfigValue.Single,
+                     ConfigValue.Real, dimension, (int)lengths_[0]);
                }
             }
          }
@@ -390,8 +390,8 @@ namespace CenterSpace.NMath.Kernel
          // The same fixed setting is applied on every configure and on deserialization, so both
          // paths produce equivalent descriptors.
          DftiNativeMethods.DftiSetValue(
-            descriptor_, Phase.Step21,
-            ResultCode.Code55);
+            descriptor_, ConfigParam.PackedFormat,
+            ConfigValue.PackFormat);
 
          // The fields are updated only after descriptor creation, so HandleDft2Error below reports
          // the new precision and domain.
@@ -459,13 +459,13 @@ namespace CenterSpace.NMath.Kernel
       public bool IsInPlace()
       {
          // Starts at 0 so that a failed query reads as not in place.
-         ResultCode value = 0;
+         ConfigValue value = 0;
          if (NMathConfiguration.LogVerbose)
             NMathConfiguration.Log(
                "Native call: DftiGetValue");
          int result =
-            DftiNativeMethods.DftiGetValue(descriptor_, Phase.Step11, ref value);
-         if (value == ResultCode.Code43)
+            DftiNativeMethods.DftiGetValue(descriptor_, ConfigParam.Placement, ref value);
+         if (value == ConfigValue.InPlace)
             return true;
          return false;
       }
@@ -489,7 +489,7 @@ namespace CenterSpace.NMath.Kernel
                if (NMathConfiguration.LogVerbose)
                   NMathConfiguration.Log(
                      "Native call: DftiSetValue");
-               DftiNativeMethods.DftiSetValue(descriptor_, Phase.Step12,
+               DftiNativeMethods.DftiSetValue(descriptor_, ConfigParam.InputStrides,
                                               valuesPtr);
             }
 
@@ -510,7 +510,7 @@ namespace CenterSpace.NMath.Kernel
                if (NMathConfiguration.LogVerbose)
                   NMathConfiguration.Log(
                      "Native call: DftiGetValue");
-               DftiNativeMethods.DftiGetValue(descriptor_, Phase.Step12,
+               DftiNativeMethods.DftiGetValue(descriptor_, ConfigParam.InputStrides,
                                               valuesPtr);
             }
 
@@ -537,7 +537,7 @@ namespace CenterSpace.NMath.Kernel
                if (NMathConfiguration.LogVerbose)
                   NMathConfiguration.Log(
                      "Native call: DftiSetValue");
-               DftiNativeMethods.DftiSetValue(descriptor_, Phase.Step12,
+               DftiNativeMethods.DftiSetValue(descriptor_, ConfigParam.InputStrides,
                                               valuesPtr);
             }
             if (NMathConfiguration.LogVerbose)
@@ -554,7 +554,7 @@ namespace CenterSpace.NMath.Kernel
                if (NMathConfiguration.LogVerbose)
                   NMathConfiguration.Log(
                      "Native call: DftiGetValue");
-               DftiNativeMethods.DftiGetValue(descriptor_, Phase.Step12,
+               DftiNativeMethods.DftiGetValue(descriptor_, ConfigParam.InputStrides,
                                               valuesPtr);
             }
 
@@ -571,7 +571,7 @@ namespace CenterSpace.NMath.Kernel
                NMathConfiguration.Log(
                   "Native call: DftiSetValue");
             DftiNativeMethods.DftiSetValue(
-               descriptor_, Phase.Step7,
+               descriptor_, ConfigParam.NumberOfTransforms,
                value);
 
             if (NMathConfiguration.LogVerbose)
@@ -588,7 +588,7 @@ namespace CenterSpace.NMath.Kernel
                NMathConfiguration.Log(
                   "Native call: DftiGetValue");
             DftiNativeMethods.DftiGetValue(
-               descriptor_, Phase.Step7,
+               descriptor_, ConfigParam.NumberOfTransforms,
                &n);
 
             return n;
@@ -608,7 +608,7 @@ namespace CenterSpace.NMath.Kernel
                   "Native call: DftiSetValue");
             int result =
                DftiNativeMethods.DftiSetValue(
-                  descriptor_, Phase.Step14,
+                  descriptor_, ConfigParam.InputDistance,
                   value);
 
             if (NMathConfiguration.LogVerbose)
@@ -625,7 +625,7 @@ namespace CenterSpace.NMath.Kernel
                   "Native call: DftiGetValue");
             int result =
                DftiNativeMethods.DftiGetValue(
-                  descriptor_, Phase.Step14, &n);
+                  descriptor_, ConfigParam.InputDistance, &n);
 
             return n;
          }
@@ -638,7 +638,7 @@ namespace CenterSpace.NMath.Kernel
             NMathConfiguration.Log(
                "Native call: DftiSetValue");
          DftiNativeMethods.DftiSetValue(
-            descriptor_, Phase.Step11, ResultCode.Code43);
+            descriptor_, ConfigParam.Placement, ConfigValue.InPlace);
          if (NMathConfiguration.LogVerbose)
             NMathConfiguration.Log(
                "Native call: DftiCommitDescriptor");
@@ -652,7 +652,7 @@ namespace CenterSpace.NMath.Kernel
             NMathConfiguration.Log(
                "Native call: DftiSetValue");
          DftiNativeMethods.DftiSetValue(
-            descriptor_, Phase.Step11, ResultCode.Code44);
+            descriptor_, ConfigParam.Placement, ConfigValue.NotInPlace);
          if (NMathConfiguration.LogVerbose)
             NMathConfiguration.Log(
                "Native call: DftiCommitDescriptor");
@@ -666,7 +666,7 @@ namespace CenterSpace.NMath.Kernel
             NMathConfiguration.Log(
                "Native call: DftiSetValue");
          DftiNativeMethods.DftiSetValue(
-            descriptor_, Phase.Step4, scale);
+            descriptor_, ConfigParam.ForwardScale, scale);
          if (NMathConfiguration.LogVerbose)
             NMathConfiguration.Log(
                "Native call: DftiCommitDescriptor");
@@ -687,7 +687,7 @@ namespace CenterSpace.NMath.Kernel
                   "Native call: DftiGetValue");
             int result =
                DftiNativeMethods.DftiGetValue(
-                  descriptor_, Phase.Step4, ref scale);
+                  descriptor_, ConfigParam.ForwardScale, ref scale);
             return scale;
          }
          else
@@ -701,7 +701,7 @@ namespace CenterSpace.NMath.Kernel
                   "Native call: DftiGetValue");
             int result =
                DftiNativeMethods.DftiGetValue(
-                  descriptor_, Phase.Step4, ref scale);
+                  descriptor_, ConfigParam.ForwardScale, ref scale);
             return (double)scale;
          }
       }
@@ -713,7 +713,7 @@ namespace CenterSpace.NMath.Kernel
             NMathConfiguration.Log(
                "Native call: DftiSetValue");
          DftiNativeMethods.DftiSetValue(
-            descriptor_, Phase.Step5, scale);
+            descriptor_, ConfigParam.BackwardScale, scale);
          if (NMathConfiguration.LogVerbose)
             NMathConfiguration.Log(
                "Native call: DftiCommitDescriptor");
@@ -731,7 +731,7 @@ namespace CenterSpace.NMath.Kernel
                NMathConfiguration.Log(
                   "Native call: DftiGetValue");
             DftiNativeMethods.DftiGetValue(
-               descriptor_, Phase.Step5, ref scale);
+               descriptor_, ConfigParam.BackwardScale, ref scale);
 
             return scale;
          }
@@ -743,7 +743,7 @@ namespace CenterSpace.NMath.Kernel
                NMathConfiguration.Log(
                   "Native call: DftiGetValue");
             DftiNativeMethods.DftiGetValue(
-               descriptor_, Phase.Step5, ref scale);
+               descriptor_, ConfigParam.BackwardScale, ref scale);
 
             return (double)scale;
          }
@@ -775,7 +775,7 @@ namespace CenterSpace.NMath.Kernel
                "Native call: DftiErrorClass");
          // Error classes are tested in order: no error returns, a memory class is reported first,
          // then two configuration classes, and anything else is treated as internal.
-         if (DftiNativeMethods.DftiErrorClass(error, Numeral.Digit0))
+         if (DftiNativeMethods.DftiErrorClass(error, ErrorClass.NoError))
          {
             return;
          }
@@ -785,7 +785,7 @@ namespace CenterSpace.NMath.Kernel
                NMathConfiguration.Log(
                   "Native call: DftiErrorClass");
             if (
-               DftiNativeMethods.DftiErrorClass(error, Numeral.Digit1))
+               DftiNativeMethods.DftiErrorClass(error, ErrorClass.MemoryError))
             {
                // The message uses Length[0] only, so for multi-dimensional transforms only the
                // first length is reported.
@@ -799,9 +799,9 @@ namespace CenterSpace.NMath.Kernel
                   "Native call: DftiErrorClass");
             if (
                DftiNativeMethods.DftiErrorClass(
-                  error, Numeral.Digit5) ||
+                  error, ErrorClass.BadDescriptor) ||
                   DftiNativeMethods.DftiErrorClass(
-                     error, Numeral.Digit3))
+                     error, ErrorClass.InconsistentConfiguration))
             {
                throw new FFTKernelException("Invalid FFT Configuration: ",
                                             (int)error, this.Dimension, this.Length[0],

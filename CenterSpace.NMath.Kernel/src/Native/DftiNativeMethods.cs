@@ -10,13 +10,13 @@ namespace CenterSpace.NMath.Native {
         /// Single-dimension form: length is the number of points along the one dimension.
         /// </summary>
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiCreateDescriptor")]
-        internal static extern int DftiCreateDescriptor(ref nint descriptor, ResultCode precision, ResultCode domain, int dimension, int length);
+        internal static extern int DftiCreateDescriptor(ref nint descriptor, ConfigValue precision, ConfigValue domain, int dimension, int length);
         /// <summary>
         /// Multidimensional form: lengths must point to at least dimension integers and stay pinned
         /// for the duration of the call.
         /// </summary>
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiCreateDescriptor")]
-        internal static unsafe extern int DftiCreateDescriptor(ref nint descriptor, ResultCode precision, ResultCode domain, int dimension, int* lengths);
+        internal static unsafe extern int DftiCreateDescriptor(ref nint descriptor, ConfigValue precision, ConfigValue domain, int dimension, int* lengths);
         /// <summary>
         /// Must be called after every setting change and before any compute call, or the compute
         /// uses a stale or uncommitted configuration.
@@ -40,32 +40,32 @@ namespace CenterSpace.NMath.Native {
         /// parameter expects, since the native side reads it by that type.
         /// </summary>
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiSetValue")]
-        internal static extern int DftiSetValue(nint descriptor, Phase parameter, ResultCode value);
+        internal static extern int DftiSetValue(nint descriptor, ConfigParam parameter, ConfigValue value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiSetValue")]
-        internal static unsafe extern int DftiSetValue(nint descriptor, Phase parameter, int* value);
+        internal static unsafe extern int DftiSetValue(nint descriptor, ConfigParam parameter, int* value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiSetValue")]
-        internal static extern int DftiSetValue(nint descriptor, Phase parameter, int value);
+        internal static extern int DftiSetValue(nint descriptor, ConfigParam parameter, int value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiSetValue")]
-        internal static unsafe extern int DftiSetValue(nint descriptor, Phase parameter, long* value);
+        internal static unsafe extern int DftiSetValue(nint descriptor, ConfigParam parameter, long* value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiSetValue")]
-        internal static extern int DftiSetValue(nint descriptor, Phase parameter, long value);
+        internal static extern int DftiSetValue(nint descriptor, ConfigParam parameter, long value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiSetValue")]
-        internal static extern int DftiSetValue(nint descriptor, Phase parameter, double value);
+        internal static extern int DftiSetValue(nint descriptor, ConfigParam parameter, double value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiSetValue")]
-        internal static extern int DftiSetValue(nint descriptor, Phase parameter, float value);
+        internal static extern int DftiSetValue(nint descriptor, ConfigParam parameter, float value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiGetValue")]
-        internal static extern int DftiGetValue(nint descriptor, Phase parameter, ref ResultCode value);
+        internal static extern int DftiGetValue(nint descriptor, ConfigParam parameter, ref ConfigValue value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiGetValue")]
-        internal static unsafe extern int DftiGetValue(nint descriptor, Phase parameter, int* value);
+        internal static unsafe extern int DftiGetValue(nint descriptor, ConfigParam parameter, int* value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiGetValue")]
-        internal static unsafe extern int DftiGetValue(nint descriptor, Phase parameter, long* value);
+        internal static unsafe extern int DftiGetValue(nint descriptor, ConfigParam parameter, long* value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiGetValue")]
-        internal static extern int DftiGetValue(nint descriptor, Phase parameter, ref double value);
+        internal static extern int DftiGetValue(nint descriptor, ConfigParam parameter, ref double value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiGetValue")]
-        internal static extern int DftiGetValue(nint descriptor, Phase parameter, ref float value);
+        internal static extern int DftiGetValue(nint descriptor, ConfigParam parameter, ref float value);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiErrorClass")]
-        private static extern bool DftiErrorClassNative(int status, Numeral errorClass);
-        internal static bool DftiErrorClass(long status, Numeral errorClass) => DftiErrorClassNative(unchecked((int)status), errorClass);
+        private static extern bool DftiErrorClassNative(int status, ErrorClass errorClass);
+        internal static bool DftiErrorClass(long status, ErrorClass errorClass) => DftiErrorClassNative(unchecked((int)status), errorClass);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiComputeForward")]
         internal static unsafe extern int DftiComputeForward(nint descriptor, [In] void *input, [Out] void *output);
         [DllImport("nmath_native_x86.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "DftiComputeForward")]
