@@ -67,7 +67,7 @@ namespace Obmevan.CordovaLib.Plugin
                 var t1 = DateTime.Now;
                 try
                 {
-                    string dbConnection = String.Format("Data Source={0};Version=3;", Path.Combine(PathHelper.ObmevanDataPath, dbName + ".db"));
+                    string dbConnection = String.Format("Data Source={0};Version=3;Read Only=True;", Path.Combine(PathHelper.ObmevanDataPath, dbName + ".db"));
 
                     using (var con = new SQLiteConnection(dbConnection))
                     {
@@ -139,7 +139,7 @@ namespace Obmevan.CordovaLib.Plugin
                 var t1 = DateTime.Now;
                 try
                 {
-                    string dbConnection = String.Format("Data Source={0};Version=3;", Path.Combine(PathHelper.ObmevanDataPath, dbName + ".db"));
+                    string dbConnection = String.Format("Data Source={0};Version=3;Read Only=True;", Path.Combine(PathHelper.ObmevanDataPath, dbName + ".db"));
 
                     using (var con = new SQLiteConnection(dbConnection))
                     {
