@@ -561,27 +561,33 @@ namespace com.mt.Torretia.common.nio.socket.service
 				// The semaphore stops this duplicate check and the add from interleaving with the
 				// run loop draining and requeuing commands.
 				SEMAPHORE.acquire();
-				bool alreadyQueued = false;
-				Iterator iterator = ((Collection)incomingCommands).iterator();
-				while (iterator.hasNext())
+				try
 				{
-					TorretiaCommand torretiaCommand = (TorretiaCommand)iterator.next();
-					// A command counts as a duplicate when another queued command has the same
-					// UUID and the same parsed text; the newer one is rejected.
-					if (torretiaCommand.getUuid().Equals(candidate.getUuid()) && torretiaCommand.parseCommand().Equals(candidate.parseCommand()))
+					bool alreadyQueued = false;
+					Iterator iterator = ((Collection)incomingCommands).iterator();
+					while (iterator.hasNext())
 					{
-						alreadyQueued = true;
+						TorretiaCommand torretiaCommand = (TorretiaCommand)iterator.next();
+						// A command counts as a duplicate when another queued command has the same
+						// UUID and the same parsed text; the newer one is rejected.
+						if (torretiaCommand.getUuid().Equals(candidate.getUuid()) && torretiaCommand.parseCommand().Equals(candidate.parseCommand()))
+						{
+							alreadyQueued = true;
+						}
+					}
+					if (alreadyQueued)
+					{
+						candidate.pollCallback().error("The command is already in queue");
+					}
+					else
+					{
+						incomingCommands.add(candidate);
 					}
 				}
-				if (alreadyQueued)
+				finally
 				{
-					candidate.pollCallback().error("The command is already in queue");
+					SEMAPHORE.release();
 				}
-				else
-				{
-					incomingCommands.add(candidate);
-				}
-				SEMAPHORE.release();
 			}
 			catch (InterruptedException ex)
 			{
@@ -721,49 +727,56 @@ namespace com.mt.Torretia.common.nio.socket.service
 						}
 						// The whole drain-and-requeue step runs under the semaphore, so
 						// sendCommand cannot add commands in the middle of it.
+						TorretiaCommand command;
 						SEMAPHORE.acquire();
-						if (!((Collection)incomingCommands).isEmpty())
+						try
 						{
-							drainedCommands.clear();
-							while (!((Collection)incomingCommands).isEmpty())
+							if (!((Collection)incomingCommands).isEmpty())
 							{
-								drainedCommands.add(((Queue)incomingCommands).poll());
-							}
-							Iterator iterator = drainedCommands.iterator();
-							while (iterator.hasNext())
-							{
-								TorretiaCommand torretiaCommand = (TorretiaCommand)iterator.next();
-								// Commands that the communication service reports as ready go back
-								// to the queue. Commands for a live instrument that is still busy
-								// are deferred to the end of the queue, and commands for an
-								// instrument that is not alive are dropped.
-								if (communicationService.checkAllCommandsProcessed(torretiaCommand))
+								drainedCommands.clear();
+								while (!((Collection)incomingCommands).isEmpty())
 								{
-									incomingCommands.add(torretiaCommand);
+									drainedCommands.add(((Queue)incomingCommands).poll());
 								}
-								else if (communicationService.isInstrumentAlive(torretiaCommand.getUuid()))
+								Iterator iterator = drainedCommands.iterator();
+								while (iterator.hasNext())
 								{
-									deferredCommands.add(torretiaCommand);
+									TorretiaCommand torretiaCommand = (TorretiaCommand)iterator.next();
+									// Commands that the communication service reports as ready go back
+									// to the queue. Commands for a live instrument that is still busy
+									// are deferred to the end of the queue, and commands for an
+									// instrument that is not alive are dropped.
+									if (communicationService.checkAllCommandsProcessed(torretiaCommand))
+									{
+										incomingCommands.add(torretiaCommand);
+									}
+									else if (communicationService.isInstrumentAlive(torretiaCommand.getUuid()))
+									{
+										deferredCommands.add(torretiaCommand);
+									}
 								}
 							}
-						}
-						// At most one command is prepared per pass, which limits writes to one per
-						// loop cycle.
-						TorretiaCommand command = (TorretiaCommand)((Queue)incomingCommands).poll();
-						if (null != command)
-						{
-							prepareChannel4Write(command);
-						}
-						if (!deferredCommands.isEmpty())
-						{
-							Iterator deferredIterator = deferredCommands.iterator();
-							while (deferredIterator.hasNext())
+							// At most one command is prepared per pass, which limits writes to one per
+							// loop cycle.
+							command = (TorretiaCommand)((Queue)incomingCommands).poll();
+							if (null != command)
 							{
-								incomingCommands.add(deferredIterator.next());
+								prepareChannel4Write(command);
 							}
-							deferredCommands.clear();
+							if (!deferredCommands.isEmpty())
+							{
+								Iterator deferredIterator = deferredCommands.iterator();
+								while (deferredIterator.hasNext())
+								{
+									incomingCommands.add(deferredIterator.next());
+								}
+								deferredCommands.clear();
+							}
 						}
-						SEMAPHORE.release();
+						finally
+						{
+							SEMAPHORE.release();
+						}
 						// With no registered channels the selector is not called; the loop sleeps
 						// 50 ms and then checks the queues again.
 						if (selector.keys().isEmpty())
