@@ -69,6 +69,7 @@ namespace java.nio.channels
         internal readonly Sockets.Socket sock;
         private bool isOpenFlag = true, pending, connected;
         private java.net.Socket javaSocket;
+        private java.net.InetSocketAddress remoteAddress;
 
         private SocketChannel() { sock = new Sockets.Socket(Sockets.AddressFamily.InterNetwork, Sockets.SocketType.Stream, Sockets.ProtocolType.Tcp); }
         public static SocketChannel open() => new SocketChannel();
@@ -79,6 +80,7 @@ namespace java.nio.channels
         public virtual bool connect(java.net.SocketAddress remote)
         {
             var ep = ((java.net.InetSocketAddress)remote).EndPoint;
+            remoteAddress = new java.net.InetSocketAddress(ep);
             try
             {
                 sock.Connect(ep);
@@ -120,7 +122,8 @@ namespace java.nio.channels
         public virtual java.net.SocketAddress getRemoteAddress()
         {
             if (!isOpenFlag) throw new ClosedChannelException();
-            return sock.RemoteEndPoint is Net.IPEndPoint ep ? new java.net.InetSocketAddress(ep) : null;
+            // As in Java, the address connected to, kept after the peer closes or resets.
+            return connected ? remoteAddress : null;
         }
 
         /// <summary>Reads into the buffer's remaining space: bytes read, 0 if none waiting, -1 at end of stream.</summary>

@@ -428,6 +428,12 @@ namespace com.mt.Torretia.common.nio.socket.service
 					}
 					bytesRead = socketChannel.read((ByteBuffer)responseBuffers.get(uuid));
 				}
+				// End of stream: the instrument closed its socket, so the connection is torn down.
+				if (bytesRead < 0)
+				{
+					destroyConnection(new TorretiaConnection(uuid, null));
+					cleanUpConnectionPool();
+				}
 			}
 			catch (System.Exception ex)
 			{
