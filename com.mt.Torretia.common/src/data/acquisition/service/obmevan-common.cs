@@ -138,7 +138,8 @@ namespace com.mt.Torretia.common.data.acquisition.service {
             try {
                 HDF5Writer.int64().writeMatrixBlock(daItem.getInstrument().getHDF5DatasetName(), block, daItem.getCurrentBlockNumber(), 0L);
             }
-            catch (Exception) {
+            catch (Exception e) {
+                LOG.debug(new java.lang.StringBuilder().append("DA: cannot write block ").append(daItem.getCurrentBlockNumber()).append(" of ").append(daItem.getInstrument().getHDF5DatasetName()).append(": ").append(java.lang.Throwable.instancehelper_getMessage(e)).toString());
             }
             daItem.setCurrentBlock(daItem.getInstrument().createDataAcquisitionBlock(daItem.getDataRate()));
             daItem.incrementBlockNumber();
