@@ -153,7 +153,7 @@ namespace CenterSpace.NMath.Kernel
             fixed (double* pScale = &scale[0])
             fixed (int* pIWork = &iWork[0])
             {
-               // leftIndex and rightIndex receive the balancing range; rightIndex is used below to
+               // leftIndex and rightIndex receive the balancing range; leftIndex is used below to
                // place the converged eigenvalues. scale and abnrm receive balancing output that is
                // not returned.
                EigenDecompositionExpert(
@@ -166,19 +166,19 @@ namespace CenterSpace.NMath.Kernel
                if (info > 0)
                {
                   // Not all eigenvalues converged.  Eigenvalues that have
-                  // converged are entries info, ..., n OR  rightIndex, 
-                  // ..., n.
-                  int begE = info - 1; // offset into eigenvalue arrays
-                  int begWR = wr.Offset + rightIndex - 1;
-                  int begWI = wi.Offset + rightIndex - 1;
+                  // converged are entries 1, ..., leftIndex - 1 and info + 1,
+                  // ..., n; the second run is moved up behind the first.
+                  int begE = info; // offset into eigenvalue arrays
+                  int begWR = wr.Offset + leftIndex - 1;
+                  int begWI = wi.Offset + leftIndex - 1;
                   for (int ii = 0; ii < n - info; ii++)
                   {
-                     wr.Data[begWR + ii] = wr.Data[begE + ii];
-                     wi.Data[begWI + ii] = wi.Data[begE + ii];
+                     wr.Data[begWR + ii] = wr.Data[wr.Offset + begE + ii];
+                     wi.Data[begWI + ii] = wi.Data[wi.Offset + begE + ii];
                   }
 
-                  // Worked example: n = 6, rightIndex = 2 and info = 3 return 1 + 3 = 4.
-                  info = rightIndex - 1 + n - info;
+                  // Worked example: n = 6, leftIndex = 2 and info = 3 return 1 + 3 = 4.
+                  info = leftIndex - 1 + n - info;
                }
                return info;
             }

@@ -409,7 +409,7 @@ namespace CenterSpace.NMath.Kernel
                       }
                       else if (info > 0)
                       {
-                        numCopies = info - 1;
+                        numCopies = w.Offset + info;
                         idx = w.Offset + ilo - 1;
                         for (i = 0; i < n - info; i++)
                         {

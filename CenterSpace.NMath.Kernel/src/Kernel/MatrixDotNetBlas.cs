@@ -157,15 +157,16 @@ namespace CenterSpace.NMath.Kernel
       {
         // There's been a convergence problem and some eigenvalues and eigenvectors
         // could not be calculated.
-        // Eigenvalues are stored in wr[ihi]...wr[n-1]
+        // The converged eigenvalues are wr[0]...wr[ilo-2] and wr[info]...wr[n-1]; the
+        // second run is moved up behind the first.
 
-        int ik = info - 1;
+        int ik = info;
         int idr = wr.Offset + ilo - 1;
         int idi = wi.Offset + ilo - 1;
         for ( int j = 0; j < n - info; j++ )
         {
-          wr.Data[ idr + j ] = wr.Data[ ik + j ];
-          wi.Data[ idi + j ] = wi.Data[ ik + j ];
+          wr.Data[ idr + j ] = wr.Data[ wr.Offset + ik + j ];
+          wi.Data[ idi + j ] = wi.Data[ wi.Offset + ik + j ];
         }
         // Example: ilo = 1, n = 10, info = 4 returns 6.
         return ( ilo - 1 ) + n - info;

@@ -673,7 +673,7 @@ namespace CenterSpace.NMath.Kernel
 
         if (info > 0)
         {
-          int m = info - 1;
+          int m = w.Offset + info;
           int target = w.Offset + ilo - 1;
           for(int i=0; i<n - info; ++i)
           {
