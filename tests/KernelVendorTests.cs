@@ -186,6 +186,14 @@ public class KernelVendorTests
     Assert.Equal( 0, rng.DoubleGaussian( 0, s, n, 0, x, 1, 2 ) );
     Assert.InRange( mean( x ), 0.95, 1.05 );
     Assert.InRange( variance( x ), 3.8, 4.2 );
+    // vectors of 2 with mean [1 -1] and covariance T T' = [4 2; 2 2], T packed by rows (2; 1 1)
+    Assert.Equal( 0, rng.DoubleGaussianMV( 0, s, n / 2, 0, x, 2, 1, new double[] { 1, -1 }, new double[] { 2, 1, 1 } ) );
+    double[] first = x.Where( ( v, i ) => i % 2 == 0 ).ToArray(), second = x.Where( ( v, i ) => i % 2 == 1 ).ToArray();
+    Assert.InRange( mean( first ), 0.95, 1.05 );
+    Assert.InRange( mean( second ), -1.05, -0.95 );
+    Assert.InRange( variance( first ), 3.8, 4.2 );
+    Assert.InRange( variance( second ), 1.9, 2.1 );
+    Assert.InRange( first.Zip( second, ( f, g ) => ( f - 1 ) * ( g + 1 ) ).Average(), 1.9, 2.1 );
     Assert.Equal( 0, rng.DoubleGamma( 0, s, n, 0, x, 2, 1, 3 ) );
     Assert.InRange( mean( x ), 6.8, 7.2 );
     Assert.Equal( 0, rng.IntBinomial( 0, s, n, 0, k, 10, 0.3 ) );

@@ -159,7 +159,7 @@ static class VendorJobs
     Console.WriteLine( "uniform(0, 1): {0}", Moments( x, 0.5, 1 / 12.0 ) );
     rng.DoubleGaussian( 0, s, n, 0, x, 1, 2 );
     Console.WriteLine( "gaussian(1, 2): {0}", Moments( x, 1, 4 ) );
-    rng.DoubleGaussianMV( 0, s, n / 2, 0, x, 2, 0, 1, 2 );
+    rng.DoubleGaussianMV( 0, s, n / 2, 0, x, 2, 0, new double[] { 1, 1 }, new double[] { 2, 0, 0, 2 } );
     Console.WriteLine( "gaussian vectors of 2, 1 + 2 N(0,1): {0}", Moments( x, 1, 4 ) );
     rng.DoubleExponential( 0, s, n, 0, x, 0, 2 );
     Console.WriteLine( "exponential(0, 2): {0}", Moments( x, 2, 4 ) );

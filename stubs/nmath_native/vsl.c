@@ -7,7 +7,7 @@
  * through a GSL generator whose uniform numbers come from the stream, so leapfrog and skip-ahead
  * apply to them all. The method argument is accepted and not used (one method each).
  * Distributions (a location, beta scale; all float and double):
- *   Uniform a..b; Gaussian(a, sigma); GaussianMV n vectors of dimen, a + t * N(0, 1) each;
+ *   Uniform a..b; Gaussian(a, sigma); GaussianMV n vectors of dimen, a + T * N(0, I) each;
  *   Exponential a + Exp(mean beta); Laplace a + Laplace(beta); Weibull a + beta * W(shape alpha);
  *   Cauchy a + beta * C; Rayleigh a + beta * sqrt(-ln U); Lognormal b + beta * exp(N(a, sigma));
  *   Gumbel a + beta * G (largest-value form, mean a + 0.5772 beta); Gamma a + Gamma(alpha, beta);
@@ -226,17 +226,30 @@ REAL2(RngGumbel, a, beta, beta > 0, a + beta * gsl_ran_gumbel1(g, 1, 1))
 REAL3(RngGamma, alpha, a, beta, alpha > 0 && beta > 0, a + gsl_ran_gamma(g, alpha, beta))
 REAL4(RngBeta, p, q, a, beta, p > 0 && q > 0 && beta > 0, a + beta * gsl_ran_beta(g, p, q))
 
-/* n vectors of dimen elements; the storage form of t is accepted and not used. */
-int vsRngGaussianMV(int method, stream *s, int n, float *r, int dimen, int mstorage, float a, float t)
-{
-  (void)mstorage;
-  return dimen < 1 ? BAD_ARGUMENT : vsRngGaussian(method, s, n * dimen, r, a, t);
-}
-int vdRngGaussianMV(int method, stream *s, int n, double *r, int dimen, int mstorage, double a, double t)
-{
-  (void)mstorage;
-  return dimen < 1 ? BAD_ARGUMENT : vdRngGaussian(method, s, n * dimen, r, a, t);
-}
+/* n vectors of dimen elements, each a + T z: a the mean vector, z standard normal, T the lower
+ * triangular Cholesky factor of the covariance, stored as mstorage says (0 full, row by row;
+ * 1 the lower triangle packed by rows; 2 the diagonal only). */
+#define GAUSSIAN_MV(name, T)                                                             \
+  int name(int method, stream *s, int n, T *r, int dimen, int mstorage, const T *a, const T *t) \
+  {                                                                                      \
+    (void)method;                                                                        \
+    if (!s) return BAD_STREAM;                                                           \
+    if (n < 0 || dimen < 1 || mstorage < 0 || mstorage > 2) return BAD_ARGUMENT;         \
+    double z[dimen];                                                                     \
+    for (int k = 0; k < n; k++, r += dimen) {                                            \
+      for (int i = 0; i < dimen; i++) z[i] = gsl_ran_gaussian(s->front, 1);             \
+      for (int i = 0; i < dimen; i++) {                                                  \
+        double v = a[i];                                                                 \
+        for (int j = 0; j <= i; j++)                                                     \
+          v += (mstorage == 0 ? t[i * dimen + j] : mstorage == 1 ? t[i * (i + 1) / 2 + j] \
+                : j == i ? t[i] : 0) * z[j];                                             \
+        r[i] = (T)v;                                                                     \
+      }                                                                                  \
+    }                                                                                    \
+    return OK;                                                                           \
+  }
+GAUSSIAN_MV(vsRngGaussianMV, float)
+GAUSSIAN_MV(vdRngGaussianMV, double)
 
 DRAW(viRngUniform, int, (, int a, int b), a < b, a + floor((b - (double)a) * uniform(s)))
 DRAW(viRngUniformBits, int, (), 1, (unsigned int)(uniform(s) * 4294967296.0))

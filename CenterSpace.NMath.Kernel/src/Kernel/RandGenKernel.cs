@@ -103,8 +103,8 @@ namespace CenterSpace.NMath.Kernel
                                                       float* x,
                                                       int dimen,
                                                       int mstorage,
-                                                      float a,
-                                                      float t );
+                                                      float* a,
+                                                      float* t );
 
     [DllImport( DllName, EntryPoint = "vdRngGaussianMV",
                  CallingConvention = CallingConvention.Cdecl )]
@@ -114,8 +114,8 @@ namespace CenterSpace.NMath.Kernel
                                                       double* x,
                                                       int dimen,
                                                       int mstorage,
-                                                      double a,
-                                                      double t );
+                                                      double* a,
+                                                      double* t );
 
     [DllImport( DllName, EntryPoint = "vsRngExponential",
                  CallingConvention = CallingConvention.Cdecl )]
@@ -610,8 +610,10 @@ namespace CenterSpace.NMath.Kernel
 
     /// <summary>
     /// The multivariate overloads fill n vectors of dimen values each, so the output must hold n *
-    /// dimen elements from startIndex. For example, n = 10 and dimen = 3 need 30 slots. t and
-    /// mstorage describe the covariance factor layout exactly as the native routine expects them.
+    /// dimen elements from startIndex. For example, n = 10 and dimen = 3 need 30 slots. a is the
+    /// mean vector (dimen values) and t the lower triangular Cholesky factor T of the covariance
+    /// (T times its transpose), stored as mstorage says: 0 all dimen x dimen values row by row, 1
+    /// the lower triangle packed by rows, 2 the diagonal only.
     /// </summary>
     public unsafe int FloatGaussianMV( int method,
                                      IntPtr stream,
@@ -620,15 +622,15 @@ namespace CenterSpace.NMath.Kernel
                                      float[] x,
                                      int dimen,
                                      int mstorage,
-                                     float a,
-                                     float t )
+                                     float[] a,
+                                     float[] t )
     {
-      fixed (float* pinnedx = &x[startIndex])
+      fixed (float* pinnedx = &x[startIndex], pa = &a[0], pt = &t[0])
       {
         if ( NMathConfiguration.LogVerbose )
           NMathConfiguration.Log( "Native call: vsRngGaussianMV" );
 
-        return vsRngGaussianMV( VSL_RNG_METHOD_GAUSSIANMV_BOXMULLER, stream, n, pinnedx, dimen, mstorage, a, t );
+        return vsRngGaussianMV( VSL_RNG_METHOD_GAUSSIANMV_BOXMULLER, stream, n, pinnedx, dimen, mstorage, pa, pt );
       }
     }
 
@@ -639,15 +641,18 @@ namespace CenterSpace.NMath.Kernel
                                      IntPtr x,
                                      int dimen,
                                      int mstorage,
-                                     float a,
-                                     float t )
+                                     float[] a,
+                                     float[] t )
     {
       float* px = (float*)x.ToPointer() + startIndex;
 
-      if ( NMathConfiguration.LogVerbose )
-        NMathConfiguration.Log( "Native call: vsRngGaussianMV" );
+      fixed (float* pa = &a[0], pt = &t[0])
+      {
+        if ( NMathConfiguration.LogVerbose )
+          NMathConfiguration.Log( "Native call: vsRngGaussianMV" );
 
-      return vsRngGaussianMV( VSL_RNG_METHOD_GAUSSIANMV_BOXMULLER, stream, n, px, dimen, mstorage, a, t );
+        return vsRngGaussianMV( VSL_RNG_METHOD_GAUSSIANMV_BOXMULLER, stream, n, px, dimen, mstorage, pa, pt );
+      }
     }
 
     public unsafe int DoubleGaussianMV( int method,
@@ -657,16 +662,16 @@ namespace CenterSpace.NMath.Kernel
                                       double[] x,
                                       int dimen,
                                       int mstorage,
-                                      double a,
-                                      double t )
+                                      double[] a,
+                                      double[] t )
     {
 
-      fixed (double* pinnedx = &x[startIndex])
+      fixed (double* pinnedx = &x[startIndex], pa = &a[0], pt = &t[0])
       {
         if ( NMathConfiguration.LogVerbose )
           NMathConfiguration.Log( "Native call: vdRngGaussianMV" );
 
-        return vdRngGaussianMV( VSL_RNG_METHOD_GAUSSIANMV_BOXMULLER, stream, n, pinnedx, dimen, mstorage, a, t );
+        return vdRngGaussianMV( VSL_RNG_METHOD_GAUSSIANMV_BOXMULLER, stream, n, pinnedx, dimen, mstorage, pa, pt );
       }
     }
 
@@ -677,14 +682,17 @@ namespace CenterSpace.NMath.Kernel
                                       IntPtr x,
                                       int dimen,
                                       int mstorage,
-                                      double a,
-                                      double t )
+                                      double[] a,
+                                      double[] t )
     {
       double* px = (double*)x.ToPointer() + startIndex;
-      if ( NMathConfiguration.LogVerbose )
-        NMathConfiguration.Log( "Native call: vdRngGaussianMV" );
+      fixed (double* pa = &a[0], pt = &t[0])
+      {
+        if ( NMathConfiguration.LogVerbose )
+          NMathConfiguration.Log( "Native call: vdRngGaussianMV" );
 
-      return vdRngGaussianMV( VSL_RNG_METHOD_GAUSSIANMV_BOXMULLER, stream, n, px, dimen, mstorage, a, t );
+        return vdRngGaussianMV( VSL_RNG_METHOD_GAUSSIANMV_BOXMULLER, stream, n, px, dimen, mstorage, pa, pt );
+      }
     }
 
     public unsafe int FloatExponential( int method,
