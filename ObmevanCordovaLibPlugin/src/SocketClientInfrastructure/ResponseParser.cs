@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using Obmevan.Logger;
@@ -123,7 +124,7 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
                                 continue;
                             break;
                         }
-                        if (TFormat.TFmtTorretiaAscii == format)
+                        if (TFormat.TFmtTorretiaAscii == format || TFormat.TFmtTorretiaBin == format)
                         {
                             //        00      00      00      0d      00      03  0a      30      3d      2c 31        52  
                             // 55 aa     count [     50 ff 30 3d    2c 31 ]      45      52      52      4f      52      0d   0a
@@ -141,8 +142,11 @@ namespace Obmevan.CordovaLib.Plugin.SocketClientInfrastructure
                                 continue;
                             }
 
-                            // The signature and length bytes are excluded from the text.
-                            strAck = Encoding.ASCII.GetString(buffer, 4, nCntRead - 4);
+                            // The signature and length bytes are excluded from the text; a binary
+                            // payload is given as lowercase hex digits.
+                            strAck = TFormat.TFmtTorretiaBin == format
+                                ? BytesToHex(buffer.Skip(4).Take(nCntRead - 4).ToArray())
+                                : Encoding.ASCII.GetString(buffer, 4, nCntRead - 4);
 
                             if (!ProcessAsciiResponse(strAck))
                                 continue;
