@@ -5,6 +5,7 @@ using java.nio;
 using java.nio.channels;
 using java.util;
 using java.util.concurrent;
+using System.Runtime.CompilerServices;
 using com.mt.Torretia.common.data.acquisition.service;
 using com.mt.Torretia.common.nio.socket.model;
 using com.mt.Torretia.common.model.instrument;
@@ -66,6 +67,9 @@ namespace com.mt.Torretia.common.nio.socket.service
 		
 		private bool aborted;
 		
+		// Synchronized with destroyDataAcquisitionService: it runs on a pool thread, the destroy on
+		// the selector thread.
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		private void createDataAcquisitionService(TorretiaDataAcquisitionRequest request)
 		{
 			if (null == dataAcquisitionService)
@@ -139,6 +143,7 @@ namespace com.mt.Torretia.common.nio.socket.service
 			executorService.execute(new Thread(new DataAcquisitionReaderTask(this, result)));
 		}
 		
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		private void destroyDataAcquisitionService(TorretiaDataAcquisitionRequest request)
 		{
 			LOG.debug("NIOControlService->destroyDataAcquisitionService: start");
